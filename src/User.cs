@@ -221,6 +221,7 @@ namespace MorePower
         /// </summary>
         public void SetPowerProfile(PowerProfile ppNew)
         {
+            dirty = true;
             foreach (PowerProfile pp in powerProfiles)
             {
                 if (pp.Time == ppNew.Time)
