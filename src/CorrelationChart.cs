@@ -47,6 +47,12 @@ namespace MorePower
 		/// <summary>横軸補助線間隔</summary>
 		private int horzAuxUnit = 10;
 
+		/// <summary>縦の基準線の横座標（NaNなら引かない）</summary>
+		private double vertLineX = double.NaN;
+
+		/// <summary>横の基準線の縦座標（NaNなら引かない）</summary>
+		private double horzLineY = double.NaN;
+
 		/// <summary>コンテナ</summary>
 		private System.ComponentModel.IContainer components;
 
@@ -105,6 +111,32 @@ namespace MorePower
 			set
 			{
 				this.horzAuxUnit = value;
+				this.redraw = true;
+				Invalidate();
+			}
+		}
+
+		/// <summary>
+		/// 縦の基準線の横座標
+		/// </summary>
+		public double VertLineX
+		{
+			set
+			{
+				this.vertLineX = value;
+				this.redraw = true;
+				Invalidate();
+			}
+		}
+
+		/// <summary>
+		/// 横の基準線の縦座標
+		/// </summary>
+		public double HorzLineY
+		{
+			set
+			{
+				this.horzLineY = value;
 				this.redraw = true;
 				Invalidate();
 			}
@@ -288,6 +320,20 @@ namespace MorePower
 
 					this.data[i].DrawMarker(g, new Point(x, y));
 				}
+
+				// 基準線（グラフの範囲外なら引かない）
+				Pen penLine = new Pen(Color.Black);
+				if (this.vertLineX > this.horzMin && this.vertLineX < this.horzMax)
+				{
+					int x = (int)(rc.Left + rc.Width * (this.vertLineX - this.horzMin) / (this.horzMax - this.horzMin));
+					g.DrawLine(penLine, x, rc.Bottom, x, rc.Top);
+				}
+				if (this.horzLineY > this.vertMin && this.horzLineY < this.vertMax)
+				{
+					int y = (int)(rc.Bottom - rc.Height * (this.horzLineY - this.vertMin) / (this.vertMax - this.vertMin));
+					g.DrawLine(penLine, rc.Left, y, rc.Right, y);
+				}
+				penLine.Dispose();
 			}
 
 			fnt.Dispose();
