@@ -14,7 +14,8 @@ namespace MorePower.Tests
     {
         public static string Data(string fileName)
         {
-            string dir = Path.GetDirectoryName(typeof(TestEnv).Assembly.Location);
+            // CodeBase, not Location: the runner may shadow-copy the assembly elsewhere.
+            string dir = Path.GetDirectoryName(new Uri(typeof(TestEnv).Assembly.CodeBase).LocalPath);
             return Path.Combine(dir, "data", fileName);
         }
 
