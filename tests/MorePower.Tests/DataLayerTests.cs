@@ -105,7 +105,8 @@ namespace MorePower.Tests
             Assert.True(settings.Save());
 
             string home = Environment.GetEnvironmentVariable("XDG_CONFIG_HOME");
-            MorePowerSetting again = TestEnv.NewSettings();
+            MorePowerSetting again = TestEnv.NewSettings();   // a fresh singleton on the same home
+            Directory.Delete(Environment.GetEnvironmentVariable("XDG_CONFIG_HOME"));
             Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", home);
             Assert.True(again.Load());
 
@@ -125,6 +126,7 @@ namespace MorePower.Tests
             Assert.Equal(ride.Date, rideBack.Date);
             Assert.Equal(ride.AvgPower, rideBack.AvgPower, 4);
             Assert.Equal(ride.TotalDistance, rideBack.TotalDistance, 4);
+            Directory.Delete(home, true);
         }
 
         [Fact]
