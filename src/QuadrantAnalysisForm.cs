@@ -20,6 +20,11 @@ namespace MorePower
         private int selectedStartIndex = 0;
         private int selectedEndIndex = -1;
 
+        /// <summary>クランク長[mm]、閾値パワー[W]、基準ケイデンス[rpm]</summary>
+        private double crankLength = 170.0;
+        private int ftp;
+        private int cadence = 90;
+
         /// <summary>象限ごとの点の色（I～IV）</summary>
         private Color[] quadrantColors = new Color[] { Color.Red, Color.Blue, Color.Green, Color.Magenta };
 
@@ -35,14 +40,15 @@ namespace MorePower
         private ColumnHeader columnHeader6;
         private ColumnHeader columnHeader7;
         private Label label1;
-        private NumericUpDown nudCrankLength;
+        private TextBox txtCrankLength;
         private Label label2;
         private Label label3;
-        private NumericUpDown nudFtp;
+        private TextBox txtFtp;
         private Label label4;
         private Label label5;
-        private NumericUpDown nudCadence;
+        private TextBox txtCadence;
         private Label label6;
+        private Button btnCalc;
         private Label lblLines;
         private Label lblColor1;
         private Label lblColor2;
@@ -85,8 +91,10 @@ namespace MorePower
 
             SetInfo();
 
-            // ValueChanged draws only when the value differs from the default, so draw here too.
-            nudFtp.Value = Math.Min(Math.Max(data.Ftp, (int)nudFtp.Minimum), (int)nudFtp.Maximum);
+            ftp = data.Ftp;
+            txtCrankLength.Text = crankLength.ToString("f1");
+            txtFtp.Text = ftp.ToString();
+            txtCadence.Text = cadence.ToString();
             SetData();
         }
 
@@ -122,13 +130,12 @@ namespace MorePower
         /// </summary>
         private void SetData()
         {
-            double crankLength = (double)nudCrankLength.Value;
             data.CalcAepf(crankLength);
 
             // CPV[m/s] = ケイデンス × 2 × 3.14 × クランク長[m] / 60（CalcAepfと同じ3.14）
             double cpvFactor = 2 * 3.14 * crankLength / 1000.0 / 60.0;
-            double cpvLine = (double)nudCadence.Value * cpvFactor;
-            double aepfLine = (double)nudFtp.Value / cpvLine;
+            double cpvLine = cadence * cpvFactor;
+            double aepfLine = ftp / cpvLine;
 
             int[] count = new int[4];
             List<CorrelationChartData> chartData = new List<CorrelationChartData>();
@@ -182,9 +189,32 @@ namespace MorePower
             }
         }
 
-        private void nud_ValueChanged(object sender, EventArgs e)
+        private void btnCalc_Click(object sender, EventArgs e)
         {
+            double newCrankLength;
+            int newFtp, newCadence;
+            if (!double.TryParse(txtCrankLength.Text, out newCrankLength) || newCrankLength <= 0.0)
+            {
+                MessageBox.Show("クランク長が無効な値です", "エラー", MessageBoxButtons.OK, MessageBoxIcon.Warning);
+                return;
+            }
+            if (!int.TryParse(txtFtp.Text, out newFtp) || newFtp <= 0)
+            {
+                MessageBox.Show("FTPが無効な値です", "エラー", MessageBoxButtons.OK, MessageBoxIcon.Warning);
+                return;
+            }
+            if (!int.TryParse(txtCadence.Text, out newCadence) || newCadence <= 0)
+            {
+                MessageBox.Show("ケイデンスが無効な値です", "エラー", MessageBoxButtons.OK, MessageBoxIcon.Warning);
+                return;
+            }
+            crankLength = newCrankLength;
+            ftp = newFtp;
+            cadence = newCadence;
+
+            Cursor = Cursors.WaitCursor;
             SetData();
+            Cursor = Cursors.Default;
         }
 
         protected override void Dispose(bool disposing)
@@ -208,23 +238,21 @@ namespace MorePower
             columnHeader6 = new ColumnHeader();
             columnHeader7 = new ColumnHeader();
             label1 = new Label();
-            nudCrankLength = new NumericUpDown();
+            txtCrankLength = new TextBox();
             label2 = new Label();
             label3 = new Label();
-            nudFtp = new NumericUpDown();
+            txtFtp = new TextBox();
             label4 = new Label();
             label5 = new Label();
-            nudCadence = new NumericUpDown();
+            txtCadence = new TextBox();
             label6 = new Label();
+            btnCalc = new Button();
             lblLines = new Label();
             lblColor1 = new Label();
             lblColor2 = new Label();
             lblColor3 = new Label();
             lblColor4 = new Label();
             correlationChart = new CorrelationChart();
-            ((ISupportInitialize)nudCrankLength).BeginInit();
-            ((ISupportInitialize)nudFtp).BeginInit();
-            ((ISupportInitialize)nudCadence).BeginInit();
             SuspendLayout();
             //
             // lvInfo
@@ -263,24 +291,18 @@ namespace MorePower
             label1.TabIndex = 1;
             label1.Text = "クランク長(&C)";
             //
-            // nudCrankLength
+            // txtCrankLength
             //
-            nudCrankLength.DecimalPlaces = 1;
-            nudCrankLength.Increment = new decimal(new int[] { 25, 0, 0, 65536 });
-            nudCrankLength.Location = new Point(86, 65);
-            nudCrankLength.Maximum = new decimal(new int[] { 250, 0, 0, 0 });
-            nudCrankLength.Minimum = new decimal(new int[] { 100, 0, 0, 0 });
-            nudCrankLength.Name = "nudCrankLength";
-            nudCrankLength.Size = new Size(60, 19);
-            nudCrankLength.TabIndex = 2;
-            nudCrankLength.TextAlign = HorizontalAlignment.Right;
-            nudCrankLength.Value = new decimal(new int[] { 170, 0, 0, 0 });
-            nudCrankLength.ValueChanged += nud_ValueChanged;
+            txtCrankLength.Location = new Point(86, 65);
+            txtCrankLength.Name = "txtCrankLength";
+            txtCrankLength.Size = new Size(50, 19);
+            txtCrankLength.TabIndex = 2;
+            txtCrankLength.TextAlign = HorizontalAlignment.Right;
             //
             // label2
             //
             label2.AutoSize = true;
-            label2.Location = new Point(150, 68);
+            label2.Location = new Point(140, 68);
             label2.Name = "label2";
             label2.Size = new Size(23, 12);
             label2.TabIndex = 3;
@@ -295,22 +317,18 @@ namespace MorePower
             label3.TabIndex = 4;
             label3.Text = "FTP(&F)";
             //
-            // nudFtp
+            // txtFtp
             //
-            nudFtp.Location = new Point(239, 65);
-            nudFtp.Maximum = new decimal(new int[] { 2000, 0, 0, 0 });
-            nudFtp.Minimum = new decimal(new int[] { 1, 0, 0, 0 });
-            nudFtp.Name = "nudFtp";
-            nudFtp.Size = new Size(60, 19);
-            nudFtp.TabIndex = 5;
-            nudFtp.TextAlign = HorizontalAlignment.Right;
-            nudFtp.Value = new decimal(new int[] { 200, 0, 0, 0 });
-            nudFtp.ValueChanged += nud_ValueChanged;
+            txtFtp.Location = new Point(239, 65);
+            txtFtp.Name = "txtFtp";
+            txtFtp.Size = new Size(50, 19);
+            txtFtp.TabIndex = 5;
+            txtFtp.TextAlign = HorizontalAlignment.Right;
             //
             // label4
             //
             label4.AutoSize = true;
-            label4.Location = new Point(303, 68);
+            label4.Location = new Point(293, 68);
             label4.Name = "label4";
             label4.Size = new Size(14, 12);
             label4.TabIndex = 6;
@@ -325,26 +343,32 @@ namespace MorePower
             label5.TabIndex = 7;
             label5.Text = "基準ケイデンス(&R)";
             //
-            // nudCadence
+            // txtCadence
             //
-            nudCadence.Location = new Point(435, 65);
-            nudCadence.Maximum = new decimal(new int[] { 200, 0, 0, 0 });
-            nudCadence.Minimum = new decimal(new int[] { 1, 0, 0, 0 });
-            nudCadence.Name = "nudCadence";
-            nudCadence.Size = new Size(50, 19);
-            nudCadence.TabIndex = 8;
-            nudCadence.TextAlign = HorizontalAlignment.Right;
-            nudCadence.Value = new decimal(new int[] { 90, 0, 0, 0 });
-            nudCadence.ValueChanged += nud_ValueChanged;
+            txtCadence.Location = new Point(435, 65);
+            txtCadence.Name = "txtCadence";
+            txtCadence.Size = new Size(40, 19);
+            txtCadence.TabIndex = 8;
+            txtCadence.TextAlign = HorizontalAlignment.Right;
             //
             // label6
             //
             label6.AutoSize = true;
-            label6.Location = new Point(489, 68);
+            label6.Location = new Point(479, 68);
             label6.Name = "label6";
             label6.Size = new Size(23, 12);
             label6.TabIndex = 9;
             label6.Text = "rpm";
+            //
+            // btnCalc
+            //
+            btnCalc.Location = new Point(545, 63);
+            btnCalc.Name = "btnCalc";
+            btnCalc.Size = new Size(75, 23);
+            btnCalc.TabIndex = 10;
+            btnCalc.Text = "計算";
+            btnCalc.UseVisualStyleBackColor = true;
+            btnCalc.Click += btnCalc_Click;
             //
             // lvQuadrant
             //
@@ -360,7 +384,7 @@ namespace MorePower
             lvQuadrant.Name = "lvQuadrant";
             lvQuadrant.Scrollable = false;
             lvQuadrant.Size = new Size(608, 61);
-            lvQuadrant.TabIndex = 10;
+            lvQuadrant.TabIndex = 11;
             lvQuadrant.TabStop = false;
             lvQuadrant.UseCompatibleStateImageBehavior = false;
             lvQuadrant.View = View.Details;
@@ -389,7 +413,7 @@ namespace MorePower
             lblColor1.Location = new Point(12, 161);
             lblColor1.Name = "lblColor1";
             lblColor1.Size = new Size(30, 12);
-            lblColor1.TabIndex = 11;
+            lblColor1.TabIndex = 12;
             lblColor1.Text = "I";
             lblColor1.TextAlign = ContentAlignment.MiddleCenter;
             lblColor2.BackColor = Color.Blue;
@@ -397,7 +421,7 @@ namespace MorePower
             lblColor2.Location = new Point(48, 161);
             lblColor2.Name = "lblColor2";
             lblColor2.Size = new Size(30, 12);
-            lblColor2.TabIndex = 12;
+            lblColor2.TabIndex = 13;
             lblColor2.Text = "II";
             lblColor2.TextAlign = ContentAlignment.MiddleCenter;
             lblColor3.BackColor = Color.Green;
@@ -405,7 +429,7 @@ namespace MorePower
             lblColor3.Location = new Point(84, 161);
             lblColor3.Name = "lblColor3";
             lblColor3.Size = new Size(30, 12);
-            lblColor3.TabIndex = 13;
+            lblColor3.TabIndex = 14;
             lblColor3.Text = "III";
             lblColor3.TextAlign = ContentAlignment.MiddleCenter;
             lblColor4.BackColor = Color.Magenta;
@@ -413,7 +437,7 @@ namespace MorePower
             lblColor4.Location = new Point(120, 161);
             lblColor4.Name = "lblColor4";
             lblColor4.Size = new Size(30, 12);
-            lblColor4.TabIndex = 14;
+            lblColor4.TabIndex = 15;
             lblColor4.Text = "IV";
             lblColor4.TextAlign = ContentAlignment.MiddleCenter;
             //
@@ -423,7 +447,7 @@ namespace MorePower
             lblLines.Location = new Point(170, 161);
             lblLines.Name = "lblLines";
             lblLines.Size = new Size(0, 12);
-            lblLines.TabIndex = 15;
+            lblLines.TabIndex = 16;
             //
             // correlationChart
             //
@@ -433,7 +457,7 @@ namespace MorePower
             correlationChart.Location = new Point(12, 181);
             correlationChart.Name = "correlationChart";
             correlationChart.Size = new Size(608, 333);
-            correlationChart.TabIndex = 16;
+            correlationChart.TabIndex = 17;
             correlationChart.Text = "correlationChart1";
             correlationChart.VertAuxUnit = 100;
             correlationChart.VertAxisName = "AEPF(N)";
@@ -445,14 +469,15 @@ namespace MorePower
             ClientSize = new Size(632, 526);
             Controls.Add(lvInfo);
             Controls.Add(label1);
-            Controls.Add(nudCrankLength);
+            Controls.Add(txtCrankLength);
             Controls.Add(label2);
             Controls.Add(label3);
-            Controls.Add(nudFtp);
+            Controls.Add(txtFtp);
             Controls.Add(label4);
             Controls.Add(label5);
-            Controls.Add(nudCadence);
+            Controls.Add(txtCadence);
             Controls.Add(label6);
+            Controls.Add(btnCalc);
             Controls.Add(lvQuadrant);
             Controls.Add(lblColor1);
             Controls.Add(lblColor2);
@@ -463,9 +488,6 @@ namespace MorePower
             Name = "QuadrantAnalysisForm";
             Text = "Quadrant Analysis";
             Load += QuadrantAnalysisForm_Load;
-            ((ISupportInitialize)nudCrankLength).EndInit();
-            ((ISupportInitialize)nudFtp).EndInit();
-            ((ISupportInitialize)nudCadence).EndInit();
             ResumeLayout(false);
             PerformLayout();
         }
