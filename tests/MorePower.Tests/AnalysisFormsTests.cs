@@ -47,9 +47,17 @@ namespace MorePower.Tests
         static User UserWithRides(out SamplingData[] rides)
         {
             rides = new[] { TestEnv.Load("ride.fit", "FIT"), TestEnv.Load("ride.csv", "PT") };
+            // A PowerAgent CSV holds no date; import takes it from the ride information dialog.
+            rides[1].Date = new DateTime(2026, 10, 12, 7, 0, 0);
             User user = new User("analysis");
             foreach (SamplingData r in rides) Assert.True(user.AddData(r) >= 0);
             return user;
+        }
+
+        static double Best(SamplingData r, int sec)
+        {
+            int start = 0, end = r.NumPoints - 1;
+            return r.GetMaxAvgWattByCount(sec, ref start, ref end);
         }
 
         static int Seconds(string hms)
@@ -99,9 +107,15 @@ namespace MorePower.Tests
                 Field<Button>(form, "btnSelectData").PerformClick();
 
                 Assert.Equal("2 rides", Field<ListView>(form, "lvData").Items[0].SubItems[1].Text);
-                MMPCChartData best = Field<MMPCChart>(form, "chart").GetData("2 rides", 1);
-                int maxWatt = rides.Max(r => r.Watt.Take(r.NumPoints).Max());
-                Assert.Equal(maxWatt, best.Power, 3);
+                // Each duration's point is the best of the rides' own best averages; the sample
+                // rides lead at different durations (the FIT one at 5 s, the CSV one at 10 s).
+                MMPCChart chart = Field<MMPCChart>(form, "chart");
+                foreach (int t in new[] { 5, 10 })
+                {
+                    double[] perRide = rides.Select(r => Best(r, t)).ToArray();
+                    Assert.Equal(perRide.Max(), chart.GetData("2 rides", t).Power, 3);
+                }
+                Assert.True(Best(rides[0], 5) > Best(rides[1], 5) && Best(rides[1], 10) > Best(rides[0], 10));
             }
         }
 
