@@ -10,7 +10,7 @@ namespace MorePower
     /// </summary>
     public class CalendarDataForm : Form
     {
-        private IContainer components;
+        private IContainer components = null;
         private Label lblDate;
         private TextBox txtMemo;
         private Button btnOk;

@@ -11,7 +11,7 @@ namespace MorePower
     /// </summary>
     public class DataInfoForm : Form
     {
-        private IContainer components;
+        private IContainer components = null;
         private Label label1;
         private DateTimePicker dtpDate;
         private Label label2;

@@ -10,7 +10,7 @@ namespace MorePower
     /// </summary>
     public class DateRangeForm : Form
     {
-        private IContainer components;
+        private IContainer components = null;
         private Label label1;
         private DateTimePicker dtpStart;
         private Label label2;

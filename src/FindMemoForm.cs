@@ -7,7 +7,7 @@ namespace MorePower
 
     public class FindMemoForm : Form
     {
-        private IContainer components;
+        private IContainer components = null;
         private Label label1;
         private TextBox txtFind;
         private RadioButton optNext;

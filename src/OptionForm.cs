@@ -7,7 +7,7 @@ namespace MorePower
 
     public class OptionForm : Form
     {
-        private IContainer components;
+        private IContainer components = null;
         private CheckBox chkUseCalendarAsDataList;
         private Label label1;
         private TextBox txtInvalidWatt;
