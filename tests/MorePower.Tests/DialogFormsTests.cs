@@ -1,0 +1,272 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
+using MorePower;
+using Xunit;
+
+/// <summary>
+/// The rules the small dialogs check. Forms are shown modeless and driven through their own OK
+/// and Cancel buttons; the MessageBox a Validating handler shows is closed by MessageBoxCloser.
+/// </summary>
+public class DialogFormsTests
+{
+    static readonly DateTime RideDate = new DateTime(2020, 5, 10, 9, 30, 15);
+
+    static T Get<T>(Form form, string name)
+    {
+        return (T)form.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(form);
+    }
+
+    static void Click(Form form, string button)
+    {
+        Get<Button>(form, button).PerformClick();
+    }
+
+    /// <summary>
+    /// A MessageBox runs a modal loop, which also runs this timer: every modal form it finds
+    /// (under Mono a MessageBox is one) is closed and its text kept.
+    /// </summary>
+    sealed class MessageBoxCloser : IDisposable
+    {
+        public readonly List<string> Texts = new List<string>();
+        readonly Timer timer = new Timer { Interval = 50 };
+
+        public MessageBoxCloser()
+        {
+            timer.Tick += (s, e) => {
+                foreach (Form f in Application.OpenForms.Cast<Form>().Where(f => f.Modal).ToList())
+                {
+                    var text = f.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance);
+                    Texts.Add(text != null ? (string)text.GetValue(f) : f.Text);
+                    f.Close();
+                }
+            };
+            timer.Start();
+        }
+
+        public void Dispose()
+        {
+            timer.Dispose();
+        }
+    }
+
+    static User UserWithRide()
+    {
+        var user = new User("dialogs");
+        user.AddData(new SamplingData("", "TCX") { Date = RideDate, Name = "朝練" });
+        return user;
+    }
+
+    [Fact]
+    public void DataInfoForm_Import_RefusesDateUserAlreadyHas()
+    {
+        using (var boxes = new MessageBoxCloser())
+        using (var form = new DataInfoForm(UserWithRide(), false))
+        {
+            form.Date = RideDate;
+            form.Ftp = 200;
+            form.Weight = 60;
+            form.Show();
+            Click(form, "btnOk");
+            Assert.Equal(DialogResult.None, form.DialogResult);
+            Assert.Equal(new[] { "同じ日時のデータが既に存在しています" }, boxes.Texts);
+
+            // On import the date can be moved to a free one, and OK takes it.
+            Get<DateTimePicker>(form, "dtpDate").Value = RideDate.AddSeconds(1);
+            Click(form, "btnOk");
+            Assert.Equal(DialogResult.OK, form.DialogResult);
+            Assert.Equal(RideDate.AddSeconds(1), form.Date);
+            Assert.Single(boxes.Texts);
+        }
+    }
+
+    [Fact]
+    public void DataInfoForm_RefusesFtpZero()
+    {
+        using (var boxes = new MessageBoxCloser())
+        using (var form = new DataInfoForm(UserWithRide(), true))
+        {
+            form.Date = RideDate;
+            form.Ftp = 200;
+            form.Weight = 60;
+            form.Show();
+            Get<TextBox>(form, "txtFtp").Text = "0";
+            Click(form, "btnOk");
+            Assert.Equal(DialogResult.None, form.DialogResult);
+            Assert.Equal(new[] { "FTPが無効な値です" }, boxes.Texts);
+            Assert.Equal(200, form.Ftp);
+        }
+    }
+
+    [Fact]
+    public void DataInfoForm_Edit_OkCopiesControls_KeepsDateAndLockedCompress()
+    {
+        using (var boxes = new MessageBoxCloser())
+        using (var form = new DataInfoForm(UserWithRide(), true))
+        {
+            // The ride's own date is not a duplicate when editing.
+            form.Date = RideDate;
+            form.DataName = "";
+            form.Ftp = 200;
+            form.Weight = 60;
+            form.Fat = 12.5;
+            form.Compress = true;
+            form.EnableCompress = false;
+            form.Show();
+            Assert.Equal("", Get<ComboBox>(form, "cmbName").Text);
+            Assert.Contains("朝練", Get<ComboBox>(form, "cmbName").Items.Cast<string>());
+            Assert.False(Get<DateTimePicker>(form, "dtpDate").Enabled);
+            Assert.False(Get<CheckBox>(form, "chkCompress").Enabled);
+
+            Get<ComboBox>(form, "cmbName").Text = "朝練";
+            Get<TextBox>(form, "txtFtp").Text = "250";
+            Get<TextBox>(form, "txtWeight").Text = "61.5";
+            Get<TextBox>(form, "txtFat").Text = "";
+            Click(form, "btnOk");
+
+            Assert.Empty(boxes.Texts);
+            Assert.Equal(DialogResult.OK, form.DialogResult);
+            Assert.Equal(RideDate, form.Date);
+            Assert.Equal("朝練", form.DataName);
+            Assert.Equal(250, form.Ftp);
+            Assert.Equal(61.5, form.Weight);
+            Assert.Equal(0, form.Fat);
+            Assert.True(form.Compress);
+        }
+    }
+
+    [Fact]
+    public void DateRangeForm_RefusesReversedRange()
+    {
+        using (var boxes = new MessageBoxCloser())
+        using (var form = new DateRangeForm())
+        {
+            form.Title = "エクスポート";
+            form.StartDate = new DateTime(2020, 3, 1);
+            form.EndDate = new DateTime(2020, 3, 31);
+            form.Show();
+            Assert.Equal("エクスポート", form.Text);
+            Get<DateTimePicker>(form, "dtpStart").Value = new DateTime(2020, 4, 1);
+            Click(form, "btnOk");
+            Assert.Equal(DialogResult.None, form.DialogResult);
+            Assert.Equal(new[] { "開始日が終了日より後になっています" }, boxes.Texts);
+            Assert.Equal(new DateTime(2020, 3, 1), form.StartDate);
+
+            // A one-day range is allowed.
+            Get<DateTimePicker>(form, "dtpEnd").Value = new DateTime(2020, 4, 1);
+            Click(form, "btnOk");
+            Assert.Equal(DialogResult.OK, form.DialogResult);
+            Assert.Equal(new DateTime(2020, 4, 1), form.StartDate);
+            Assert.Equal(new DateTime(2020, 4, 1), form.EndDate);
+        }
+    }
+
+    [Fact]
+    public void CalendarDataForm_CancelledEditChangesNothing()
+    {
+        // Loaded memos start clean, so IsDirty shows whether anything was written.
+        var data = CalendarData.Load(Xml("<Data Date=\"2020/05/10\">ロング走</Data>"));
+        using (var form = new CalendarDataForm(data))
+        {
+            form.Show();
+            Assert.Equal("ロング走", Get<TextBox>(form, "txtMemo").Text);
+            Get<TextBox>(form, "txtMemo").Text = "";
+            Click(form, "btnCancel");
+        }
+        Assert.Equal("ロング走", data.Memo);
+        Assert.False(data.IsDirty);
+    }
+
+    [Fact]
+    public void CalendarDataForm_OkAcceptsEmptyMemo()
+    {
+        var data = CalendarData.Load(Xml("<Data Date=\"2020/05/10\">ロング走</Data>"));
+        using (var form = new CalendarDataForm(data))
+        {
+            form.Show();
+            Get<TextBox>(form, "txtMemo").Text = "";
+            Click(form, "btnOk");
+            Assert.Equal(DialogResult.OK, form.DialogResult);
+        }
+        Assert.Equal("", data.Memo);
+        Assert.True(data.IsDirty);
+    }
+
+    static System.Xml.XmlElement Xml(string xml)
+    {
+        var doc = new System.Xml.XmlDocument();
+        doc.LoadXml(xml);
+        return doc.DocumentElement;
+    }
+
+    [Fact]
+    public void OptionForm_RefusesInvalidWattZero_OkCopiesControls()
+    {
+        using (var boxes = new MessageBoxCloser())
+        using (var form = new OptionForm())
+        {
+            form.Option.InvalidWatt = 2000;
+            form.Show();
+            Get<CheckBox>(form, "chkUseCalendarAsDataList").Checked = true;
+            Get<TextBox>(form, "txtInvalidWatt").Text = "0";
+            Click(form, "btnOk");
+            Assert.Equal(DialogResult.None, form.DialogResult);
+            Assert.Single(boxes.Texts);
+            Assert.Equal(2000, form.Option.InvalidWatt);
+            Assert.False(form.Option.UseCalendarAsDataList);
+
+            Get<TextBox>(form, "txtInvalidWatt").Text = "1500";
+            Click(form, "btnOk");
+            Assert.Equal(DialogResult.OK, form.DialogResult);
+            Assert.Equal(1500, form.Option.InvalidWatt);
+            Assert.True(form.Option.UseCalendarAsDataList);
+        }
+    }
+
+    [Fact]
+    public void FindMemoForm_AcceptsNull_OkCopiesTextAndDirection()
+    {
+        using (var form = new FindMemoForm())
+        {
+            form.FindString = null;
+            form.NextDir = true;
+            form.Show();
+            Assert.Equal("", Get<TextBox>(form, "txtFind").Text);
+            Get<TextBox>(form, "txtFind").Text = "坂";
+            Get<RadioButton>(form, "optPrev").Checked = true;
+            Click(form, "btnOk");
+            Assert.Equal("坂", form.FindString);
+            Assert.False(form.NextDir);
+        }
+    }
+
+    [Fact]
+    public void GraphSettingForm_OkCopiesControls_AxisTypesInEnumOrder()
+    {
+        using (var form = new GraphSettingForm())
+        {
+            form.TorqScale = 2;
+            form.HorzType = HorzScaleType.Time;
+            form.VertType = VertScaleType.Cadence;
+            form.Show();
+            Assert.Equal("時間", Get<ComboBox>(form, "cmbHorz").Text);
+            Assert.Equal("ケイデンス", Get<ComboBox>(form, "cmbVert").Text);
+            Assert.Equal(2, Get<NumericUpDown>(form, "nudTorq").Value);
+
+            Get<CheckBox>(form, "chkHr").Checked = false;
+            Get<NumericUpDown>(form, "nudWatt").Value = 3;
+            Get<ComboBox>(form, "cmbHorz").SelectedIndex = (int)HorzScaleType.Distance;
+            Get<ComboBox>(form, "cmbVert").SelectedIndex = (int)VertScaleType.Aepf;
+            Click(form, "btnOk");
+
+            Assert.False(form.HrVisible);
+            Assert.True(form.WattVisible);
+            Assert.Equal(3, form.WattScale);
+            Assert.Equal(2, form.TorqScale);
+            Assert.Equal(HorzScaleType.Distance, form.HorzType);
+            Assert.Equal(VertScaleType.Aepf, form.VertType);
+        }
+    }
+}
