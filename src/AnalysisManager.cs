@@ -40,7 +40,13 @@ namespace MorePower
                 data.LoadData();
             }
 
-            AnalysisData ad = new AnalysisData();
+            // A part computed by an earlier call stays until it is computed again.
+            AnalysisData ad;
+            if (!dataset.TryGetValue(data, out ad))
+            {
+                ad = new AnalysisData();
+                dataset[data] = ad;
+            }
             ad.Date = data.Date;
             ad.TotalTime = data.TotalTime;
             ad.TotalDistance = data.TotalDistance;
@@ -56,6 +62,7 @@ namespace MorePower
                 // L1～L7はインデックス0～6、スイートスポットはインデックス7
                 PowerLevel powerLevel = new PowerLevel(data.Ftp);
                 double[] pdt = ad.PowerDistributionTime;
+                Array.Clear(pdt, 0, pdt.Length);
                 for (int i = 0; i < n; i++)
                 {
                     pdt[powerLevel.GetLevel(watt[i]) - 1] += data.TimeInterval;
@@ -69,6 +76,7 @@ namespace MorePower
             if (MMP)
             {
                 double[] mmp = ad.MMP;
+                Array.Clear(mmp, 0, mmp.Length);
                 for (int i = 0; i < AnalysisData.MMPTime.Length; i++)
                 {
                     int start = 0;
@@ -96,8 +104,6 @@ namespace MorePower
                     ad.Watt[watt[i]]++;
                 }
             }
-
-            dataset[data] = ad;
         }
 
         // 指定されたデータの解析結果を集計する

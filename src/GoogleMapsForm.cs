@@ -54,8 +54,8 @@ namespace MorePower
         /// <param name="index">垂直カーソルの位置</param>
         public void OnNotifyCursorSynchronization(int index)
         {
-            // With sync off the map ignores graph cursor moves.
-            if (!chkCursorSync.Checked)
+            // With sync off, or before the page has loaded, the map ignores graph cursor moves.
+            if (!chkCursorSync.Checked || !chkCursorSync.Enabled)
             {
                 return;
             }

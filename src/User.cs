@@ -534,8 +534,8 @@ namespace MorePower
         public bool RemoveData(SamplingData data)
         {
             // Built from DataFolder, so this must run while the name still matches the folder on
-            // disk.
-            String path = String.Format(@"{0}\{1}", this.DataFolder, data.FileName);
+            // disk. A compressed ride is stored as "<FileName>.zip".
+            String path = String.Format(data.Compress ? @"{0}\{1}.zip" : @"{0}\{1}", this.DataFolder, data.FileName);
 
             // Fileの削除
             try

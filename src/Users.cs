@@ -181,6 +181,20 @@ namespace MorePower
 
         public void OnUserModified(User user)
         {
+            // A renamed user is keyed again under its new name.
+            if (!userset.ContainsKey(user.Name))
+            {
+                foreach (KeyValuePair<string, User> kv in userset)
+                {
+                    if (kv.Value == user)
+                    {
+                        userset.Remove(kv.Key);
+                        break;
+                    }
+                }
+                userset.Add(user.Name, user);
+                dirty = true;
+            }
             if (UsersChangedEvent != null)
             {
                 UsersChangedEvent(this, new UsersEventArgs(user, false, true));
