@@ -4,6 +4,9 @@ using System.Reflection;
 using MorePower;
 using Xunit;
 
+// Windows Forms tests share one display and find each other's dialogs: run them one at a time.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
 namespace MorePower.Tests
 {
     /// <summary>
