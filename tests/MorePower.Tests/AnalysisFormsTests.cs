@@ -15,33 +15,10 @@ namespace MorePower.Tests
     /// </summary>
     public class AnalysisFormsTests
     {
-        static T Field<T>(object o, string name)
-        {
-            return (T)o.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(o);
-        }
-
-        /// <summary>
-        /// Runs act on the dialog of type T once a caller's ShowDialog has put it on screen; a
-        /// Forms timer ticks inside the modal loop.
-        /// </summary>
-        static void OnDialog<T>(Action<T> act) where T : Form
-        {
-            Timer timer = new Timer { Interval = 50 };
-            timer.Tick += (s, e) =>
-            {
-                T dlg = Application.OpenForms.OfType<T>().FirstOrDefault(f => f.Visible);
-                if (dlg == null) return;
-                timer.Stop();
-                timer.Dispose();
-                act(dlg);
-            };
-            timer.Start();
-        }
-
         static void CheckAllAndOk(AnalysisDataForm dlg)
         {
-            foreach (ListViewItem lvi in Field<ListView>(dlg, "lvData").Items) lvi.Checked = true;
-            Field<Button>(dlg, "btnOk").PerformClick();
+            foreach (ListViewItem lvi in TestEnv.Field<ListView>(dlg, "lvData").Items) lvi.Checked = true;
+            TestEnv.Field<Button>(dlg, "btnOk").PerformClick();
         }
 
         static User UserWithRides(out SamplingData[] rides)
@@ -74,13 +51,13 @@ namespace MorePower.Tests
             using (TrainingPowerForm form = new TrainingPowerForm(user))
             {
                 form.Show();
-                OnDialog<AnalysisDataForm>(CheckAllAndOk);
-                Field<Button>(form, "btnSelectData").PerformClick();
+                TestEnv.OnDialog<AnalysisDataForm>(CheckAllAndOk);
+                TestEnv.Field<Button>(form, "btnSelectData").PerformClick();
                 // The progress dialog is modal, runs the analysis and closes itself.
-                Field<Button>(form, "btnTotal").PerformClick();
+                TestEnv.Field<Button>(form, "btnTotal").PerformClick();
 
                 Assert.Equal(2, user.NumAnalysisData);
-                ListViewItem timeRow = Field<ListView>(form, "lvLevel").Items[1];
+                ListViewItem timeRow = TestEnv.Field<ListView>(form, "lvLevel").Items[1];
                 int levels = Enumerable.Range(1, 7).Sum(i => Seconds(timeRow.SubItems[i].Text));
                 double recorded = rides.Sum(r => r.NumPoints * r.TimeInterval);
                 Assert.InRange(levels, recorded - 7, recorded + 7);
@@ -95,21 +72,21 @@ namespace MorePower.Tests
             using (TrainingMMPCForm form = new TrainingMMPCForm(user))
             {
                 form.Show();
-                OnDialog<AnalysisDataForm>(dlg =>
+                TestEnv.OnDialog<AnalysisDataForm>(dlg =>
                 {
-                    OnDialog<MMPCSeriesForm>(series =>
+                    TestEnv.OnDialog<MMPCSeriesForm>(series =>
                     {
-                        Field<TextBox>(series, "txtName").Text = "2 rides";
-                        Field<Button>(series, "btnOk").PerformClick();
+                        TestEnv.Field<TextBox>(series, "txtName").Text = "2 rides";
+                        TestEnv.Field<Button>(series, "btnOk").PerformClick();
                     });
                     CheckAllAndOk(dlg);
                 });
-                Field<Button>(form, "btnSelectData").PerformClick();
+                TestEnv.Field<Button>(form, "btnSelectData").PerformClick();
 
-                Assert.Equal("2 rides", Field<ListView>(form, "lvData").Items[0].SubItems[1].Text);
+                Assert.Equal("2 rides", TestEnv.Field<ListView>(form, "lvData").Items[0].SubItems[1].Text);
                 // Each duration's point is the best of the rides' own best averages; the sample
                 // rides lead at different durations (the FIT one at 5 s, the CSV one at 10 s).
-                MMPCChart chart = Field<MMPCChart>(form, "chart");
+                MMPCChart chart = TestEnv.Field<MMPCChart>(form, "chart");
                 foreach (int t in new[] { 5, 10 })
                 {
                     double[] perRide = rides.Select(r => Best(r, t)).ToArray();
@@ -129,13 +106,13 @@ namespace MorePower.Tests
             {
                 form.SelectedData = given;
                 form.Show();
-                foreach (ListViewItem lvi in Field<ListView>(form, "lvData").Items)
+                foreach (ListViewItem lvi in TestEnv.Field<ListView>(form, "lvData").Items)
                 {
                     // The given ride starts checked; swap the choice to the other ride.
                     Assert.Equal(lvi.Tag == rides[0], lvi.Checked);
                     lvi.Checked = !lvi.Checked;
                 }
-                Field<Button>(form, "btnOk").PerformClick();
+                TestEnv.Field<Button>(form, "btnOk").PerformClick();
 
                 Assert.NotSame(given, form.SelectedData);
                 Assert.Equal(new[] { rides[1] }, form.SelectedData.Values);
@@ -152,8 +129,8 @@ namespace MorePower.Tests
             {
                 form.SelectedData = null;
                 form.Show();
-                Assert.All(Field<ListView>(form, "lvData").Items.Cast<ListViewItem>(), lvi => Assert.False(lvi.Checked));
-                Field<Button>(form, "btnOk").PerformClick();
+                Assert.All(TestEnv.Field<ListView>(form, "lvData").Items.Cast<ListViewItem>(), lvi => Assert.False(lvi.Checked));
+                TestEnv.Field<Button>(form, "btnOk").PerformClick();
                 Assert.Empty(form.SelectedData);
             }
         }
@@ -168,11 +145,11 @@ namespace MorePower.Tests
                 // What the browse button does with the chosen folder.
                 typeof(GarminDeviceForm).GetMethod("SelectRoot", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(form, new object[] { root });
 
-                ListView files = Field<ListView>(form, "lvFile");
+                ListView files = TestEnv.Field<ListView>(form, "lvFile");
                 Assert.Equal(new[] { "2026-11-03-17-30-00.fit", "2026-11-01-08-00-00.fit" },
                     files.Items.Cast<ListViewItem>().Select(i => i.Text));
                 files.Items[1].Selected = true;
-                Field<Button>(form, "btnOk").PerformClick();
+                TestEnv.Field<Button>(form, "btnOk").PerformClick();
 
                 Assert.Equal(Path.Combine(root, "Garmin", "Activities", "2026-11-01-08-00-00.fit"), form.Path);
                 Assert.NotNull(SamplingData.LoadData(form.Path, "FIT"));
@@ -191,8 +168,8 @@ namespace MorePower.Tests
                 {
                     form.Show();
                     typeof(GarminDeviceForm).GetMethod("SelectRoot", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(form, new object[] { root });
-                    Assert.Empty(Field<ListView>(form, "lvFile").Items);
-                    Field<Button>(form, "btnOk").PerformClick();
+                    Assert.Empty(TestEnv.Field<ListView>(form, "lvFile").Items);
+                    TestEnv.Field<Button>(form, "btnOk").PerformClick();
                     Assert.Equal("", form.Path);
                 }
             }

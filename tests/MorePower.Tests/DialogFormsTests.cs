@@ -4,6 +4,7 @@ using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
 using MorePower;
+using MorePower.Tests;
 using Xunit;
 
 /// <summary>
@@ -14,42 +15,9 @@ public class DialogFormsTests
 {
     static readonly DateTime RideDate = new DateTime(2020, 5, 10, 9, 30, 15);
 
-    static T Get<T>(Form form, string name)
-    {
-        return (T)form.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(form);
-    }
-
     static void Click(Form form, string button)
     {
-        Get<Button>(form, button).PerformClick();
-    }
-
-    /// <summary>
-    /// A MessageBox runs a modal loop, which also runs this timer: every modal form it finds
-    /// (under Mono a MessageBox is one) is closed and its text kept.
-    /// </summary>
-    sealed class MessageBoxCloser : IDisposable
-    {
-        public readonly List<string> Texts = new List<string>();
-        readonly Timer timer = new Timer { Interval = 50 };
-
-        public MessageBoxCloser()
-        {
-            timer.Tick += (s, e) => {
-                foreach (Form f in Application.OpenForms.Cast<Form>().Where(f => f.Modal).ToList())
-                {
-                    var text = f.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance);
-                    Texts.Add(text != null ? (string)text.GetValue(f) : f.Text);
-                    f.Close();
-                }
-            };
-            timer.Start();
-        }
-
-        public void Dispose()
-        {
-            timer.Dispose();
-        }
+        TestEnv.Field<Button>(form, button).PerformClick();
     }
 
     static User UserWithRide()
@@ -74,7 +42,7 @@ public class DialogFormsTests
             Assert.Equal(new[] { "同じ日時のデータが既に存在しています" }, boxes.Texts);
 
             // On import the date can be moved to a free one, and OK takes it.
-            Get<DateTimePicker>(form, "dtpDate").Value = RideDate.AddSeconds(1);
+            TestEnv.Field<DateTimePicker>(form, "dtpDate").Value = RideDate.AddSeconds(1);
             Click(form, "btnOk");
             Assert.Equal(DialogResult.OK, form.DialogResult);
             Assert.Equal(RideDate.AddSeconds(1), form.Date);
@@ -92,7 +60,7 @@ public class DialogFormsTests
             form.Ftp = 200;
             form.Weight = 60;
             form.Show();
-            Get<TextBox>(form, "txtFtp").Text = "0";
+            TestEnv.Field<TextBox>(form, "txtFtp").Text = "0";
             Click(form, "btnOk");
             Assert.Equal(DialogResult.None, form.DialogResult);
             Assert.Equal(new[] { "FTPが無効な値です" }, boxes.Texts);
@@ -115,15 +83,15 @@ public class DialogFormsTests
             form.Compress = true;
             form.EnableCompress = false;
             form.Show();
-            Assert.Equal("", Get<ComboBox>(form, "cmbName").Text);
-            Assert.Contains("朝練", Get<ComboBox>(form, "cmbName").Items.Cast<string>());
-            Assert.False(Get<DateTimePicker>(form, "dtpDate").Enabled);
-            Assert.False(Get<CheckBox>(form, "chkCompress").Enabled);
+            Assert.Equal("", TestEnv.Field<ComboBox>(form, "cmbName").Text);
+            Assert.Contains("朝練", TestEnv.Field<ComboBox>(form, "cmbName").Items.Cast<string>());
+            Assert.False(TestEnv.Field<DateTimePicker>(form, "dtpDate").Enabled);
+            Assert.False(TestEnv.Field<CheckBox>(form, "chkCompress").Enabled);
 
-            Get<ComboBox>(form, "cmbName").Text = "朝練";
-            Get<TextBox>(form, "txtFtp").Text = "250";
-            Get<TextBox>(form, "txtWeight").Text = "61.5";
-            Get<TextBox>(form, "txtFat").Text = "";
+            TestEnv.Field<ComboBox>(form, "cmbName").Text = "朝練";
+            TestEnv.Field<TextBox>(form, "txtFtp").Text = "250";
+            TestEnv.Field<TextBox>(form, "txtWeight").Text = "61.5";
+            TestEnv.Field<TextBox>(form, "txtFat").Text = "";
             Click(form, "btnOk");
 
             Assert.Empty(boxes.Texts);
@@ -148,14 +116,14 @@ public class DialogFormsTests
             form.EndDate = new DateTime(2020, 3, 31);
             form.Show();
             Assert.Equal("エクスポート", form.Text);
-            Get<DateTimePicker>(form, "dtpStart").Value = new DateTime(2020, 4, 1);
+            TestEnv.Field<DateTimePicker>(form, "dtpStart").Value = new DateTime(2020, 4, 1);
             Click(form, "btnOk");
             Assert.Equal(DialogResult.None, form.DialogResult);
             Assert.Equal(new[] { "開始日が終了日より後になっています" }, boxes.Texts);
             Assert.Equal(new DateTime(2020, 3, 1), form.StartDate);
 
             // A one-day range is allowed.
-            Get<DateTimePicker>(form, "dtpEnd").Value = new DateTime(2020, 4, 1);
+            TestEnv.Field<DateTimePicker>(form, "dtpEnd").Value = new DateTime(2020, 4, 1);
             Click(form, "btnOk");
             Assert.Equal(DialogResult.OK, form.DialogResult);
             Assert.Equal(new DateTime(2020, 4, 1), form.StartDate);
@@ -171,8 +139,8 @@ public class DialogFormsTests
         using (var form = new CalendarDataForm(data))
         {
             form.Show();
-            Assert.Equal("ロング走", Get<TextBox>(form, "txtMemo").Text);
-            Get<TextBox>(form, "txtMemo").Text = "";
+            Assert.Equal("ロング走", TestEnv.Field<TextBox>(form, "txtMemo").Text);
+            TestEnv.Field<TextBox>(form, "txtMemo").Text = "";
             Click(form, "btnCancel");
         }
         Assert.Equal("ロング走", data.Memo);
@@ -186,7 +154,7 @@ public class DialogFormsTests
         using (var form = new CalendarDataForm(data))
         {
             form.Show();
-            Get<TextBox>(form, "txtMemo").Text = "";
+            TestEnv.Field<TextBox>(form, "txtMemo").Text = "";
             Click(form, "btnOk");
             Assert.Equal(DialogResult.OK, form.DialogResult);
         }
@@ -209,15 +177,15 @@ public class DialogFormsTests
         {
             form.Option.InvalidWatt = 2000;
             form.Show();
-            Get<CheckBox>(form, "chkUseCalendarAsDataList").Checked = true;
-            Get<TextBox>(form, "txtInvalidWatt").Text = "0";
+            TestEnv.Field<CheckBox>(form, "chkUseCalendarAsDataList").Checked = true;
+            TestEnv.Field<TextBox>(form, "txtInvalidWatt").Text = "0";
             Click(form, "btnOk");
             Assert.Equal(DialogResult.None, form.DialogResult);
             Assert.Single(boxes.Texts);
             Assert.Equal(2000, form.Option.InvalidWatt);
             Assert.False(form.Option.UseCalendarAsDataList);
 
-            Get<TextBox>(form, "txtInvalidWatt").Text = "1500";
+            TestEnv.Field<TextBox>(form, "txtInvalidWatt").Text = "1500";
             Click(form, "btnOk");
             Assert.Equal(DialogResult.OK, form.DialogResult);
             Assert.Equal(1500, form.Option.InvalidWatt);
@@ -233,9 +201,9 @@ public class DialogFormsTests
             form.FindString = null;
             form.NextDir = true;
             form.Show();
-            Assert.Equal("", Get<TextBox>(form, "txtFind").Text);
-            Get<TextBox>(form, "txtFind").Text = "坂";
-            Get<RadioButton>(form, "optPrev").Checked = true;
+            Assert.Equal("", TestEnv.Field<TextBox>(form, "txtFind").Text);
+            TestEnv.Field<TextBox>(form, "txtFind").Text = "坂";
+            TestEnv.Field<RadioButton>(form, "optPrev").Checked = true;
             Click(form, "btnOk");
             Assert.Equal("坂", form.FindString);
             Assert.False(form.NextDir);
@@ -251,14 +219,14 @@ public class DialogFormsTests
             form.HorzType = HorzScaleType.Time;
             form.VertType = VertScaleType.Cadence;
             form.Show();
-            Assert.Equal("時間", Get<ComboBox>(form, "cmbHorz").Text);
-            Assert.Equal("ケイデンス", Get<ComboBox>(form, "cmbVert").Text);
-            Assert.Equal(2, Get<NumericUpDown>(form, "nudTorq").Value);
+            Assert.Equal("時間", TestEnv.Field<ComboBox>(form, "cmbHorz").Text);
+            Assert.Equal("ケイデンス", TestEnv.Field<ComboBox>(form, "cmbVert").Text);
+            Assert.Equal(2, TestEnv.Field<NumericUpDown>(form, "nudTorq").Value);
 
-            Get<CheckBox>(form, "chkHr").Checked = false;
-            Get<NumericUpDown>(form, "nudWatt").Value = 3;
-            Get<ComboBox>(form, "cmbHorz").SelectedIndex = (int)HorzScaleType.Distance;
-            Get<ComboBox>(form, "cmbVert").SelectedIndex = (int)VertScaleType.Aepf;
+            TestEnv.Field<CheckBox>(form, "chkHr").Checked = false;
+            TestEnv.Field<NumericUpDown>(form, "nudWatt").Value = 3;
+            TestEnv.Field<ComboBox>(form, "cmbHorz").SelectedIndex = (int)HorzScaleType.Distance;
+            TestEnv.Field<ComboBox>(form, "cmbVert").SelectedIndex = (int)VertScaleType.Aepf;
             Click(form, "btnOk");
 
             Assert.False(form.HrVisible);

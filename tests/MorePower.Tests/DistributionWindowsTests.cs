@@ -19,11 +19,6 @@ namespace MorePower.Tests
             return (T)form.Controls.Find(name, true)[0];
         }
 
-        private static object Field(object o, string name)
-        {
-            return o.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(o);
-        }
-
         private static string[] Row(ListView lv, int row)
         {
             return lv.Items[row].SubItems.Cast<ListViewItem.ListViewSubItem>().Skip(1).Select(s => s.Text).ToArray();
@@ -31,7 +26,7 @@ namespace MorePower.Tests
 
         private static int[] Bins(Form form)
         {
-            return (int[])Field(Get<DistributionChart>(form, "distributionChart"), "data");
+            return (int[])TestEnv.Field<object>(Get<DistributionChart>(form, "distributionChart"), "data");
         }
 
         [Fact]
@@ -154,7 +149,7 @@ namespace MorePower.Tests
                 ListView lv = Get<ListView>(form, "lvQuadrant");
                 Assert.Equal(new[] { "11.1%", "55.6%", "33.3%", "0.0%" }, Row(lv, 0));
                 Assert.Equal(new[] { "00:00:04", "00:00:20", "00:00:12", "00:00:00" }, Row(lv, 1));
-                Assert.Equal(36, (int)Field(Get<CorrelationChart>(form, "correlationChart"), "numData"));
+                Assert.Equal(36, (int)TestEnv.Field<object>(Get<CorrelationChart>(form, "correlationChart"), "numData"));
                 Assert.Equal("CPV 1.60m/s  AEPF 125N", Get<Label>(form, "lblLines").Text);
 
                 // At 1 rpm the force line is 200 W over 0.018 m/s: every sample is quadrant IV.
@@ -171,7 +166,7 @@ namespace MorePower.Tests
             {
                 form.Show();
 
-                Assert.Equal(0, (int)Field(Get<CorrelationChart>(form, "correlationChart"), "numData"));
+                Assert.Equal(0, (int)TestEnv.Field<object>(Get<CorrelationChart>(form, "correlationChart"), "numData"));
                 Assert.Equal(new[] { "---.-", "---.-", "---.-", "---.-" }, Row(Get<ListView>(form, "lvQuadrant"), 0));
             }
         }

@@ -12,14 +12,9 @@ namespace MorePower.Tests
     /// </summary>
     public class InfoWindowsTests
     {
-        static T Get<T>(Form form, string name)
-        {
-            return (T)form.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(form);
-        }
-
         static string[][] Rows(Form form, string list)
         {
-            return Get<ListView>(form, list).Items.Cast<ListViewItem>()
+            return TestEnv.Field<ListView>(form, list).Items.Cast<ListViewItem>()
                 .Select(i => i.SubItems.Cast<ListViewItem.ListViewSubItem>().Select(s => s.Text).ToArray())
                 .ToArray();
         }
@@ -74,7 +69,7 @@ namespace MorePower.Tests
 
                 // MainForm reuses an open window by setting Ftp.
                 form.Ftp = 200;
-                Assert.Equal("FTP: 200W", Get<Label>(form, "lblFtp").Text);
+                Assert.Equal("FTP: 200W", TestEnv.Field<Label>(form, "lblFtp").Text);
                 Assert.Equal(new[] { "0 - 110W", "176 - 188W" }, Rows(form, "lvLevel").Select(r => r[2]).Where((s, i) => i == 0 || i == 7));
             }
         }
@@ -132,11 +127,11 @@ namespace MorePower.Tests
                     new[] { "2026/11", "1", "00:01:14", "0.6km", "15.4", "2.5", "206.5W", "", "" } },
                     Rows(form, "lvTotal"));
 
-                ScatterChart chart = Get<ScatterChart>(form, "scatterChart");
+                ScatterChart chart = TestEnv.Field<ScatterChart>(form, "scatterChart");
                 Assert.Equal(new[] { 110.0, 74.34 }, chart.GetSeries("時間").Data.Select(d => Math.Round(d.Y, 2)));
                 Assert.Equal(new[] { "26/10", "26/11" }, chart.GetSeries("時間").Data.Select(d => d.XLabel));
                 Assert.False(chart.GetSeries("ワット").Visible);
-                Get<CheckBox[]>(form, "chkSeries")[(int)ScatterChartVertType.Watt].Checked = true;
+                TestEnv.Field<CheckBox[]>(form, "chkSeries")[(int)ScatterChartVertType.Watt].Checked = true;
                 Assert.True(chart.GetSeries("ワット").Visible);
             }
         }
@@ -150,7 +145,7 @@ namespace MorePower.Tests
                 form.Show();
                 Assert.Empty(Rows(form, "lvTotal"));   // weekly totals wait for 集計
 
-                Get<Button>(form, "btnTotal").PerformClick();
+                TestEnv.Field<Button>(form, "btnTotal").PerformClick();
                 // weeks start on Sunday: 10/04, 10/11, 10/18 and 10/25 empty, 11/01 holds Monday 11/02
                 Assert.Equal(new[] { "1", "1", "0", "0", "1" }, Rows(form, "lvTotal").Select(r => r[1]));
                 Assert.StartsWith("2026/11/01", Rows(form, "lvTotal")[4][0]);

@@ -1,6 +1,9 @@
 using System;
 using System.IO;
+using System.Collections.Generic;
+using System.Linq;
 using System.Reflection;
+using System.Windows.Forms;
 using MorePower;
 using Xunit;
 
@@ -40,6 +43,58 @@ namespace MorePower.Tests
                 .GetField("instance", BindingFlags.NonPublic | BindingFlags.Static)
                 .SetValue(null, null);
             return MorePowerSetting.Instance;
+        }
+
+        /// <summary>A private instance field of a form or control.</summary>
+        public static T Field<T>(object o, string name)
+        {
+            return (T)o.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(o);
+        }
+
+        /// <summary>
+        /// Runs act on the dialog of type T once a caller's ShowDialog has put it on screen; a
+        /// Forms timer ticks inside the modal loop.
+        /// </summary>
+        public static void OnDialog<T>(Action<T> act) where T : Form
+        {
+            Timer timer = new Timer { Interval = 50 };
+            timer.Tick += (s, e) =>
+            {
+                T dlg = Application.OpenForms.OfType<T>().FirstOrDefault(f => f.Visible);
+                if (dlg == null) return;
+                timer.Stop();
+                timer.Dispose();
+                act(dlg);
+            };
+            timer.Start();
+        }
+    }
+
+    /// <summary>
+    /// A MessageBox runs a modal loop, which also runs this timer: every modal form it finds
+    /// (under Mono a MessageBox is one) is closed and its text kept.
+    /// </summary>
+    public sealed class MessageBoxCloser : IDisposable
+    {
+        public readonly List<string> Texts = new List<string>();
+        readonly Timer timer = new Timer { Interval = 50 };
+
+        public MessageBoxCloser()
+        {
+            timer.Tick += (s, e) => {
+                foreach (Form f in Application.OpenForms.Cast<Form>().Where(f => f.Modal).ToList())
+                {
+                    var text = f.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance);
+                    Texts.Add(text != null ? (string)text.GetValue(f) : f.Text);
+                    f.Close();
+                }
+            };
+            timer.Start();
+        }
+
+        public void Dispose()
+        {
+            timer.Dispose();
         }
     }
 
