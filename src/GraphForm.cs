@@ -57,7 +57,7 @@ namespace MorePower
             int invalidWatt = MorePowerSetting.Instance.Option.InvalidWatt;
             byte[] flag = new byte[data.NumPoints];
             for (int i = 0; i < data.NumPoints; i++) {
-                flag[i] = (byte)(data.Watt[i] >= invalidWatt ? 1 : 0);
+                flag[i] = (byte)(invalidWatt > 0 && data.Watt[i] >= invalidWatt ? 1 : 0);
             }
 
             // One series per channel the ride has; speed and altitude are always recorded.
