@@ -39,10 +39,15 @@ namespace MorePower.Tests
             string home = Path.Combine(Path.GetTempPath(), "morepower-tests-" + Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(home);
             Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", home);
+            ResetInstance();
+            return MorePowerSetting.Instance;
+        }
+
+        static void ResetInstance()
+        {
             typeof(MorePowerSetting)
                 .GetField("instance", BindingFlags.NonPublic | BindingFlags.Static)
                 .SetValue(null, null);
-            return MorePowerSetting.Instance;
         }
 
         /// <summary>A private instance field of a form or control.</summary>
@@ -67,6 +72,54 @@ namespace MorePower.Tests
                 act(dlg);
             };
             timer.Start();
+        }
+        /// <summary>
+        /// A user made in the current settings, as the user-creation command makes one.
+        /// </summary>
+        public static User AddUser(string name)
+        {
+            User user = new User(name);
+            Assert.True(MorePowerSetting.Instance.Users.Add(user));
+            return user;
+        }
+
+        /// <summary>
+        /// The main window, started as the program starts it: a new MorePowerSetting reads the
+        /// current settings folder (save what a test prepared first; take users from
+        /// MorePowerSetting.Instance afterwards).
+        /// </summary>
+        public static MainForm StartMainForm()
+        {
+            ResetInstance();
+            MainForm main = new MainForm();
+            main.Show();
+            Application.DoEvents();
+            return main;
+        }
+
+        /// <summary>
+        /// Imports a sample ride through MainForm.ImportFile, answering the ride information
+        /// dialog with OK (date, when given, and compression set in its controls). Returns the
+        /// stored ride, or null when nothing was added.
+        /// </summary>
+        public static SamplingData Import(MainForm main, User user, string fileName, bool compress, DateTime? date = null)
+        {
+            DateTime chosen = DateTime.MinValue;
+            OnDialog<DataInfoForm>(dlg =>
+            {
+                if (date.HasValue) Field<DateTimePicker>(dlg, "dtpDate").Value = date.Value;
+                CheckBox chk = Field<CheckBox>(dlg, "chkCompress");
+                if (chk.Enabled) chk.Checked = compress;
+                Field<Button>(dlg, "btnOk").PerformClick();
+                chosen = dlg.Date;
+            });
+            typeof(MainForm).GetMethod("ImportFile", BindingFlags.NonPublic | BindingFlags.Instance)
+                .Invoke(main, new object[] { user, Data(fileName) });
+            for (int i = 0; i < user.NumSamplingData; i++)
+            {
+                if (user.GetSamplingData(i).Date == chosen) return user.GetSamplingData(i);
+            }
+            return null;
         }
     }
 
