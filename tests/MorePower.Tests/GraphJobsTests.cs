@@ -1,0 +1,202 @@
+using System;
+using System.Linq;
+using System.Windows.Forms;
+using Xunit;
+
+namespace MorePower.Tests
+{
+    /// <summary>
+    /// The graph and the windows joined to it, followed from the main window on ride.tcx
+    /// (40 samples, laps 0-19 and 20-39; GPS, power, HR, cadence) and ride.csv (no GPS).
+    /// </summary>
+    [Collection("Settings")]
+    public class GraphJobsTests
+    {
+        /// <summary>A main window with one user whose ride has been imported through it.</summary>
+        static MainForm Start(string file, out User user, out SamplingData ride)
+        {
+            TestEnv.NewSettings();
+            TestEnv.AddUser("太郎");
+            Assert.True(MorePowerSetting.Instance.Save());
+            MainForm main = TestEnv.StartMainForm();
+            user = MorePowerSetting.Instance.Users.UserCollection.First();
+            ride = TestEnv.Import(main, user, file, true);
+            Assert.NotNull(ride);
+            return main;
+        }
+
+        static void Click(MainForm main, string menuItem)
+        {
+            TestEnv.Field<ToolStripMenuItem>(main, menuItem).PerformClick();
+            Application.DoEvents();
+        }
+
+        static T Child<T>(MainForm main) where T : Form
+        {
+            return Assert.Single(main.MdiChildren.OfType<T>());
+        }
+
+        static TimeSeriesChart Chart(GraphForm graph)
+        {
+            return TestEnv.Field<TimeSeriesChart>(graph, "chart");
+        }
+
+        /// <summary>The ride chosen in the data list, which the menus then act on.</summary>
+        static DataForm ChooseInDataList(MainForm main, SamplingData ride)
+        {
+            DataForm list = Child<DataForm>(main);
+            list.Activate();
+            foreach (ListViewItem item in TestEnv.Field<ListView>(list, "lvData").Items)
+            {
+                item.Selected = item.Tag == ride;
+            }
+            Application.DoEvents();
+            Assert.Same(ride, list.ActiveData);
+            return list;
+        }
+
+        [Fact]
+        public void GraphShowsTheRidesChannelsAndLaps()
+        {
+            MainForm main = Start("ride.tcx", out User user, out SamplingData ride);
+            main.ShowGraphForm(user, ride);
+
+            GraphForm graph = Child<GraphForm>(main);
+            Assert.Same(graph, main.ActiveMdiChild);
+            Assert.Equal("グラフ - 太郎 - " + SamplingData.FormatDate(ride.Date) + " ", graph.Text);
+            TimeSeriesChart chart = Chart(graph);
+            Assert.Equal(40, chart.NumPoints);
+            Assert.Equal(2, chart.NumLaps);
+            foreach (var type in new[] { TimeSeriesDataType.Watt, TimeSeriesDataType.Hr, TimeSeriesDataType.Cadence,
+                TimeSeriesDataType.Speed, TimeSeriesDataType.Altitude })
+            {
+                Assert.NotNull(chart.GetSeriesData(type));
+            }
+            Assert.Null(chart.GetSeriesData(TimeSeriesDataType.Torq));
+            // the window menu lists it
+            Assert.Contains(TestEnv.Field<ToolStripMenuItem>(main, "menuItemWindow").DropDownItems
+                .Cast<ToolStripItem>(), i => i.Tag == graph);
+            main.Dispose();
+        }
+
+        [Fact]
+        public void GraphCursorReachesTheGearEstimationOfTheSameRide()
+        {
+            MainForm main = Start("ride.tcx", out User user, out SamplingData ride);
+            main.ShowGraphForm(user, ride);
+            GraphForm graph = Child<GraphForm>(main);
+
+            // 表示 → ギア推定 on the graph's ride, answered through GearSpecForm's OK
+            TestEnv.OnDialog<GearSpecForm>(dlg =>
+            {
+                TestEnv.Field<ComboBox>(dlg, "cmbCrank").SelectedItem = "50-34";
+                TestEnv.Field<ComboBox>(dlg, "cmbCassette").SelectedItem = "SHIMANO 11S 11-25";
+                TestEnv.Field<Button>(dlg, "btnOk").PerformClick();
+            });
+            Click(main, "menuItemViewGear");
+            GearEstimationForm gear = Child<GearEstimationForm>(main);
+            Assert.Same(ride, gear.Data);
+            Assert.Equal("クランク: 50-34   スプロケット: SHIMANO 11S 11-25", TestEnv.Field<Label>(gear, "lblGear").Text);
+            ListView rows = TestEnv.Field<ListView>(gear, "lvData");
+            Assert.Equal(40, rows.Items.Count);
+            Assert.Equal("50-34", MorePowerSetting.Instance.Option.Crank);
+
+            // the cursor moved in the graph selects the same sample in the estimation list
+            Chart(graph).SelectedIndex = 17;
+            Assert.Equal(new[] { 17 }, rows.SelectedIndices.Cast<int>());
+            Assert.StartsWith("カーソル: " + SamplingData.FormatTime(ride.Time[17]), TestEnv.Field<Label>(graph, "lblCursor").Text);
+            main.Dispose();
+        }
+
+        [Fact]
+        public void LapOrSegmentFromTheLapWindowSetsTheGraphsRange()
+        {
+            MainForm main = Start("ride.tcx", out User user, out SamplingData ride);
+            ChooseInDataList(main, ride);
+            Click(main, "menuItemViewLap");
+            LapForm laps = Child<LapForm>(main);
+            ListView lvLap = TestEnv.Field<ListView>(laps, "lvLap");
+            Assert.Equal(2, lvLap.Items.Count);
+
+            // ツール → グラフの区間に設定 with the second lap selected opens the graph on its range
+            lvLap.Items[1].Selected = true;
+            laps.Activate();
+            Click(main, "menuItemToolSelectRange");
+            GraphForm graph = Child<GraphForm>(main);
+            Assert.Equal(new[] { 20, 39 }, new[] { graph.SelectedStartIndex, graph.SelectedEndIndex });
+
+            // a segment chosen on the second tab goes to the graph already open
+            TestEnv.Field<TabControl>(laps, "tabControl").SelectedIndex = 1;
+            ListView lvTrack = TestEnv.Field<ListView>(laps, "lvTrack");
+            lvTrack.Items[0].Selected = true;
+            TrackInfo track = (TrackInfo)lvTrack.Items[0].Tag;
+            main.SelectGraphRange(laps);
+            Assert.Same(graph, Child<GraphForm>(main));
+            Assert.Equal(new[] { track.Start, track.End }, new[] { graph.SelectedStartIndex, graph.SelectedEndIndex });
+            main.Dispose();
+        }
+
+        /// <summary>A range chosen in the graph as a user does: cursor, then 始点 and 終点.</summary>
+        static GraphForm GraphWithRange(MainForm main, User user, SamplingData ride, int start, int end)
+        {
+            main.ShowGraphForm(user, ride);
+            GraphForm graph = Child<GraphForm>(main);
+            Chart(graph).SelectedIndex = start;
+            TestEnv.Field<ToolStripButton>(graph, "btnSelectStart").PerformClick();
+            Chart(graph).SelectedIndex = end;
+            TestEnv.Field<ToolStripButton>(graph, "btnSelectEnd").PerformClick();
+            return graph;
+        }
+
+        [Fact]
+        public void EachSelectedRangeCommandOpensItsWindowOnTheGraphsRange()
+        {
+            MainForm main = Start("ride.tcx", out User user, out SamplingData ride);
+            GraphForm graph = GraphWithRange(main, user, ride, 5, 25);
+            string range = string.Format("{0} - {1} ({2})", SamplingData.FormatTime(ride.Time[5]),
+                SamplingData.FormatTime(ride.Time[25]), SamplingData.FormatTime(ride.Time[25] - ride.Time[5]));
+
+            var commands = new (string, Type)[] {
+                ("menuItemViewSelectedDist", typeof(DistributionForm)),
+                ("menuItemViewSelectedHrDist", typeof(HrDistForm)),
+                ("menuItemViewSelectedCadenceDist", typeof(CadenceDistForm)),
+                ("menuItemViewSelectedMMPC", typeof(MMPCForm)),
+                ("menuItemViewSelectedMMPC2", typeof(MMPCForm2)),
+                ("menuItemViewSelectedQA", typeof(QuadrantAnalysisForm)),
+                ("menuItemViewSelectedCorrelation", typeof(CorrelationForm)),
+            };
+            // the mean-maximal power window asks whether to update the power profile: answered No
+            using (var boxes = new MessageBoxCloser())
+            foreach (var (item, type) in commands)
+            {
+                graph.Activate();
+                Application.DoEvents();
+                Assert.True(TestEnv.Field<ToolStripMenuItem>(main, item).Enabled, item);
+                Click(main, item);
+                Form window = Assert.Single(main.MdiChildren, f => f.GetType() == type);
+                Assert.Same(window, main.ActiveMdiChild);
+                ListViewItem info = TestEnv.Field<ListView>(window, "lvInfo").Items[0];
+                Assert.Equal(new[] { "区間データ", range }, new[] { info.Text, info.SubItems[1].Text });
+            }
+            main.Dispose();
+        }
+
+        [Fact]
+        public void SelectedRangeCommandWithoutAValidRangeIsRefused()
+        {
+            // A graph always holds a range (the whole ride at first); the lap window holds one
+            // only while a lap or segment is selected.
+            MainForm main = Start("ride.tcx", out User user, out SamplingData ride);
+            ChooseInDataList(main, ride);
+            Click(main, "menuItemViewLap");
+            Assert.Same(Child<LapForm>(main), main.ActiveMdiChild);
+            using (var boxes = new MessageBoxCloser())
+            {
+                Click(main, "menuItemViewSelectedDist");
+                Assert.Equal(new[] { "有効なデータ範囲が選択されていません" }, boxes.Texts);
+            }
+            Assert.Empty(main.MdiChildren.OfType<DistributionForm>());
+            main.Dispose();
+        }
+    }
+}
