@@ -198,5 +198,73 @@ namespace MorePower.Tests
             Assert.Empty(main.MdiChildren.OfType<DistributionForm>());
             main.Dispose();
         }
+
+        [Fact]
+        public void GearRatioTableShowsRatiosAndHighlightsTheChosenGears()
+        {
+            TestEnv.NewSettings();
+            MainForm main = TestEnv.StartMainForm();
+            Click(main, "menuItemToolGearRatio");
+            GearRatioForm table = Child<GearRatioForm>(main);
+            ListView lv = TestEnv.Field<ListView>(table, "lvRatio");
+            // rows 11-36 teeth, columns 56 … 34: 25 teeth is row 14, 50 the 6th chainring
+            Assert.Equal(26, lv.Items.Count);
+            Assert.Equal(new[] { "25", "2.00" }, new[] { lv.Items[14].Text, lv.Items[14].SubItems[6].Text });
+            // 50-34 on a 12-23: 50×23 is highlighted, 50×25 and 53×23 are not
+            Assert.Equal(System.Drawing.Color.Cyan, lv.Items[12].SubItems[6].BackColor);
+            Assert.Equal(System.Drawing.Color.White, lv.Items[14].SubItems[6].BackColor);
+            Assert.Equal(System.Drawing.Color.White, lv.Items[12].SubItems[4].BackColor);
+
+            // speed at 90 rpm on 2096 mm: 50/25 gives 22.6 km/h
+            TestEnv.Field<ComboBox>(table, "cmbMode").SelectedIndex = 1;
+            Assert.Equal("22.6", lv.Items[14].SubItems[6].Text);
+
+            // a second command raises the same window
+            Click(main, "menuItemToolGearRatio");
+            Assert.Same(table, Child<GearRatioForm>(main));
+            main.Dispose();
+        }
+
+        [Fact]
+        public void MapIsBuiltFromTheRidesPositions()
+        {
+            MainForm main = Start("ride.tcx", out User user, out SamplingData ride);
+            ChooseInDataList(main, ride);
+            Click(main, "menuItemViewGoogleMaps");
+            GoogleMapsForm map = Child<GoogleMapsForm>(main);
+            Assert.Equal("Google Maps - 太郎 - " + SamplingData.FormatDate(ride.Date) + " ", map.Text);
+
+            // Mono's WebBrowser drops the page, so read what the page is built from: the track
+            // line (start and end markers at its ends) and the bounds the map is fitted to.
+            var flags = System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance;
+            var line = (System.Collections.Generic.List<GpsPoint>)typeof(GoogleMapsForm).GetMethod("GetPolyPoint", flags)
+                .Invoke(map, new object[] { 2000, 1, 3 });
+            Assert.Equal(ride.Position, line);
+            GpsPoint sw = new GpsPoint(), ne = new GpsPoint();
+            GpsPoint centre = (GpsPoint)typeof(GoogleMapsForm).GetMethod("GetCenterPoint", flags).Invoke(map, new object[] { sw, ne });
+            Assert.Equal(ride.Position.Min(p => p.Latitude), sw.Latitude);
+            Assert.Equal(ride.Position.Max(p => p.Longitude), ne.Longitude);
+            Assert.Equal((sw.Latitude + ne.Latitude) / 2, centre.Latitude);
+
+            // with no page loaded the map leaves the graph's cursor alone
+            main.ShowGraphForm(user, ride);
+            Chart(Child<GraphForm>(main)).SelectedIndex = 3;
+            Assert.False(TestEnv.Field<CheckBox>(map, "chkCursorSync").Enabled);
+            main.Dispose();
+        }
+
+        [Fact]
+        public void MapOfARideWithoutGpsIsRefused()
+        {
+            MainForm main = Start("ride.csv", out User user, out SamplingData ride);
+            ChooseInDataList(main, ride);
+            using (var boxes = new MessageBoxCloser())
+            {
+                Click(main, "menuItemViewGoogleMaps");
+                Assert.Equal(new[] { "このデータにはGPS情報はありません" }, boxes.Texts);
+            }
+            Assert.Empty(main.MdiChildren.OfType<GoogleMapsForm>());
+            main.Dispose();
+        }
     }
 }
