@@ -848,6 +848,7 @@ namespace MorePower
             user.Weight = dlg.Weight;
             user.Fat = dlg.Fat;
             user.SetHrZone(dlg.HrZone);
+            user.SetPowerProfile(dlg.PowerProfiles);
 
             // The handler for the new user's data events is attached by users_UsersChanged when
             // the set reports the add, not here.
