@@ -186,6 +186,12 @@ namespace MorePower {
         }
 
         private void btnOk_Click(object sender, EventArgs e) {
+            // The boxes store their values as they validate; under Mono OK pressed by Enter
+            // validates nothing, so every box is validated here.
+            if (!this.ValidateChildren()) {
+                this.DialogResult = DialogResult.None;
+                return;
+            }
             // OK reads the zones here because the zone handler only checks and stores nothing.
             // Text that does not parse throws at this point.
             hrZone[0] = int.Parse(txtHrZone1.Text);
