@@ -262,9 +262,10 @@ namespace MorePower
 
             // The dialog is seeded from the parsed date and the user's current values. FTP, weight
             // and fat are then stored on the ride itself, so later changes to the user do not
-            // alter rides already imported.
+            // alter rides already imported. A PowerAgent CSV holds no date (Date stays MinValue,
+            // which the date picker refuses); the dialog then offers its own default, now.
             DataInfoForm dlg = new DataInfoForm(user, false);
-            dlg.Date = data.Date;
+            if (data.Date != DateTime.MinValue) dlg.Date = data.Date;
             dlg.DataName = "";
             dlg.Ftp = user.Ftp;
             dlg.Weight = user.Weight;
