@@ -362,6 +362,9 @@ namespace MorePower
             if (MdiChildren.Length == 1) {
                 menuItemWindowSeparator.Visible = false;
             }
+            // Under Mono a closed child raises no MdiChildActivate: the menus are set again here,
+            // or they keep acting on a deleted ride or user.
+            OnUIChanged();
         }
 
         private void menuItemFileExit_Click(object sender, EventArgs e)
