@@ -939,24 +939,26 @@ namespace MorePower
             if (activeUser == null)
                 return;
 
-            UserInfoForm dlg = new UserInfoForm(MorePowerSetting.Instance.Users, activeUser);
+            // Kept apart from activeUser, which closing the user's windows sets again.
+            User user = activeUser;
+            UserInfoForm dlg = new UserInfoForm(MorePowerSetting.Instance.Users, user);
             if (dlg.ShowDialog() != DialogResult.OK) {
                 return;
             }
 
-            activeUser.Ftp = dlg.Ftp;
-            activeUser.Weight = dlg.Weight;
-            activeUser.Fat = dlg.Fat;
-            activeUser.SetHrZone(dlg.HrZone);
-            activeUser.SetPowerProfile(dlg.PowerProfiles);
-            if (activeUser.Name != dlg.UserName) {
-                CloseUserWindow(activeUser);
-                if (!activeUser.RenameUser(dlg.UserName)) {
+            user.Ftp = dlg.Ftp;
+            user.Weight = dlg.Weight;
+            user.Fat = dlg.Fat;
+            user.SetHrZone(dlg.HrZone);
+            user.SetPowerProfile(dlg.PowerProfiles);
+            if (user.Name != dlg.UserName) {
+                CloseUserWindow(user);
+                if (!user.RenameUser(dlg.UserName)) {
                     MessageBox.Show("ユーザ名の変更に失敗しました", "ユーザ情報", MessageBoxButtons.OK, MessageBoxIcon.Warning, MessageBoxDefaultButton.Button1);
                 }
             }
 
-            MorePowerSetting.Instance.Users.OnUserModified(activeUser);
+            MorePowerSetting.Instance.Users.OnUserModified(user);
         }
 
         /// <summary>
