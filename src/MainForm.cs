@@ -388,7 +388,7 @@ namespace MorePower
                 UserForm child = childForm as UserForm;
                 if (child != null) {
                     child.WindowState = FormWindowState.Normal;
-                    child.BringToFront();
+                    child.Activate();
                     return;
                 }
             }
@@ -429,7 +429,9 @@ namespace MorePower
                 DataForm child = childForm as DataForm;
                 if (child != null && child.User == u) {
                     child.WindowState = FormWindowState.Normal;
-                    child.BringToFront();
+                    // Activate, not BringToFront: under Mono only Activate raises MdiChildActivate,
+                    // which points the menus at this user.
+                    child.Activate();
                     return;
                 }
             }
@@ -1443,7 +1445,7 @@ namespace MorePower
                 if (child != null && child.User == user) {
                     child.ActiveDate = date;
                     child.WindowState = FormWindowState.Normal;
-                    child.BringToFront();
+                    child.Activate();
                     return;
                 }
             }
