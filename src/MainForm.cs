@@ -1529,12 +1529,15 @@ namespace MorePower
         /// Tiles the children on a near-square grid. nx is the smallest column count whose square
         /// covers the child count, and ny is the row count rounded up. For 5 children, nx = 3
         /// (since 2*2 &lt; 5 &lt;= 3*3) and ny = 5/3 = 1, then 2 because 1*3 &lt; 5. That gives a
-        /// 3x2 grid with the last cell empty. With no children, nx stays 1, ny is 0 and the loop
-        /// body never runs.
+        /// 3x2 grid with the last cell empty. With no children there is nothing to tile (and ny
+        /// would be 0).
         /// </summary>
         private void menuItemWindowTile_Click(object sender, EventArgs e)
         {
             int nx, ny, dx, dy, w, h;
+
+            if (MdiChildren.Length == 0)
+                return;
 
             nx = 1;
             while (nx * nx < MdiChildren.Length) {
