@@ -348,8 +348,9 @@ namespace MorePower
 
         /// <summary>
         /// Drops the Window-menu entries whose Tag is the closed form, and hides the separator when
-        /// the child count is 1 at this point. Every child window is paired with one menu item
-        /// tagged with the form, so this runs from each child's FormClosed handler.
+        /// no window entry is left (MdiChildren may or may not still hold the closing form here).
+        /// Every child window is paired with one menu item tagged with the form, so this runs from
+        /// each child's FormClosed handler.
         /// </summary>
         private void RemoveFromWindowMenu(object obj)
         {
@@ -358,9 +359,7 @@ namespace MorePower
                     menuItemWindow.DropDownItems.RemoveAt(i);
                 }
             }
-            if (MdiChildren.Length == 1) {
-                menuItemWindowSeparator.Visible = false;
-            }
+            menuItemWindowSeparator.Visible = menuItemWindow.DropDownItems.Cast<ToolStripItem>().Any(item => item.Tag is Form);
         }
 
         private void menuItemFileExit_Click(object sender, EventArgs e)
