@@ -648,7 +648,7 @@ namespace MorePower {
             }
 
             // i is the starting row, and the scan stops when j wraps back around to it. With no
-            // selection, i is the last row and the scan starts at row 0.
+            // selection, i and j are both row 0, so every row is tested once.
             int i, j;
             if (this.lvData.SelectedItems.Count == 1) {
                 i = this.lvData.SelectedIndices[0];
@@ -657,7 +657,7 @@ namespace MorePower {
                     j = 0;
                 }
             } else {
-                i = this.lvData.Items.Count - 1;
+                i = 0;
                 j = 0;
             }
 
@@ -699,10 +699,10 @@ namespace MorePower {
                     j = this.lvData.Items.Count - 1;
                 }
             } else {
-                // The mirror of FindNextData: with no selection, i is row 0 and the scan starts at
-                // the last row.
-                i = 0;
-                j = this.lvData.Items.Count - 1;
+                // The mirror of FindNextData: with no selection, the scan starts and ends at the
+                // last row.
+                i = this.lvData.Items.Count - 1;
+                j = i;
             }
 
             for (;;) {
