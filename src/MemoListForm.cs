@@ -226,13 +226,13 @@ namespace MorePower {
 					nextPos = 0;
 			}
 			else {
-				// With no selection, startPos is the last index so that the scan begins at the top
-				// of the list.
-				startPos = lvMemo.Items.Count - 1;
+				// With no selection, the scan begins and ends at the top of the list, so every
+				// item is tested.
+				startPos = 0;
 				nextPos = 0;
 			}
 
-			while (nextPos != startPos) {
+			do {
 				// The match is a case-sensitive, culture-sensitive substring test against the note
 				// text.
 				if (((CalendarData)lvMemo.Items[nextPos].Tag).Memo.IndexOf(findString) >= 0) {
@@ -245,7 +245,7 @@ namespace MorePower {
 				nextPos++;
 				if (nextPos >= lvMemo.Items.Count)
 					nextPos = 0;
-			}
+			} while (nextPos != startPos);
 			MessageBox.Show("一致するデータが見つかりません", "検索", MessageBoxButtons.OK, MessageBoxIcon.Information);
 		}
 
@@ -268,13 +268,12 @@ namespace MorePower {
 					nextPos = lvMemo.Items.Count - 1;
 			}
 			else {
-				// With no selection, the scan starts at the bottom of the list and stops before
-				// index 0.
-				startPos = 0;
-				nextPos = lvMemo.Items.Count - 1;
+				// With no selection, the scan begins and ends at the bottom of the list.
+				startPos = lvMemo.Items.Count - 1;
+				nextPos = startPos;
 			}
 
-			while (nextPos != startPos) {
+			do {
 				if (((CalendarData)lvMemo.Items[nextPos].Tag).Memo.IndexOf(findString) >= 0) {
 					lvMemo.Focus();
 					lvMemo.Items[nextPos].Focused = true;
@@ -285,7 +284,7 @@ namespace MorePower {
 				nextPos--;
 				if (nextPos < 0)
 					nextPos = lvMemo.Items.Count - 1;
-			}
+			} while (nextPos != startPos);
 			MessageBox.Show("一致するデータが見つかりません", "検索", MessageBoxButtons.OK, MessageBoxIcon.Information);
 		}
 
