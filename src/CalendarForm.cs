@@ -561,8 +561,10 @@ namespace MorePower {
 			if (user.ImportCalendar(file, startDate, endDate)) {
 				MessageBox.Show("インポートが完了しました", "インポート",
 					MessageBoxButtons.OK, MessageBoxIcon.Information);
-				// Imported memos only appear after the displayed month's items are rebuilt.
+				// Imported memos only appear after the displayed month's items are rebuilt and the
+				// selected day's memo box is filled again.
 				ChangeCalendarDate();
+				SetActiveItemInfo();
 			} else {
 				MessageBox.Show("インポートに失敗しました", "インポート",
 					MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
