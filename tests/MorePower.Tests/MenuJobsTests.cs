@@ -40,7 +40,7 @@ namespace MorePower.Tests
             return Assert.Single(main.MdiChildren.OfType<T>());
         }
 
-        /// <summary>The Window menu's entries for open windows, as (text, window).</summary>
+        /// <summary>The Window menu's entries for open windows (each tagged with its window).</summary>
         static ToolStripItem[] WindowItems(MainForm main)
         {
             return TestEnv.Field<ToolStripMenuItem>(main, "menuItemWindow").DropDownItems
@@ -469,35 +469,35 @@ namespace MorePower.Tests
             File.Delete(file);
             main.Dispose();
         }
-    }
 
-    /// <summary>
-    /// Closes every message box shown while it lives and keeps its text; other dialogs are left
-    /// to the test.
-    /// </summary>
-    sealed class MessageBoxes : IDisposable
-    {
-        public readonly List<string> Texts = new List<string>();
-        readonly Timer timer = new Timer { Interval = 50 };
-
-        public MessageBoxes()
+        /// <summary>
+        /// Closes every message box shown while it lives and keeps its text; other dialogs are left
+        /// to the test.
+        /// </summary>
+        sealed class MessageBoxes : IDisposable
         {
-            timer.Tick += (s, e) =>
+            public readonly List<string> Texts = new List<string>();
+            readonly Timer timer = new Timer { Interval = 50 };
+
+            public MessageBoxes()
             {
-                foreach (Form f in Application.OpenForms.Cast<Form>().Where(f => f.Visible).ToList())
+                timer.Tick += (s, e) =>
                 {
-                    FieldInfo text = f.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance);
-                    if (text == null) continue;
-                    Texts.Add((string)text.GetValue(f));
-                    f.Close();
-                }
-            };
-            timer.Start();
-        }
+                    foreach (Form f in Application.OpenForms.Cast<Form>().Where(f => f.Visible).ToList())
+                    {
+                        FieldInfo text = f.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance);
+                        if (text == null) continue;
+                        Texts.Add((string)text.GetValue(f));
+                        f.Close();
+                    }
+                };
+                timer.Start();
+            }
 
-        public void Dispose()
-        {
-            timer.Dispose();
+            public void Dispose()
+            {
+                timer.Dispose();
+            }
         }
     }
 }
