@@ -98,7 +98,8 @@ namespace MorePower
 
         private void DataInfoForm_Load(object sender, EventArgs e)
         {
-            this.dtpDate.Value = date;
+            // A PowerAgent CSV holds no date, and the picker refuses DateTime's default: such a ride starts at now.
+            this.dtpDate.Value = (date < this.dtpDate.MinDate) ? DateTime.Now : date;
             this.dtpDate.Enabled = !edit;
 
             // The most recent distinct names, newest first.
