@@ -74,7 +74,7 @@ namespace MorePower.Tests
             TestEnv.AddUser("太郎");
             Assert.True(MorePowerSetting.Instance.Save());
             MainForm main = TestEnv.StartMainForm();
-            MorePowerSetting.Instance.Users.Add(new User("花子"));
+            TestEnv.AddUser("花子");
 
             Click(main, "menuItemViewUser");
             UserForm form = Opened<UserForm>(main, "ユーザ一覧");
@@ -147,7 +147,6 @@ namespace MorePower.Tests
             Assert.Equal(new[] { "1分", "5.50W/kg", "330.0W" }, row.SubItems.Cast<ListViewItem.ListViewSubItem>().Select(s => s.Text).ToArray());
             main.Dispose();
         }
-    
 
         static string[] Info(Form form)
         {
@@ -288,33 +287,33 @@ namespace MorePower.Tests
             Opened<DistributionForm>(main, RideTitle("パワー分布", ride));
             main.Dispose();
         }
-    }
 
-    /// <summary>
-    /// Like MessageBoxCloser, but each modal box is ended with the given answer.
-    /// </summary>
-    sealed class MessageBoxAnswer : IDisposable
-    {
-        public readonly System.Collections.Generic.List<string> Texts = new System.Collections.Generic.List<string>();
-        readonly Timer timer = new Timer { Interval = 50 };
-
-        public MessageBoxAnswer(DialogResult answer)
+        /// <summary>
+        /// Like MessageBoxCloser, but each modal box is ended with the given answer.
+        /// </summary>
+        private sealed class MessageBoxAnswer : IDisposable
         {
-            timer.Tick += (s, e) =>
+            public readonly System.Collections.Generic.List<string> Texts = new System.Collections.Generic.List<string>();
+            readonly Timer timer = new Timer { Interval = 50 };
+
+            public MessageBoxAnswer(DialogResult answer)
             {
-                foreach (Form f in Application.OpenForms.Cast<Form>().Where(f => f.Modal).ToList())
+                timer.Tick += (s, e) =>
                 {
-                    FieldInfo text = f.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance);
-                    Texts.Add(text != null ? (string)text.GetValue(f) : f.Text);
-                    f.DialogResult = answer;
-                }
-            };
-            timer.Start();
-        }
+                    foreach (Form f in Application.OpenForms.Cast<Form>().Where(f => f.Modal).ToList())
+                    {
+                        FieldInfo text = f.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance);
+                        Texts.Add(text != null ? (string)text.GetValue(f) : f.Text);
+                        f.DialogResult = answer;
+                    }
+                };
+                timer.Start();
+            }
 
-        public void Dispose()
-        {
-            timer.Dispose();
+            public void Dispose()
+            {
+                timer.Dispose();
+            }
         }
     }
 }
