@@ -262,10 +262,9 @@ namespace MorePower
 
             // The dialog is seeded from the parsed date and the user's current values. FTP, weight
             // and fat are then stored on the ride itself, so later changes to the user do not
-            // alter rides already imported. A PowerAgent CSV holds no date (Date stays MinValue,
-            // which the date picker refuses); the dialog then offers its own default, now.
+            // alter rides already imported.
             DataInfoForm dlg = new DataInfoForm(user, false);
-            if (data.Date != DateTime.MinValue) dlg.Date = data.Date;
+            dlg.Date = data.Date;
             dlg.DataName = "";
             dlg.Ftp = user.Ftp;
             dlg.Weight = user.Weight;
@@ -349,8 +348,9 @@ namespace MorePower
 
         /// <summary>
         /// Drops the Window-menu entries whose Tag is the closed form, and hides the separator when
-        /// the child count is 1 at this point. Every child window is paired with one menu item
-        /// tagged with the form, so this runs from each child's FormClosed handler.
+        /// no window entry is left (MdiChildren may or may not still hold the closing form here).
+        /// Every child window is paired with one menu item tagged with the form, so this runs from
+        /// each child's FormClosed handler.
         /// </summary>
         private void RemoveFromWindowMenu(object obj)
         {
@@ -359,9 +359,7 @@ namespace MorePower
                     menuItemWindow.DropDownItems.RemoveAt(i);
                 }
             }
-            if (MdiChildren.Length == 1) {
-                menuItemWindowSeparator.Visible = false;
-            }
+            menuItemWindowSeparator.Visible = menuItemWindow.DropDownItems.Cast<ToolStripItem>().Any(item => item.Tag is Form);
             // Under Mono a closed child raises no MdiChildActivate: the menus are set again here,
             // or they keep acting on a deleted ride or user.
             OnUIChanged();
@@ -1538,12 +1536,15 @@ namespace MorePower
         /// Tiles the children on a near-square grid. nx is the smallest column count whose square
         /// covers the child count, and ny is the row count rounded up. For 5 children, nx = 3
         /// (since 2*2 &lt; 5 &lt;= 3*3) and ny = 5/3 = 1, then 2 because 1*3 &lt; 5. That gives a
-        /// 3x2 grid with the last cell empty. With no children, nx stays 1, ny is 0 and the loop
-        /// body never runs.
+        /// 3x2 grid with the last cell empty. With no children there is nothing to tile (and ny
+        /// would be 0).
         /// </summary>
         private void menuItemWindowTile_Click(object sender, EventArgs e)
         {
             int nx, ny, dx, dy, w, h;
+
+            if (MdiChildren.Length == 0)
+                return;
 
             nx = 1;
             while (nx * nx < MdiChildren.Length) {
