@@ -348,8 +348,9 @@ namespace MorePower
 
         /// <summary>
         /// Drops the Window-menu entries whose Tag is the closed form, and hides the separator when
-        /// the child count is 1 at this point. Every child window is paired with one menu item
-        /// tagged with the form, so this runs from each child's FormClosed handler.
+        /// no window entry is left (MdiChildren may or may not still hold the closing form here).
+        /// Every child window is paired with one menu item tagged with the form, so this runs from
+        /// each child's FormClosed handler.
         /// </summary>
         private void RemoveFromWindowMenu(object obj)
         {
@@ -358,9 +359,10 @@ namespace MorePower
                     menuItemWindow.DropDownItems.RemoveAt(i);
                 }
             }
-            if (MdiChildren.Length == 1) {
-                menuItemWindowSeparator.Visible = false;
-            }
+            menuItemWindowSeparator.Visible = menuItemWindow.DropDownItems.Cast<ToolStripItem>().Any(item => item.Tag is Form);
+            // Under Mono a closed child raises no MdiChildActivate: the menus are set again here,
+            // or they keep acting on a deleted ride or user.
+            OnUIChanged();
         }
 
         private void menuItemFileExit_Click(object sender, EventArgs e)
@@ -384,7 +386,7 @@ namespace MorePower
                 UserForm child = childForm as UserForm;
                 if (child != null) {
                     child.WindowState = FormWindowState.Normal;
-                    child.BringToFront();
+                    child.Activate();
                     return;
                 }
             }
@@ -425,7 +427,9 @@ namespace MorePower
                 DataForm child = childForm as DataForm;
                 if (child != null && child.User == u) {
                     child.WindowState = FormWindowState.Normal;
-                    child.BringToFront();
+                    // Activate, not BringToFront: under Mono only Activate raises MdiChildActivate,
+                    // which points the menus at this user.
+                    child.Activate();
                     return;
                 }
             }
@@ -848,6 +852,7 @@ namespace MorePower
             user.Weight = dlg.Weight;
             user.Fat = dlg.Fat;
             user.SetHrZone(dlg.HrZone);
+            user.SetPowerProfile(dlg.PowerProfiles);
 
             // The handler for the new user's data events is attached by users_UsersChanged when
             // the set reports the add, not here.
@@ -934,24 +939,26 @@ namespace MorePower
             if (activeUser == null)
                 return;
 
-            UserInfoForm dlg = new UserInfoForm(MorePowerSetting.Instance.Users, activeUser);
+            // Kept apart from activeUser, which closing the user's windows sets again.
+            User user = activeUser;
+            UserInfoForm dlg = new UserInfoForm(MorePowerSetting.Instance.Users, user);
             if (dlg.ShowDialog() != DialogResult.OK) {
                 return;
             }
 
-            activeUser.Ftp = dlg.Ftp;
-            activeUser.Weight = dlg.Weight;
-            activeUser.Fat = dlg.Fat;
-            activeUser.SetHrZone(dlg.HrZone);
-            activeUser.SetPowerProfile(dlg.PowerProfiles);
-            if (activeUser.Name != dlg.UserName) {
-                CloseUserWindow(activeUser);
-                if (!activeUser.RenameUser(dlg.UserName)) {
+            user.Ftp = dlg.Ftp;
+            user.Weight = dlg.Weight;
+            user.Fat = dlg.Fat;
+            user.SetHrZone(dlg.HrZone);
+            user.SetPowerProfile(dlg.PowerProfiles);
+            if (user.Name != dlg.UserName) {
+                CloseUserWindow(user);
+                if (!user.RenameUser(dlg.UserName)) {
                     MessageBox.Show("ユーザ名の変更に失敗しました", "ユーザ情報", MessageBoxButtons.OK, MessageBoxIcon.Warning, MessageBoxDefaultButton.Button1);
                 }
             }
 
-            MorePowerSetting.Instance.Users.OnUserModified(activeUser);
+            MorePowerSetting.Instance.Users.OnUserModified(user);
         }
 
         /// <summary>
@@ -1436,7 +1443,7 @@ namespace MorePower
                 if (child != null && child.User == user) {
                     child.ActiveDate = date;
                     child.WindowState = FormWindowState.Normal;
-                    child.BringToFront();
+                    child.Activate();
                     return;
                 }
             }
@@ -1529,12 +1536,15 @@ namespace MorePower
         /// Tiles the children on a near-square grid. nx is the smallest column count whose square
         /// covers the child count, and ny is the row count rounded up. For 5 children, nx = 3
         /// (since 2*2 &lt; 5 &lt;= 3*3) and ny = 5/3 = 1, then 2 because 1*3 &lt; 5. That gives a
-        /// 3x2 grid with the last cell empty. With no children, nx stays 1, ny is 0 and the loop
-        /// body never runs.
+        /// 3x2 grid with the last cell empty. With no children there is nothing to tile (and ny
+        /// would be 0).
         /// </summary>
         private void menuItemWindowTile_Click(object sender, EventArgs e)
         {
             int nx, ny, dx, dy, w, h;
+
+            if (MdiChildren.Length == 0)
+                return;
 
             nx = 1;
             while (nx * nx < MdiChildren.Length) {
