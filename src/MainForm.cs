@@ -1860,7 +1860,9 @@ namespace MorePower
                 GearRatioForm child = childForm as GearRatioForm;
                 if (child != null) {
                     child.WindowState = FormWindowState.Normal;
-                    child.BringToFront();
+                    // Activate, not BringToFront: under Mono only Activate raises MdiChildActivate,
+                    // which sets the menus for this window.
+                    child.Activate();
                     return;
                 }
             }
