@@ -202,8 +202,8 @@ namespace MorePower.Tests
         [Fact]
         public void GearRatioTableShowsRatiosAndHighlightsTheChosenGears()
         {
-            TestEnv.NewSettings();
-            MainForm main = TestEnv.StartMainForm();
+            MainForm main = Start("ride.tcx", out User user, out SamplingData ride);
+            main.ShowGraphForm(user, ride);
             Click(main, "menuItemToolGearRatio");
             GearRatioForm table = Child<GearRatioForm>(main);
             ListView lv = TestEnv.Field<ListView>(table, "lvRatio");
@@ -219,9 +219,13 @@ namespace MorePower.Tests
             TestEnv.Field<ComboBox>(table, "cmbMode").SelectedIndex = 1;
             Assert.Equal("22.6", lv.Items[14].SubItems[6].Text);
 
-            // a second command raises the same window
+            // a second command, from the graph, raises the same window and the menus follow it
+            Child<GraphForm>(main).Activate();
+            Assert.True(TestEnv.Field<ToolStripMenuItem>(main, "menuItemToolSelectRange").Enabled);
             Click(main, "menuItemToolGearRatio");
             Assert.Same(table, Child<GearRatioForm>(main));
+            Assert.Same(table, main.ActiveMdiChild);
+            Assert.False(TestEnv.Field<ToolStripMenuItem>(main, "menuItemToolSelectRange").Enabled);
             main.Dispose();
         }
 
