@@ -105,6 +105,9 @@ namespace MorePower.Tests
             Chart(graph).SelectedIndex = 17;
             Assert.Equal(new[] { 17 }, rows.SelectedIndices.Cast<int>());
             Assert.StartsWith("カーソル: " + SamplingData.FormatTime(ride.Time[17]), TestEnv.Field<Label>(graph, "lblCursor").Text);
+            // and a row chosen in the list moves the graph's cursor
+            rows.Items[30].Selected = true;
+            Assert.Equal(30, Chart(graph).SelectedIndex);
             main.Dispose();
         }
 
