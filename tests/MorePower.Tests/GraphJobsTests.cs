@@ -73,6 +73,9 @@ namespace MorePower.Tests
                 Assert.NotNull(chart.GetSeriesData(type));
             }
             Assert.Null(chart.GetSeriesData(TimeSeriesDataType.Torq));
+            Assert.Equal(ride.Hr.Select(v => (double)v), chart.GetSeriesData(TimeSeriesDataType.Hr).Data);
+            // it opens with the whole ride as its range
+            Assert.Equal(new[] { 0, 39 }, new[] { graph.SelectedStartIndex, graph.SelectedEndIndex });
             // the window menu lists it
             Assert.Contains(TestEnv.Field<ToolStripMenuItem>(main, "menuItemWindow").DropDownItems
                 .Cast<ToolStripItem>(), i => i.Tag == graph);
