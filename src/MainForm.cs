@@ -1754,7 +1754,7 @@ namespace MorePower
                 if (child != null) {
                     child.Ftp = ftp;
                     child.WindowState = FormWindowState.Normal;
-                    child.BringToFront();
+                    child.Activate();
                     return;
                 }
             }
@@ -1937,7 +1937,7 @@ namespace MorePower
                 HelpForm child = childForm as HelpForm;
                 if (child != null) {
                     child.WindowState = FormWindowState.Normal;
-                    child.BringToFront();
+                    child.Activate();
                     return;
                 }
             }
