@@ -15,11 +15,6 @@ public class DialogFormsTests
 {
     static readonly DateTime RideDate = new DateTime(2020, 5, 10, 9, 30, 15);
 
-    static void Click(Form form, string button)
-    {
-        TestEnv.Field<Button>(form, button).PerformClick();
-    }
-
     static User UserWithRide()
     {
         var user = new User("dialogs");
@@ -37,13 +32,13 @@ public class DialogFormsTests
             form.Ftp = 200;
             form.Weight = 60;
             form.Show();
-            Click(form, "btnOk");
+            TestEnv.Click(form, "btnOk");
             Assert.Equal(DialogResult.None, form.DialogResult);
             Assert.Equal(new[] { "同じ日時のデータが既に存在しています" }, boxes.Texts);
 
             // On import the date can be moved to a free one, and OK takes it.
             TestEnv.Field<DateTimePicker>(form, "dtpDate").Value = RideDate.AddSeconds(1);
-            Click(form, "btnOk");
+            TestEnv.Click(form, "btnOk");
             Assert.Equal(DialogResult.OK, form.DialogResult);
             Assert.Equal(RideDate.AddSeconds(1), form.Date);
             Assert.Single(boxes.Texts);
@@ -61,7 +56,7 @@ public class DialogFormsTests
             form.Weight = 60;
             form.Show();
             TestEnv.Field<TextBox>(form, "txtFtp").Text = "0";
-            Click(form, "btnOk");
+            TestEnv.Click(form, "btnOk");
             Assert.Equal(DialogResult.None, form.DialogResult);
             Assert.Equal(new[] { "FTPが無効な値です" }, boxes.Texts);
             Assert.Equal(200, form.Ftp);
@@ -92,7 +87,7 @@ public class DialogFormsTests
             TestEnv.Field<TextBox>(form, "txtFtp").Text = "250";
             TestEnv.Field<TextBox>(form, "txtWeight").Text = "61.5";
             TestEnv.Field<TextBox>(form, "txtFat").Text = "";
-            Click(form, "btnOk");
+            TestEnv.Click(form, "btnOk");
 
             Assert.Empty(boxes.Texts);
             Assert.Equal(DialogResult.OK, form.DialogResult);
@@ -117,14 +112,14 @@ public class DialogFormsTests
             form.Show();
             Assert.Equal("エクスポート", form.Text);
             TestEnv.Field<DateTimePicker>(form, "dtpStart").Value = new DateTime(2020, 4, 1);
-            Click(form, "btnOk");
+            TestEnv.Click(form, "btnOk");
             Assert.Equal(DialogResult.None, form.DialogResult);
             Assert.Equal(new[] { "開始日が終了日より後になっています" }, boxes.Texts);
             Assert.Equal(new DateTime(2020, 3, 1), form.StartDate);
 
             // A one-day range is allowed.
             TestEnv.Field<DateTimePicker>(form, "dtpEnd").Value = new DateTime(2020, 4, 1);
-            Click(form, "btnOk");
+            TestEnv.Click(form, "btnOk");
             Assert.Equal(DialogResult.OK, form.DialogResult);
             Assert.Equal(new DateTime(2020, 4, 1), form.StartDate);
             Assert.Equal(new DateTime(2020, 4, 1), form.EndDate);
@@ -141,7 +136,7 @@ public class DialogFormsTests
             form.Show();
             Assert.Equal("ロング走", TestEnv.Field<TextBox>(form, "txtMemo").Text);
             TestEnv.Field<TextBox>(form, "txtMemo").Text = "";
-            Click(form, "btnCancel");
+            TestEnv.Click(form, "btnCancel");
         }
         Assert.Equal("ロング走", data.Memo);
         Assert.False(data.IsDirty);
@@ -155,7 +150,7 @@ public class DialogFormsTests
         {
             form.Show();
             TestEnv.Field<TextBox>(form, "txtMemo").Text = "";
-            Click(form, "btnOk");
+            TestEnv.Click(form, "btnOk");
             Assert.Equal(DialogResult.OK, form.DialogResult);
         }
         Assert.Equal("", data.Memo);
@@ -179,14 +174,14 @@ public class DialogFormsTests
             form.Show();
             TestEnv.Field<CheckBox>(form, "chkUseCalendarAsDataList").Checked = true;
             TestEnv.Field<TextBox>(form, "txtInvalidWatt").Text = "0";
-            Click(form, "btnOk");
+            TestEnv.Click(form, "btnOk");
             Assert.Equal(DialogResult.None, form.DialogResult);
             Assert.Single(boxes.Texts);
             Assert.Equal(2000, form.Option.InvalidWatt);
             Assert.False(form.Option.UseCalendarAsDataList);
 
             TestEnv.Field<TextBox>(form, "txtInvalidWatt").Text = "1500";
-            Click(form, "btnOk");
+            TestEnv.Click(form, "btnOk");
             Assert.Equal(DialogResult.OK, form.DialogResult);
             Assert.Equal(1500, form.Option.InvalidWatt);
             Assert.True(form.Option.UseCalendarAsDataList);
@@ -204,7 +199,7 @@ public class DialogFormsTests
             Assert.Equal("", TestEnv.Field<TextBox>(form, "txtFind").Text);
             TestEnv.Field<TextBox>(form, "txtFind").Text = "坂";
             TestEnv.Field<RadioButton>(form, "optPrev").Checked = true;
-            Click(form, "btnOk");
+            TestEnv.Click(form, "btnOk");
             Assert.Equal("坂", form.FindString);
             Assert.False(form.NextDir);
         }
@@ -227,7 +222,7 @@ public class DialogFormsTests
             TestEnv.Field<NumericUpDown>(form, "nudWatt").Value = 3;
             TestEnv.Field<ComboBox>(form, "cmbHorz").SelectedIndex = (int)HorzScaleType.Distance;
             TestEnv.Field<ComboBox>(form, "cmbVert").SelectedIndex = (int)VertScaleType.Aepf;
-            Click(form, "btnOk");
+            TestEnv.Click(form, "btnOk");
 
             Assert.False(form.HrVisible);
             Assert.True(form.WattVisible);

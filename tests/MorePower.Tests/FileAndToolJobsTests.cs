@@ -13,12 +13,6 @@ namespace MorePower.Tests
     [Collection("Settings")]
     public class FileAndToolJobsTests
     {
-        static void Click(Form form, string item)
-        {
-            TestEnv.Field<ToolStripItem>(form, item).PerformClick();
-            Application.DoEvents();
-        }
-
         static void Call(object o, string method, params object[] args)
         {
             o.GetType().GetMethod(method, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(o, args);
@@ -66,46 +60,12 @@ namespace MorePower.Tests
             return MorePowerSetting.Instance.Users.GetUser(name);
         }
 
-        /// <summary>A main window started on the given users, saved in a fresh settings folder.</summary>
-        static MainForm StartWith(params string[] users)
-        {
-            TestEnv.NewSettings();
-            foreach (string name in users) TestEnv.AddUser(name);
-            Assert.True(MorePowerSetting.Instance.Save());
-            return TestEnv.StartMainForm();
-        }
-
         /// <summary>Exits through the File menu, then starts again on what was saved.</summary>
         static MainForm Restart(MainForm main)
         {
-            Click(main, "menuItemFileExit");
+            TestEnv.Click(main, "menuItemFileExit");
             Assert.True(main.IsDisposed);
             return TestEnv.StartMainForm();
-        }
-
-        /// <summary>
-        /// Answers every MessageBox shown while it lives with the given button, as the user
-        /// pressing it.
-        /// </summary>
-        sealed class BoxAnswer : IDisposable
-        {
-            readonly Timer timer = new Timer { Interval = 50 };
-
-            public BoxAnswer(DialogResult answer)
-            {
-                timer.Tick += (s, e) => {
-                    foreach (Form f in Application.OpenForms.Cast<Form>().Where(f => f.Modal).ToList())
-                    {
-                        f.DialogResult = answer;
-                    }
-                };
-                timer.Start();
-            }
-
-            public void Dispose()
-            {
-                timer.Dispose();
-            }
         }
 
         [Fact]
@@ -114,7 +74,7 @@ namespace MorePower.Tests
             TestEnv.NewSettings();
             MainForm main = TestEnv.StartMainForm();
             AnswerUserInfo("太郎", "250", "65.5", "12.5", "11.5");
-            Click(main, "menuItemFileAddUser");
+            TestEnv.Click(main, "menuItemFileAddUser");
 
             User user = Reloaded("太郎");
             Assert.Equal(250, user.Ftp);
@@ -130,7 +90,7 @@ namespace MorePower.Tests
         [Fact]
         public void ImportStoresTcxFitAndCsvCompressedOrNotAndTheDataListShowsThem()
         {
-            MainForm main = StartWith("太郎");
+            MainForm main = TestEnv.StartWith("太郎");
             User user = Reloaded("太郎");
             SamplingData tcx = TestEnv.Import(main, user, "ride.tcx", true);
             SamplingData fit = TestEnv.Import(main, user, "ride.fit", true);
@@ -160,7 +120,7 @@ namespace MorePower.Tests
         [Fact]
         public void ImportFromTheGarminEdge500StoresTheChosenActivity()
         {
-            MainForm main = StartWith("太郎");
+            MainForm main = TestEnv.StartWith("太郎");
             User user = Reloaded("太郎");
             string root = TestEnv.Data("stubs/garmin-edge-500");
             TestEnv.OnDialog<GarminDeviceForm>(dlg =>
@@ -170,7 +130,7 @@ namespace MorePower.Tests
                 TestEnv.Field<Button>(dlg, "btnOk").PerformClick();
             });
             TestEnv.OnDialog<DataInfoForm>(dlg => TestEnv.Field<Button>(dlg, "btnOk").PerformClick());
-            Click(main, "menuItemFileImportFromDevice");
+            TestEnv.Click(main, "menuItemFileImportFromDevice");
 
             // The newest activity is chosen first.
             SamplingData data = (SamplingData)Assert.Single(DataList(main, user).Items.Cast<ListViewItem>()).Tag;
@@ -183,7 +143,7 @@ namespace MorePower.Tests
         [Fact]
         public void ExportWritesTheImportedFileBackCompressedOrNot()
         {
-            MainForm main = StartWith("太郎");
+            MainForm main = TestEnv.StartWith("太郎");
             User user = Reloaded("太郎");
             SamplingData tcx = TestEnv.Import(main, user, "ride.tcx", true);
             SamplingData csv = TestEnv.Import(main, user, "ride.csv", false, new DateTime(2026, 10, 10, 8, 0, 0));
@@ -208,7 +168,7 @@ namespace MorePower.Tests
         [Fact]
         public void ExitSavesSettingsOptionsAndCalendarsThatTheNextStartReads()
         {
-            MainForm main = StartWith("太郎");
+            MainForm main = TestEnv.StartWith("太郎");
             User user = Reloaded("太郎");
             SamplingData ride = TestEnv.Import(main, user, "ride.tcx", true);
             main.ShowCalendarForm(user, ride.Date);
@@ -232,14 +192,14 @@ namespace MorePower.Tests
         public void ChangeUserInfoSavesTheValuesAndARenameClosesTheUsersWindowsAndMovesItsFolder()
         {
             // The user list (selecting 太郎) stays open while 花子's windows close.
-            MainForm main = StartWith("太郎", "花子");
+            MainForm main = TestEnv.StartWith("太郎", "花子");
             User user = Reloaded("花子");
             SamplingData ride = TestEnv.Import(main, user, "ride.tcx", true);
             main.ShowGraphForm(user, ride);
             string oldFolder = user.DataFolder;
 
             AnswerUserInfo("春子", "280", "70", "", "12");
-            Click(main, "menuItemDataUserInfo");
+            TestEnv.Click(main, "menuItemDataUserInfo");
 
             Assert.IsType<UserForm>(Assert.Single(main.MdiChildren));
             Assert.False(Directory.Exists(oldFolder));
@@ -260,7 +220,7 @@ namespace MorePower.Tests
         [Fact]
         public void DeleteUserClosesItsWindowsAndRemovesItsFolder()
         {
-            MainForm main = StartWith("太郎", "花子");
+            MainForm main = TestEnv.StartWith("太郎", "花子");
             User user = Reloaded("太郎");
             SamplingData ride = TestEnv.Import(main, user, "ride.tcx", true);
             main.ShowGraphForm(user, ride);
@@ -268,9 +228,9 @@ namespace MorePower.Tests
             // As the user list does for a user whose data list is open: it is raised again.
             main.ShowDataForm(user);
 
-            using (new BoxAnswer(DialogResult.Yes))
+            using (new MessageBoxCloser(DialogResult.Yes))
             {
-                Click(main, "menuItemDataDeleteUser");
+                TestEnv.Click(main, "menuItemDataDeleteUser");
             }
 
             Assert.DoesNotContain(main.MdiChildren, f => f.GetType().GetProperty("User")?.GetValue(f) == user);
@@ -283,7 +243,7 @@ namespace MorePower.Tests
         [Fact]
         public void ChangeRideInfoSwitchesTheStoredFileBetweenCompressedAndPlain()
         {
-            MainForm main = StartWith("太郎");
+            MainForm main = TestEnv.StartWith("太郎");
             User user = Reloaded("太郎");
             SamplingData ride = TestEnv.Import(main, user, "ride.tcx", false);
             foreach (bool compress in new[] { true, false, true })
@@ -293,7 +253,7 @@ namespace MorePower.Tests
                     TestEnv.Field<CheckBox>(dlg, "chkCompress").Checked = compress;
                     TestEnv.Field<Button>(dlg, "btnOk").PerformClick();
                 });
-                Click(main, "menuItemDataInfo");
+                TestEnv.Click(main, "menuItemDataInfo");
                 Assert.Equal(compress, File.Exists(Stored(user, ride, true)));
                 Assert.Equal(!compress, File.Exists(Stored(user, ride, false)));
                 Assert.True(ride.LoadData());
@@ -309,15 +269,15 @@ namespace MorePower.Tests
         [Fact]
         public void DeleteRideClosesItsWindowsAndRemovesItsCompressedFile()
         {
-            MainForm main = StartWith("太郎", "花子");
+            MainForm main = TestEnv.StartWith("太郎", "花子");
             User user = Reloaded("太郎");
             SamplingData ride = TestEnv.Import(main, user, "ride.tcx", true);
             SamplingData kept = TestEnv.Import(main, user, "ride.csv", false, new DateTime(2026, 10, 10, 8, 0, 0));
             main.ShowGraphForm(user, ride);
 
-            using (new BoxAnswer(DialogResult.Yes))
+            using (new MessageBoxCloser(DialogResult.Yes))
             {
-                Click(main, "menuItemDataDelete");
+                TestEnv.Click(main, "menuItemDataDelete");
             }
 
             Assert.DoesNotContain(main.MdiChildren, f => f is GraphForm);
@@ -330,14 +290,14 @@ namespace MorePower.Tests
         [Fact]
         public void OptionsFromTheDialogAreSavedAtExitAndReadAtTheNextStart()
         {
-            MainForm main = StartWith("太郎");
+            MainForm main = TestEnv.StartWith("太郎");
             TestEnv.OnDialog<OptionForm>(dlg =>
             {
                 TestEnv.Field<CheckBox>(dlg, "chkUseCalendarAsDataList").Checked = true;
                 SetText(dlg, "txtInvalidWatt", "1500");
                 TestEnv.Field<Button>(dlg, "btnOk").PerformClick();
             });
-            Click(main, "menuItemToolOption");
+            TestEnv.Click(main, "menuItemToolOption");
 
             main = Restart(main);
             Assert.IsType<CalendarForm>(Assert.Single(main.MdiChildren));

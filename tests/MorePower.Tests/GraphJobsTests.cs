@@ -12,30 +12,6 @@ namespace MorePower.Tests
     [Collection("Settings")]
     public class GraphJobsTests
     {
-        /// <summary>A main window with one user whose ride has been imported through it.</summary>
-        static MainForm Start(string file, out User user, out SamplingData ride)
-        {
-            TestEnv.NewSettings();
-            TestEnv.AddUser("太郎");
-            Assert.True(MorePowerSetting.Instance.Save());
-            MainForm main = TestEnv.StartMainForm();
-            user = MorePowerSetting.Instance.Users.UserCollection.First();
-            ride = TestEnv.Import(main, user, file, true);
-            Assert.NotNull(ride);
-            return main;
-        }
-
-        static void Click(MainForm main, string menuItem)
-        {
-            TestEnv.Field<ToolStripMenuItem>(main, menuItem).PerformClick();
-            Application.DoEvents();
-        }
-
-        static T Child<T>(MainForm main) where T : Form
-        {
-            return Assert.Single(main.MdiChildren.OfType<T>());
-        }
-
         static TimeSeriesChart Chart(GraphForm graph)
         {
             return TestEnv.Field<TimeSeriesChart>(graph, "chart");
@@ -44,7 +20,7 @@ namespace MorePower.Tests
         /// <summary>The ride chosen in the data list, which the menus then act on.</summary>
         static DataForm ChooseInDataList(MainForm main, SamplingData ride)
         {
-            DataForm list = Child<DataForm>(main);
+            DataForm list = TestEnv.Child<DataForm>(main);
             list.Activate();
             foreach (ListViewItem item in TestEnv.Field<ListView>(list, "lvData").Items)
             {
@@ -58,10 +34,10 @@ namespace MorePower.Tests
         [Fact]
         public void GraphShowsTheRidesChannelsAndLaps()
         {
-            MainForm main = Start("ride.tcx", out User user, out SamplingData ride);
+            MainForm main = TestEnv.StartWithRide("ride.tcx", out User user, out SamplingData ride);
             main.ShowGraphForm(user, ride);
 
-            GraphForm graph = Child<GraphForm>(main);
+            GraphForm graph = TestEnv.Child<GraphForm>(main);
             Assert.Same(graph, main.ActiveMdiChild);
             Assert.Equal("グラフ - 太郎 - " + SamplingData.FormatDate(ride.Date) + " ", graph.Text);
             TimeSeriesChart chart = Chart(graph);
@@ -85,9 +61,9 @@ namespace MorePower.Tests
         [Fact]
         public void GraphCursorReachesTheGearEstimationOfTheSameRide()
         {
-            MainForm main = Start("ride.tcx", out User user, out SamplingData ride);
+            MainForm main = TestEnv.StartWithRide("ride.tcx", out User user, out SamplingData ride);
             main.ShowGraphForm(user, ride);
-            GraphForm graph = Child<GraphForm>(main);
+            GraphForm graph = TestEnv.Child<GraphForm>(main);
 
             // 表示 → ギア推定 on the graph's ride, answered through GearSpecForm's OK
             TestEnv.OnDialog<GearSpecForm>(dlg =>
@@ -96,8 +72,8 @@ namespace MorePower.Tests
                 TestEnv.Field<ComboBox>(dlg, "cmbCassette").SelectedItem = "SHIMANO 11S 11-25";
                 TestEnv.Field<Button>(dlg, "btnOk").PerformClick();
             });
-            Click(main, "menuItemViewGear");
-            GearEstimationForm gear = Child<GearEstimationForm>(main);
+            TestEnv.Click(main, "menuItemViewGear");
+            GearEstimationForm gear = TestEnv.Child<GearEstimationForm>(main);
             Assert.Same(ride, gear.Data);
             Assert.Equal("クランク: 50-34   スプロケット: SHIMANO 11S 11-25", TestEnv.Field<Label>(gear, "lblGear").Text);
             ListView rows = TestEnv.Field<ListView>(gear, "lvData");
@@ -117,18 +93,18 @@ namespace MorePower.Tests
         [Fact]
         public void LapOrSegmentFromTheLapWindowSetsTheGraphsRange()
         {
-            MainForm main = Start("ride.tcx", out User user, out SamplingData ride);
+            MainForm main = TestEnv.StartWithRide("ride.tcx", out User user, out SamplingData ride);
             ChooseInDataList(main, ride);
-            Click(main, "menuItemViewLap");
-            LapForm laps = Child<LapForm>(main);
+            TestEnv.Click(main, "menuItemViewLap");
+            LapForm laps = TestEnv.Child<LapForm>(main);
             ListView lvLap = TestEnv.Field<ListView>(laps, "lvLap");
             Assert.Equal(2, lvLap.Items.Count);
 
             // ツール → グラフの区間に設定 with the second lap selected opens the graph on its range
             lvLap.Items[1].Selected = true;
             laps.Activate();
-            Click(main, "menuItemToolSelectRange");
-            GraphForm graph = Child<GraphForm>(main);
+            TestEnv.Click(main, "menuItemToolSelectRange");
+            GraphForm graph = TestEnv.Child<GraphForm>(main);
             Assert.Equal(new[] { 20, 39 }, new[] { graph.SelectedStartIndex, graph.SelectedEndIndex });
 
             // a segment chosen on the second tab goes to the graph already open
@@ -137,7 +113,7 @@ namespace MorePower.Tests
             lvTrack.Items[0].Selected = true;
             TrackInfo track = (TrackInfo)lvTrack.Items[0].Tag;
             main.SelectGraphRange(laps);
-            Assert.Same(graph, Child<GraphForm>(main));
+            Assert.Same(graph, TestEnv.Child<GraphForm>(main));
             Assert.Equal(new[] { track.Start, track.End }, new[] { graph.SelectedStartIndex, graph.SelectedEndIndex });
             main.Dispose();
         }
@@ -146,7 +122,7 @@ namespace MorePower.Tests
         static GraphForm GraphWithRange(MainForm main, User user, SamplingData ride, int start, int end)
         {
             main.ShowGraphForm(user, ride);
-            GraphForm graph = Child<GraphForm>(main);
+            GraphForm graph = TestEnv.Child<GraphForm>(main);
             Chart(graph).SelectedIndex = start;
             TestEnv.Field<ToolStripButton>(graph, "btnSelectStart").PerformClick();
             Chart(graph).SelectedIndex = end;
@@ -157,7 +133,7 @@ namespace MorePower.Tests
         [Fact]
         public void EachSelectedRangeCommandOpensItsWindowOnTheGraphsRange()
         {
-            MainForm main = Start("ride.tcx", out User user, out SamplingData ride);
+            MainForm main = TestEnv.StartWithRide("ride.tcx", out User user, out SamplingData ride);
             GraphForm graph = GraphWithRange(main, user, ride, 5, 25);
             string range = string.Format("{0} - {1} ({2})", SamplingData.FormatTime(ride.Time[5]),
                 SamplingData.FormatTime(ride.Time[25]), SamplingData.FormatTime(ride.Time[25] - ride.Time[5]));
@@ -177,8 +153,7 @@ namespace MorePower.Tests
             {
                 graph.Activate();
                 Application.DoEvents();
-                Assert.True(TestEnv.Field<ToolStripMenuItem>(main, item).Enabled, item);
-                Click(main, item);
+                TestEnv.Click(main, item);
                 Form window = Assert.Single(main.MdiChildren, f => f.GetType() == type);
                 Assert.Same(window, main.ActiveMdiChild);
                 ListViewItem info = TestEnv.Field<ListView>(window, "lvInfo").Items[0];
@@ -192,13 +167,13 @@ namespace MorePower.Tests
         {
             // A graph always holds a range (the whole ride at first); the lap window holds one
             // only while a lap or segment is selected.
-            MainForm main = Start("ride.tcx", out User user, out SamplingData ride);
+            MainForm main = TestEnv.StartWithRide("ride.tcx", out User user, out SamplingData ride);
             ChooseInDataList(main, ride);
-            Click(main, "menuItemViewLap");
-            Assert.Same(Child<LapForm>(main), main.ActiveMdiChild);
+            TestEnv.Click(main, "menuItemViewLap");
+            Assert.Same(TestEnv.Child<LapForm>(main), main.ActiveMdiChild);
             using (var boxes = new MessageBoxCloser())
             {
-                Click(main, "menuItemViewSelectedDist");
+                TestEnv.Click(main, "menuItemViewSelectedDist");
                 Assert.Equal(new[] { "有効なデータ範囲が選択されていません" }, boxes.Texts);
             }
             Assert.Empty(main.MdiChildren.OfType<DistributionForm>());
@@ -208,10 +183,10 @@ namespace MorePower.Tests
         [Fact]
         public void GearRatioTableShowsRatiosAndHighlightsTheChosenGears()
         {
-            MainForm main = Start("ride.tcx", out User user, out SamplingData ride);
+            MainForm main = TestEnv.StartWithRide("ride.tcx", out User user, out SamplingData ride);
             main.ShowGraphForm(user, ride);
-            Click(main, "menuItemToolGearRatio");
-            GearRatioForm table = Child<GearRatioForm>(main);
+            TestEnv.Click(main, "menuItemToolGearRatio");
+            GearRatioForm table = TestEnv.Child<GearRatioForm>(main);
             ListView lv = TestEnv.Field<ListView>(table, "lvRatio");
             // rows 11-36 teeth, columns 56 … 34: 25 teeth is row 14, 50 the 6th chainring
             Assert.Equal(26, lv.Items.Count);
@@ -226,10 +201,10 @@ namespace MorePower.Tests
             Assert.Equal("22.6", lv.Items[14].SubItems[6].Text);
 
             // a second command, from the graph, raises the same window and the menus follow it
-            Child<GraphForm>(main).Activate();
+            TestEnv.Child<GraphForm>(main).Activate();
             Assert.True(TestEnv.Field<ToolStripMenuItem>(main, "menuItemToolSelectRange").Enabled);
-            Click(main, "menuItemToolGearRatio");
-            Assert.Same(table, Child<GearRatioForm>(main));
+            TestEnv.Click(main, "menuItemToolGearRatio");
+            Assert.Same(table, TestEnv.Child<GearRatioForm>(main));
             Assert.Same(table, main.ActiveMdiChild);
             Assert.False(TestEnv.Field<ToolStripMenuItem>(main, "menuItemToolSelectRange").Enabled);
             main.Dispose();
@@ -238,10 +213,10 @@ namespace MorePower.Tests
         [Fact]
         public void MapIsBuiltFromTheRidesPositions()
         {
-            MainForm main = Start("ride.tcx", out User user, out SamplingData ride);
+            MainForm main = TestEnv.StartWithRide("ride.tcx", out User user, out SamplingData ride);
             ChooseInDataList(main, ride);
-            Click(main, "menuItemViewGoogleMaps");
-            GoogleMapsForm map = Child<GoogleMapsForm>(main);
+            TestEnv.Click(main, "menuItemViewGoogleMaps");
+            GoogleMapsForm map = TestEnv.Child<GoogleMapsForm>(main);
             Assert.Equal("Google Maps - 太郎 - " + SamplingData.FormatDate(ride.Date) + " ", map.Text);
 
             // Mono's WebBrowser drops the page, so read what the page is built from: the track
@@ -258,7 +233,7 @@ namespace MorePower.Tests
 
             // with no page loaded the map leaves the graph's cursor alone
             main.ShowGraphForm(user, ride);
-            Chart(Child<GraphForm>(main)).SelectedIndex = 3;
+            Chart(TestEnv.Child<GraphForm>(main)).SelectedIndex = 3;
             Assert.False(TestEnv.Field<CheckBox>(map, "chkCursorSync").Enabled);
             main.Dispose();
         }
@@ -266,11 +241,11 @@ namespace MorePower.Tests
         [Fact]
         public void MapOfARideWithoutGpsIsRefused()
         {
-            MainForm main = Start("ride.csv", out User user, out SamplingData ride);
+            MainForm main = TestEnv.StartWithRide("ride.csv", out User user, out SamplingData ride);
             ChooseInDataList(main, ride);
             using (var boxes = new MessageBoxCloser())
             {
-                Click(main, "menuItemViewGoogleMaps");
+                TestEnv.Click(main, "menuItemViewGoogleMaps");
                 Assert.Equal(new[] { "このデータにはGPS情報はありません" }, boxes.Texts);
             }
             Assert.Empty(main.MdiChildren.OfType<GoogleMapsForm>());

@@ -17,29 +17,6 @@ namespace MorePower.Tests
     {
         static readonly DateTime Today = DateTime.Today;
 
-        /// <summary>A main window with one user and ride.tcx imported on each given date.</summary>
-        static MainForm Start(out User user, params DateTime[] rides)
-        {
-            TestEnv.NewSettings();
-            TestEnv.AddUser("太郎");
-            Assert.True(MorePowerSetting.Instance.Save());
-            MainForm main = TestEnv.StartMainForm();
-            user = MorePowerSetting.Instance.Users.UserCollection.First();
-            foreach (DateTime date in rides) Assert.NotNull(TestEnv.Import(main, user, "ride.tcx", true, date));
-            return main;
-        }
-
-        static void Click(object owner, string item)
-        {
-            TestEnv.Field<ToolStripMenuItem>(owner, item).PerformClick();
-            Application.DoEvents();
-        }
-
-        static T Child<T>(MainForm main) where T : Form
-        {
-            return Assert.Single(main.MdiChildren.OfType<T>());
-        }
-
         /// <summary>The Window menu's entries for open windows (each tagged with its window).</summary>
         static ToolStripItem[] WindowItems(MainForm main)
         {
@@ -53,7 +30,7 @@ namespace MorePower.Tests
         static MainForm StartWithNamedRides(out DataForm list, out ListView rows)
         {
             User user;
-            MainForm main = Start(out user, Today.AddDays(-1), Today.AddDays(-2), Today.AddDays(-3));
+            MainForm main = TestEnv.Start(out user, Today.AddDays(-1), Today.AddDays(-2), Today.AddDays(-3));
             string[] names = { "峠A", "平地", "峠B" };
             for (int i = 0; i < 3; i++)
             {
@@ -62,7 +39,7 @@ namespace MorePower.Tests
                 ride.Name = names[(Today - ride.Date.Date).Days - 1];
                 user.OnDataModified(ride);
             }
-            list = Child<DataForm>(main);
+            list = TestEnv.Child<DataForm>(main);
             rows = TestEnv.Field<ListView>(list, "lvData");
             Assert.Equal(names, rows.Items.Cast<ListViewItem>().Select(r => r.SubItems[1].Text));
             return main;
@@ -76,7 +53,7 @@ namespace MorePower.Tests
                 TestEnv.Field<RadioButton>(dlg, down ? "optNext" : "optPrev").Checked = true;
                 TestEnv.Field<Button>(dlg, "btnOk").PerformClick();
             });
-            Click(main, "menuItemEditFind");
+            TestEnv.Click(main, "menuItemEditFind");
         }
 
         [Fact]
@@ -90,9 +67,9 @@ namespace MorePower.Tests
             Find(main, "峠", true);
             Assert.Equal("峠B", list.ActiveData.Name);
             Assert.True(TestEnv.Field<ToolStripMenuItem>(main, "menuItemEditFindNext").Enabled);
-            Click(main, "menuItemEditFindNext");
+            TestEnv.Click(main, "menuItemEditFindNext");
             Assert.Equal("峠A", list.ActiveData.Name);
-            Click(main, "menuItemEditFindPrev");
+            TestEnv.Click(main, "menuItemEditFindPrev");
             Assert.Equal("峠B", list.ActiveData.Name);
             main.Dispose();
         }
@@ -103,7 +80,7 @@ namespace MorePower.Tests
             DataForm list;
             ListView rows;
             MainForm main = StartWithNamedRides(out list, out rows);
-            using (var boxes = new MessageBoxes())
+            using (var boxes = new MessageBoxCloser(onlyMessageBoxes: true))
             {
                 rows.SelectedItems.Clear();
                 Find(main, "峠B", true);
@@ -129,9 +106,9 @@ namespace MorePower.Tests
         {
             User user;
             // Sunday 2026/11/01 starts the second week.
-            MainForm main = Start(out user, new DateTime(2026, 10, 30, 7, 0, 0), new DateTime(2026, 11, 2, 7, 0, 0));
-            Click(main, "menuItemAnalysisTrainingData");
-            TrainingInfoForm form = Child<TrainingInfoForm>(main);
+            MainForm main = TestEnv.Start(out user, new DateTime(2026, 10, 30, 7, 0, 0), new DateTime(2026, 11, 2, 7, 0, 0));
+            TestEnv.Click(main, "menuItemAnalysisTrainingData");
+            TrainingInfoForm form = TestEnv.Child<TrainingInfoForm>(main);
             Assert.Same(user, form.User);
             Assert.Empty(Totals(form));
             TestEnv.Field<Button>(form, "btnTotal").PerformClick();
@@ -143,9 +120,9 @@ namespace MorePower.Tests
         public void AnalysisMonthly_TotalsTheUsersRidesPerMonthAtOnce()
         {
             User user;
-            MainForm main = Start(out user, new DateTime(2026, 9, 30, 7, 0, 0), new DateTime(2026, 11, 2, 7, 0, 0), new DateTime(2026, 11, 3, 7, 0, 0));
-            Click(main, "menuItemAnalysisMonthly");
-            TrainingInfoForm form = Child<TrainingInfoForm>(main);
+            MainForm main = TestEnv.Start(out user, new DateTime(2026, 9, 30, 7, 0, 0), new DateTime(2026, 11, 2, 7, 0, 0), new DateTime(2026, 11, 3, 7, 0, 0));
+            TestEnv.Click(main, "menuItemAnalysisMonthly");
+            TrainingInfoForm form = TestEnv.Child<TrainingInfoForm>(main);
             Assert.Same(user, form.User);
             Assert.Equal(new[] { new[] { "2026/09", "1" }, new[] { "2026/10", "0" }, new[] { "2026/11", "2" } }, Totals(form));
             main.Dispose();
@@ -161,9 +138,9 @@ namespace MorePower.Tests
         public void AnalysisPowerDistribution_OpensForTheUserAndShowsTheLevels()
         {
             User user;
-            MainForm main = Start(out user, Today.AddDays(-1));
-            Click(main, "menuItemAnalysisPowerDistribution");
-            TrainingPowerForm form = Child<TrainingPowerForm>(main);
+            MainForm main = TestEnv.Start(out user, Today.AddDays(-1));
+            TestEnv.Click(main, "menuItemAnalysisPowerDistribution");
+            TrainingPowerForm form = TestEnv.Child<TrainingPowerForm>(main);
             Assert.Same(user, form.User);
             TestEnv.OnDialog<AnalysisDataForm>(CheckAllAndOk);
             TestEnv.Field<Button>(form, "btnSelectData").PerformClick();
@@ -178,9 +155,9 @@ namespace MorePower.Tests
         public void AnalysisMMPC_OpensForTheUserAndShowsTheCurve()
         {
             User user;
-            MainForm main = Start(out user, Today.AddDays(-1));
-            Click(main, "menuItemAnalysisMMPC");
-            TrainingMMPCForm form = Child<TrainingMMPCForm>(main);
+            MainForm main = TestEnv.Start(out user, Today.AddDays(-1));
+            TestEnv.Click(main, "menuItemAnalysisMMPC");
+            TrainingMMPCForm form = TestEnv.Child<TrainingMMPCForm>(main);
             Assert.Same(user, form.User);
             TestEnv.OnDialog<AnalysisDataForm>(dlg =>
             {
@@ -199,9 +176,9 @@ namespace MorePower.Tests
         static MainForm StartWithThreeWindows()
         {
             User user;
-            MainForm main = Start(out user);
-            Click(main, "menuItemHelpContent");
-            Click(main, "menuItemViewPowerLevel");
+            MainForm main = TestEnv.Start(out user);
+            TestEnv.Click(main, "menuItemHelpContent");
+            TestEnv.Click(main, "menuItemViewPowerLevel");
             Assert.Equal(3, main.MdiChildren.Length);
             return main;
         }
@@ -210,7 +187,7 @@ namespace MorePower.Tests
         public void WindowCascade_StepsEachWindowByATitleBar()
         {
             MainForm main = StartWithThreeWindows();
-            Click(main, "menuItemWindowOverlap");
+            TestEnv.Click(main, "menuItemWindowOverlap");
             Form[] children = main.MdiChildren;
             int k = children[0].Bounds.Height - children[0].ClientSize.Height;
             Assert.True(k > 0);
@@ -226,7 +203,7 @@ namespace MorePower.Tests
         public void WindowTile_PutsTheWindowsOnAGrid()
         {
             MainForm main = StartWithThreeWindows();
-            Click(main, "menuItemWindowTile");
+            TestEnv.Click(main, "menuItemWindowTile");
             Form[] children = main.MdiChildren;
             System.Drawing.Size cell = children[0].Size;
             Assert.Equal(new[] { 0, cell.Width, 0 }, children.Select(c => c.Left));
@@ -241,7 +218,7 @@ namespace MorePower.Tests
             TestEnv.NewSettings();
             MainForm main = TestEnv.StartMainForm();
             Assert.Empty(main.MdiChildren);
-            Assert.Null(Record.Exception(() => Click(main, "menuItemWindowTile")));
+            Assert.Null(Record.Exception(() => TestEnv.Click(main, "menuItemWindowTile")));
             main.Dispose();
         }
 
@@ -255,16 +232,16 @@ namespace MorePower.Tests
             Assert.Equal(main.MdiChildren, items.Select(i => i.Tag));
             Assert.True(separator.Available);
 
-            DataForm list = Child<DataForm>(main);
+            DataForm list = TestEnv.Child<DataForm>(main);
             Assert.NotSame(list, main.ActiveMdiChild);
             items.Single(i => i.Tag == list).PerformClick();
             Assert.Same(list, main.ActiveMdiChild);
 
-            Child<HelpForm>(main).Close();
+            TestEnv.Child<HelpForm>(main).Close();
             list.Close();
-            Assert.Equal(new[] { Child<PowerLevelForm>(main) }, WindowItems(main).Select(i => i.Tag));
+            Assert.Equal(new[] { TestEnv.Child<PowerLevelForm>(main) }, WindowItems(main).Select(i => i.Tag));
             Assert.True(separator.Available);
-            Child<PowerLevelForm>(main).Close();
+            TestEnv.Child<PowerLevelForm>(main).Close();
             Assert.Empty(WindowItems(main));
             Assert.False(separator.Available);
             main.Dispose();
@@ -276,13 +253,13 @@ namespace MorePower.Tests
         public void HelpContents_OpensOnceAndShowsTheContents()
         {
             User user;
-            MainForm main = Start(out user);
-            Click(main, "menuItemHelpContent");
-            HelpForm help = Child<HelpForm>(main);
+            MainForm main = TestEnv.Start(out user);
+            TestEnv.Click(main, "menuItemHelpContent");
+            HelpForm help = TestEnv.Child<HelpForm>(main);
             Assert.StartsWith("More Power! ヘルプ - 目次", TestEnv.Field<TextBox>(help, "txtHelp").Text);
-            Click(main, "menuItemViewPowerLevel");
-            Click(main, "menuItemHelpContent");
-            Assert.Same(help, Child<HelpForm>(main));
+            TestEnv.Click(main, "menuItemViewPowerLevel");
+            TestEnv.Click(main, "menuItemHelpContent");
+            Assert.Same(help, TestEnv.Child<HelpForm>(main));
             Assert.Single(WindowItems(main), i => i.Tag == help);
             main.Dispose();
         }
@@ -300,7 +277,7 @@ namespace MorePower.Tests
                 version = TestEnv.Field<Label>(dlg, "lblVersion").Text;
                 TestEnv.Field<Button>(dlg, "btnOk").PerformClick();
             });
-            Click(main, "menuItemAbout");
+            TestEnv.Click(main, "menuItemAbout");
             Assert.Equal("バージョン " + typeof(MainForm).Assembly.GetName().Version, version);
             Assert.False(about.Visible);
             main.Dispose();
@@ -312,7 +289,7 @@ namespace MorePower.Tests
 
         static MainForm StartWithMemos(out User user, out CalendarForm calendar)
         {
-            MainForm main = Start(out user);
+            MainForm main = TestEnv.Start(out user);
             string[] memos = { "峠を3本", "平地 90km", "休養" };
             DateTime[] days = { Day1, Day2, Day3 };
             for (int i = 0; i < 3; i++)
@@ -320,7 +297,7 @@ namespace MorePower.Tests
                 user.AddCalendarData(new CalendarData(days[i]) { Memo = memos[i] });
             }
             main.ShowCalendarForm(user, Day3);
-            calendar = Child<CalendarForm>(main);
+            calendar = TestEnv.Child<CalendarForm>(main);
             return main;
         }
 
@@ -328,25 +305,25 @@ namespace MorePower.Tests
         public void CalendarMemo_IsStoredSavedAtExitAndReadAtTheNextStart()
         {
             User user;
-            MainForm main = Start(out user);
+            MainForm main = TestEnv.Start(out user);
             main.ShowCalendarForm(user, Day2);
-            CalendarForm calendar = Child<CalendarForm>(main);
+            CalendarForm calendar = TestEnv.Child<CalendarForm>(main);
             TestEnv.OnDialog<CalendarDataForm>(dlg =>
             {
                 TestEnv.Field<TextBox>(dlg, "txtMemo").Text = "峠を3本";
                 TestEnv.Field<Button>(dlg, "btnOk").PerformClick();
             });
-            Click(calendar, "menuItemMemo");
+            TestEnv.Click(calendar, "menuItemMemo");
             Assert.Equal("峠を3本", TestEnv.Field<TextBox>(calendar, "txtMemo").Text);
             Assert.Equal("峠を3本", user.GetCalendarData(Day2).Memo);
 
-            Click(main, "menuItemFileExit");
+            TestEnv.Click(main, "menuItemFileExit");
             Assert.Contains("峠を3本", File.ReadAllText(Path.Combine(user.DataFolder, "Calendar.xml")));
             main.Dispose();
 
             main = TestEnv.StartMainForm();
             main.ShowCalendarForm(MorePowerSetting.Instance.Users.UserCollection.First(), Day2);
-            Assert.Equal("峠を3本", TestEnv.Field<TextBox>(Child<CalendarForm>(main), "txtMemo").Text);
+            Assert.Equal("峠を3本", TestEnv.Field<TextBox>(TestEnv.Child<CalendarForm>(main), "txtMemo").Text);
             main.Dispose();
         }
 
@@ -356,7 +333,7 @@ namespace MorePower.Tests
         /// </summary>
         static List<string> SearchMemoList(CalendarForm calendar, string text, bool down)
         {
-            using (var boxes = new MessageBoxes())
+            using (var boxes = new MessageBoxCloser(onlyMessageBoxes: true))
             {
                 TestEnv.OnDialog<MemoListForm>(list =>
                 {
@@ -376,7 +353,7 @@ namespace MorePower.Tests
                         list.Close();
                     }
                 });
-                Click(calendar, "btnMemoList");
+                TestEnv.Click(calendar, "btnMemoList");
                 return boxes.Texts;
             }
         }
@@ -427,7 +404,7 @@ namespace MorePower.Tests
 
         static List<string> RunOverRange(CalendarForm calendar, string command, string dialog, string path, DateTime start, DateTime end)
         {
-            using (var boxes = new MessageBoxes())
+            using (var boxes = new MessageBoxCloser(onlyMessageBoxes: true))
             {
                 OnFileDialog(TestEnv.Field<FileDialog>(calendar, dialog), path);
                 TestEnv.OnDialog<DateRangeForm>(range =>
@@ -436,7 +413,7 @@ namespace MorePower.Tests
                     TestEnv.Field<DateTimePicker>(range, "dtpEnd").Value = end;
                     TestEnv.Field<Button>(range, "btnOk").PerformClick();
                 });
-                Click(calendar, command);
+                TestEnv.Click(calendar, command);
                 return boxes.Texts;
             }
         }
@@ -470,34 +447,5 @@ namespace MorePower.Tests
             main.Dispose();
         }
 
-        /// <summary>
-        /// Closes every message box shown while it lives and keeps its text; other dialogs are left
-        /// to the test.
-        /// </summary>
-        sealed class MessageBoxes : IDisposable
-        {
-            public readonly List<string> Texts = new List<string>();
-            readonly Timer timer = new Timer { Interval = 50 };
-
-            public MessageBoxes()
-            {
-                timer.Tick += (s, e) =>
-                {
-                    foreach (Form f in Application.OpenForms.Cast<Form>().Where(f => f.Visible).ToList())
-                    {
-                        FieldInfo text = f.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance);
-                        if (text == null) continue;
-                        Texts.Add((string)text.GetValue(f));
-                        f.Close();
-                    }
-                };
-                timer.Start();
-            }
-
-            public void Dispose()
-            {
-                timer.Dispose();
-            }
-        }
     }
 }

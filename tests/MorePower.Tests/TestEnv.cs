@@ -121,25 +121,74 @@ namespace MorePower.Tests
             }
             return null;
         }
+
+        /// <summary>A main window started on the given users, saved in a fresh settings folder.</summary>
+        public static MainForm StartWith(params string[] users)
+        {
+            NewSettings();
+            foreach (string name in users) AddUser(name);
+            Assert.True(MorePowerSetting.Instance.Save());
+            return StartMainForm();
+        }
+
+        /// <summary>A main window on one user 太郎 (FTP 200, 60 kg), with ride.tcx imported (compressed) on each given date.</summary>
+        public static MainForm Start(out User user, params DateTime[] rides)
+        {
+            MainForm main = StartWith("太郎");
+            user = MorePowerSetting.Instance.Users.UserCollection.First();
+            foreach (DateTime date in rides) Assert.NotNull(Import(main, user, "ride.tcx", true, date));
+            return main;
+        }
+
+        /// <summary>A main window on one user 太郎 whose ride has been imported (compressed) through it.</summary>
+        public static MainForm StartWithRide(string fileName, out User user, out SamplingData ride, DateTime? date = null)
+        {
+            MainForm main = Start(out user);
+            ride = Import(main, user, fileName, true, date);
+            Assert.NotNull(ride);
+            return main;
+        }
+
+        /// <summary>Clicks a form's menu item (checked to be enabled) or button, then lets the display catch up.</summary>
+        public static void Click(object owner, string name)
+        {
+            object o = Field<object>(owner, name);
+            ToolStripItem item = o as ToolStripItem;
+            if (item != null)
+            {
+                Assert.True(item.Enabled, name);
+                item.PerformClick();
+            }
+            else ((Button)o).PerformClick();
+            Application.DoEvents();
+        }
+
+        /// <summary>The one open MDI child of type T.</summary>
+        public static T Child<T>(MainForm main) where T : Form
+        {
+            return Assert.Single(main.MdiChildren.OfType<T>());
+        }
     }
 
     /// <summary>
     /// A MessageBox runs a modal loop, which also runs this timer: every modal form it finds
-    /// (under Mono a MessageBox is one) is closed and its text kept.
+    /// (under Mono a MessageBox is one) is ended with the answer, as the user pressing it, and
+    /// its text kept. With onlyMessageBoxes other dialogs are left to the test.
     /// </summary>
     public sealed class MessageBoxCloser : IDisposable
     {
         public readonly List<string> Texts = new List<string>();
         readonly Timer timer = new Timer { Interval = 50 };
 
-        public MessageBoxCloser()
+        public MessageBoxCloser(DialogResult answer = DialogResult.Cancel, bool onlyMessageBoxes = false)
         {
             timer.Tick += (s, e) => {
                 foreach (Form f in Application.OpenForms.Cast<Form>().Where(f => f.Modal).ToList())
                 {
                     var text = f.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance);
+                    if (text == null && onlyMessageBoxes) continue;
                     Texts.Add(text != null ? (string)text.GetValue(f) : f.Text);
-                    f.Close();
+                    f.DialogResult = answer;
                 }
             };
             timer.Start();

@@ -1,7 +1,6 @@
 using System;
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using System.Windows.Forms;
 using Xunit;
 
@@ -16,40 +15,12 @@ namespace MorePower.Tests
     {
         static readonly DateTime Day = DateTime.Today.AddHours(7);
 
-        /// <summary>One user 太郎 (FTP 200, 60 kg); the start opens their data list.</summary>
-        static MainForm Start(out User user)
-        {
-            TestEnv.NewSettings();
-            TestEnv.AddUser("太郎");
-            Assert.True(MorePowerSetting.Instance.Save());
-            MainForm main = TestEnv.StartMainForm();
-            user = MorePowerSetting.Instance.Users.UserCollection.First();
-            return main;
-        }
-
-        /// <summary>The data list, with the ride imported and selected as the active data.</summary>
-        static MainForm StartWithRide(string fileName, out User user, out SamplingData ride)
-        {
-            MainForm main = Start(out user);
-            ride = TestEnv.Import(main, user, fileName, true, Day);
-            Assert.NotNull(ride);
-            return main;
-        }
-
-        static void Click(MainForm main, string menuItem)
-        {
-            ToolStripMenuItem item = TestEnv.Field<ToolStripMenuItem>(main, menuItem);
-            Assert.True(item.Enabled, menuItem);
-            item.PerformClick();
-            Application.DoEvents();
-        }
-
         /// <summary>
         /// The one open child of type T, checked to have the title and its ウインドウ menu entry.
         /// </summary>
         static T Opened<T>(MainForm main, string title) where T : Form
         {
-            T form = Assert.Single(main.MdiChildren.OfType<T>());
+            T form = TestEnv.Child<T>(main);
             Assert.Equal(title, form.Text);
             ToolStripMenuItem window = TestEnv.Field<ToolStripMenuItem>(main, "menuItemWindow");
             ToolStripItem entry = Assert.Single(window.DropDownItems.Cast<ToolStripItem>(), i => i.Tag == form);
@@ -70,13 +41,10 @@ namespace MorePower.Tests
         [Fact]
         public void UserListShowsEveryUser()
         {
-            TestEnv.NewSettings();
-            TestEnv.AddUser("太郎");
-            Assert.True(MorePowerSetting.Instance.Save());
-            MainForm main = TestEnv.StartMainForm();
+            MainForm main = TestEnv.StartWith("太郎");
             TestEnv.AddUser("花子");
 
-            Click(main, "menuItemViewUser");
+            TestEnv.Click(main, "menuItemViewUser");
             UserForm form = Opened<UserForm>(main, "ユーザ一覧");
             Assert.Equal(new[] { "太郎", "花子" }, List(form, "lvUser").Items.Cast<ListViewItem>().Select(i => i.Text).OrderBy(n => n, StringComparer.Ordinal).ToArray());
             main.Dispose();
@@ -87,10 +55,10 @@ namespace MorePower.Tests
         {
             User user;
             SamplingData ride;
-            MainForm main = StartWithRide("ride.tcx", out user, out ride);
+            MainForm main = TestEnv.StartWithRide("ride.tcx", out user, out ride, Day);
             Assert.Single(main.MdiChildren).Close();
 
-            Click(main, "menuItemViewData");
+            TestEnv.Click(main, "menuItemViewData");
             DataForm form = Opened<DataForm>(main, "データ一覧 - 太郎");
             Assert.Same(ride, form.ActiveData);
             Assert.Equal(SamplingData.FormatDateTime(Day), List(form, "lvData").Items[0].Text);
@@ -104,9 +72,9 @@ namespace MorePower.Tests
         {
             User user;
             SamplingData ride;
-            MainForm main = StartWithRide("ride.tcx", out user, out ride);
+            MainForm main = TestEnv.StartWithRide("ride.tcx", out user, out ride, Day);
 
-            Click(main, "menuItemViewCalendar");
+            TestEnv.Click(main, "menuItemViewCalendar");
             CalendarForm form = Opened<CalendarForm>(main, "カレンダー - 太郎");
             Assert.Same(ride, form.ActiveData);
             Assert.Equal(SamplingData.FormatDateTime(Day), List(form, "lvData").Items[0].Text);
@@ -117,16 +85,16 @@ namespace MorePower.Tests
         public void PowerLevelsFollowTheActiveUsersFtpInOneWindow()
         {
             User user;
-            MainForm main = Start(out user);
+            MainForm main = TestEnv.Start(out user);
             user.Ftp = 250;
 
-            Click(main, "menuItemViewPowerLevel");
+            TestEnv.Click(main, "menuItemViewPowerLevel");
             PowerLevelForm form = Opened<PowerLevelForm>(main, "パワーレベル");
             Assert.Equal("FTP: 250W", form.Controls.Find("lblFtp", true)[0].Text);
             Assert.Equal("0 - 138W", List(form, "lvLevel").Items[0].SubItems[2].Text);
 
             user.Ftp = 300;
-            Click(main, "menuItemViewPowerLevel");
+            TestEnv.Click(main, "menuItemViewPowerLevel");
             Assert.Same(form, Opened<PowerLevelForm>(main, "パワーレベル"));
             Assert.Equal("FTP: 300W", form.Controls.Find("lblFtp", true)[0].Text);
             main.Dispose();
@@ -136,12 +104,12 @@ namespace MorePower.Tests
         public void PowerProfileShowsTheUsersRatiosAndWatts()
         {
             User user;
-            MainForm main = Start(out user);
+            MainForm main = TestEnv.Start(out user);
             PowerProfile pp = new PowerProfile(60);
             pp.Ratio = 5.5;
             user.SetPowerProfile(pp);
 
-            Click(main, "menuItemViewPowerProfile");
+            TestEnv.Click(main, "menuItemViewPowerProfile");
             PowerProfileForm form = Opened<PowerProfileForm>(main, "パワープロファイル - 太郎");
             ListViewItem row = List(form, "lvProfile").Items[1];
             Assert.Equal(new[] { "1分", "5.50W/kg", "330.0W" }, row.SubItems.Cast<ListViewItem.ListViewSubItem>().Select(s => s.Text).ToArray());
@@ -162,13 +130,13 @@ namespace MorePower.Tests
         {
             User user;
             SamplingData ride;
-            MainForm main = StartWithRide("ride.tcx", out user, out ride);
+            MainForm main = TestEnv.StartWithRide("ride.tcx", out user, out ride, Day);
 
-            Click(main, "menuItemViewPowerDistribution");
+            TestEnv.Click(main, "menuItemViewPowerDistribution");
             Assert.Equal(WholeRide, Info(Opened<DistributionForm>(main, RideTitle("パワー分布", ride))));
-            Click(main, "menuItemViewHrDist");
+            TestEnv.Click(main, "menuItemViewHrDist");
             Assert.Equal(WholeRide, Info(Opened<HrDistForm>(main, RideTitle("心拍分布", ride))));
-            Click(main, "menuItemViewCadenceDist");
+            TestEnv.Click(main, "menuItemViewCadenceDist");
             Assert.Equal(WholeRide, Info(Opened<CadenceDistForm>(main, RideTitle("ケイデンス分布", ride))));
             main.Dispose();
         }
@@ -178,9 +146,9 @@ namespace MorePower.Tests
         {
             User user;
             SamplingData ride;
-            MainForm main = StartWithRide("ride.tcx", out user, out ride);
+            MainForm main = TestEnv.StartWithRide("ride.tcx", out user, out ride, Day);
 
-            Click(main, "menuItemViewQA");
+            TestEnv.Click(main, "menuItemViewQA");
             QuadrantAnalysisForm form = Opened<QuadrantAnalysisForm>(main, RideTitle("Quadrant Analysis", ride));
             Assert.Equal(WholeRide, Info(form));
             ListViewItem shares = List(form, "lvQuadrant").Items[0];
@@ -194,9 +162,9 @@ namespace MorePower.Tests
         {
             User user;
             SamplingData ride;
-            MainForm main = StartWithRide("ride.tcx", out user, out ride);
+            MainForm main = TestEnv.StartWithRide("ride.tcx", out user, out ride, Day);
 
-            Click(main, "menuItemViewCorrelation");
+            TestEnv.Click(main, "menuItemViewCorrelation");
             CorrelationForm form = Opened<CorrelationForm>(main, RideTitle("相関グラフ", ride));
             Assert.Equal(WholeRide, Info(form));
             Assert.Equal(40, TestEnv.Field<Array>(form, "chartData").Length);
@@ -208,11 +176,11 @@ namespace MorePower.Tests
         {
             User user;
             SamplingData ride;
-            MainForm main = StartWithRide("ride.tcx", out user, out ride);
+            MainForm main = TestEnv.StartWithRide("ride.tcx", out user, out ride, Day);
 
-            using (MessageBoxAnswer yes = new MessageBoxAnswer(DialogResult.Yes))
+            using (MessageBoxCloser yes = new MessageBoxCloser(DialogResult.Yes))
             {
-                Click(main, "menuItemViewMMPC");
+                TestEnv.Click(main, "menuItemViewMMPC");
                 MMPCForm form = Opened<MMPCForm>(main, RideTitle("平均最大パワー", ride));
                 Assert.Equal(WholeRide, Info(form));
                 // Only the 5 s best fits in a 40 s ride, so only its profile value is offered.
@@ -233,9 +201,9 @@ namespace MorePower.Tests
         {
             User user;
             SamplingData ride;
-            MainForm main = StartWithRide("ride.tcx", out user, out ride);
+            MainForm main = TestEnv.StartWithRide("ride.tcx", out user, out ride, Day);
 
-            Click(main, "menuItemViewMMPC2");
+            TestEnv.Click(main, "menuItemViewMMPC2");
             MMPCForm2 form = Opened<MMPCForm2>(main, RideTitle("平均最大パワー曲線", ride));
             Assert.Equal(WholeRide, Info(form));
             MMPCChart chart = (MMPCChart)form.Controls.Find("chart", true)[0];
@@ -249,9 +217,9 @@ namespace MorePower.Tests
         {
             User user;
             SamplingData ride;
-            MainForm main = StartWithRide("ride.tcx", out user, out ride);
+            MainForm main = TestEnv.StartWithRide("ride.tcx", out user, out ride, Day);
 
-            Click(main, "menuItemViewDataDetails");
+            TestEnv.Click(main, "menuItemViewDataDetails");
             DataDetailsForm form = Opened<DataDetailsForm>(main, RideTitle("データ詳細", ride));
             ListViewItem[] rows = List(form, "lvDetails").Items.Cast<ListViewItem>().ToArray();
             Assert.Equal("Garmin TCX", rows.Single(r => r.Text == "ファイル形式").SubItems[1].Text);
@@ -275,45 +243,18 @@ namespace MorePower.Tests
             })));
 
             User user;
-            MainForm main = Start(out user);
+            MainForm main = TestEnv.Start(out user);
             SamplingData ride = TestEnv.Import(main, user, path, true, Day);
             using (MessageBoxCloser boxes = new MessageBoxCloser())
             {
-                Click(main, "menuItemViewHrDist");
+                TestEnv.Click(main, "menuItemViewHrDist");
                 Assert.Equal(new[] { "このトレーニングデータには、心拍データが存在しません" }, boxes.Texts);
             }
             Assert.Empty(main.MdiChildren.OfType<HrDistForm>());
-            Click(main, "menuItemViewPowerDistribution");
+            TestEnv.Click(main, "menuItemViewPowerDistribution");
             Opened<DistributionForm>(main, RideTitle("パワー分布", ride));
             main.Dispose();
         }
 
-        /// <summary>
-        /// Like MessageBoxCloser, but each modal box is ended with the given answer.
-        /// </summary>
-        private sealed class MessageBoxAnswer : IDisposable
-        {
-            public readonly System.Collections.Generic.List<string> Texts = new System.Collections.Generic.List<string>();
-            readonly Timer timer = new Timer { Interval = 50 };
-
-            public MessageBoxAnswer(DialogResult answer)
-            {
-                timer.Tick += (s, e) =>
-                {
-                    foreach (Form f in Application.OpenForms.Cast<Form>().Where(f => f.Modal).ToList())
-                    {
-                        FieldInfo text = f.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance);
-                        Texts.Add(text != null ? (string)text.GetValue(f) : f.Text);
-                        f.DialogResult = answer;
-                    }
-                };
-                timer.Start();
-            }
-
-            public void Dispose()
-            {
-                timer.Dispose();
-            }
-        }
     }
 }
