@@ -9,12 +9,10 @@ namespace MorePower
     /// </summary>
     public class AnalysisManager
     {
-        private User user;
         private Dictionary<SamplingData, AnalysisData> dataset = new Dictionary<SamplingData, AnalysisData>();
 
         public AnalysisManager(User user)
         {
-            this.user = user;
             PowerDistributionTime = false;
             MMP = false;
             PowerDistribution = false;

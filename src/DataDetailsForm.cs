@@ -86,9 +86,10 @@ namespace MorePower
             AddItem("最大ケイデンス", exists ? string.Format("{0}rpm", data.Cadence[data.GetMaxCadenceIndex(0, -1)]) : NoValue);
 
             // Speed has no "exists" check of its own; a ride without speed has a maximum of 0.
-            exists = points && data.Speed[data.GetMaxSpeedIndex(0, -1)] > 0;
+            double maxSpeed = points ? data.Speed[data.GetMaxSpeedIndex(0, -1)] : 0.0;
+            exists = maxSpeed > 0;
             AddItem("平均速度", exists ? string.Format("{0:f1}km/h", data.GetAvgSpeed(0, -1, true)) : NoValue);
-            AddItem("最大速度", exists ? string.Format("{0:f1}km/h", data.Speed[data.GetMaxSpeedIndex(0, -1)]) : NoValue);
+            AddItem("最大速度", exists ? string.Format("{0:f1}km/h", maxSpeed) : NoValue);
 
             // GetAvgBalance gives -1 when no sample holds a balance. The stored value is the right
             // leg's share (FIT), so 48 shows as L 52.0% / R 48.0%.

@@ -98,8 +98,9 @@ namespace MorePower
 
         private void DataInfoForm_Load(object sender, EventArgs e)
         {
-            // A PowerAgent CSV holds no date, and the picker refuses DateTime's default: such a ride starts at now.
-            this.dtpDate.Value = (date < this.dtpDate.MinDate) ? DateTime.Now : date;
+            // A PowerAgent CSV holds no date, and the picker refuses DateTime's default: such a ride starts at now
+            // (whole seconds, as the stored file name and the saved date are).
+            this.dtpDate.Value = (date < this.dtpDate.MinDate) ? DateTime.Today.AddSeconds((int)DateTime.Now.TimeOfDay.TotalSeconds) : date;
             this.dtpDate.Enabled = !edit;
 
             // The most recent distinct names, newest first.

@@ -15,7 +15,6 @@ namespace MorePower
         private SamplingData data;
         private int selectedStartIndex = 0;
         private int selectedEndIndex = -1;
-        private PowerLevel powerLevel;
 
         /// <summary>L1～L7はインデックス0～6、スイートスポットはインデックス7（秒）</summary>
         private double[] levelTime = new double[8];
@@ -85,7 +84,7 @@ namespace MorePower
             SetInfo();
 
             // レベルごとの時間（AnalysisManagerと同じく1点をTimeInterval秒とする）
-            powerLevel = new PowerLevel(data.Ftp);
+            PowerLevel powerLevel = new PowerLevel(data.Ftp);
             for (int i = selectedStartIndex; i <= selectedEndIndex; i++)
             {
                 levelTime[powerLevel.GetLevel(data.Watt[i]) - 1] += data.TimeInterval;
@@ -210,7 +209,7 @@ namespace MorePower
         {
             int i = distributionChart.SelectedIndex;
             // A click at the right edge selects one past the last bin.
-            if (chkZoneMode.Checked || pd == null || i < 0 || i >= pd.Length)
+            if (pd == null || i < 0 || i >= pd.Length)
             {
                 lblSelected.Text = "";
                 return;

@@ -60,7 +60,8 @@ namespace MorePower
                 flag[i] = (byte)(invalidWatt > 0 && data.Watt[i] >= invalidWatt ? 1 : 0);
             }
 
-            // One series per channel the ride has; speed and altitude are always recorded.
+            // One series per channel the ride has; speed and altitude have no presence check and are
+            // always shown.
             if (data.IsPowerDataExists) {
                 AddSeries(TimeSeriesDataType.Watt, Color.Yellow, data.Watt, flag);
             }
@@ -154,7 +155,6 @@ namespace MorePower
         {
             this.Text += " - " + user.Name + " - " + SamplingData.FormatDate(data.Date) + " " + data.Name;
 
-            UpdateCursorValues();
             UpdateRangeValues();
         }
 

@@ -91,7 +91,6 @@ namespace MorePower
 
         private void HelpForm_Load(object sender, EventArgs e)
         {
-            Text = "ヘルプ";
             txtHelp.Text = string.Join("\r\n", contents);
             txtHelp.Select(0, 0);
         }

@@ -72,7 +72,6 @@ namespace MorePower
             if (other.hasBalance) { Balance = other.balance; }
             if (other.hasTemperature) { Temperature = other.temperature; }
             if (other.Position.IsValid) { Position = new GpsPoint(other.Position); }
-            if (other.IsValid) { IsValid = true; }
         }
     }
 }

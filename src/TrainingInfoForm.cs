@@ -137,8 +137,6 @@ namespace MorePower
 
                     // Only the ride's stored summary is used, so no samples are loaded.
                     AnalysisData ride = new AnalysisData();
-                    ride.Date = data.Date;
-                    ride.Name = data.Name;
                     ride.TotalTime = data.TotalTime;
                     ride.TotalDistance = data.TotalDistance;
                     ride.TotalKj = data.KiloJoule;
@@ -210,7 +208,6 @@ namespace MorePower
                 lvi.SubItems.Add(w > 0.0 ? string.Format("{0:f1}kg", w) : "");
                 double f = v[(int)ScatterChartVertType.Fat];
                 lvi.SubItems.Add(f > 0.0 ? string.Format("{0:f1}%", f) : "");
-                lvi.Tag = periods[i];
             }
             lvTotal.EndUpdate();
         }
