@@ -389,12 +389,22 @@ namespace MorePower.Tests
         /// </summary>
         static void OnFileDialog(FileDialog dialog, string path)
         {
+            // The dialog may still be filling itself in when it first shows and ignore the press,
+            // so the name is typed and the button pressed on every tick until it has gone.
+            bool seen = false;
             Timer timer = new Timer { Interval = 50 };
             timer.Tick += (s, e) =>
             {
-                if (!Application.OpenForms.Cast<Form>().Any(f => f.Visible && f.GetType().DeclaringType == typeof(CommonDialog))) return;
-                timer.Stop();
-                timer.Dispose();
+                if (!Application.OpenForms.Cast<Form>().Any(f => f.Visible && f.GetType().DeclaringType == typeof(CommonDialog)))
+                {
+                    if (seen)
+                    {
+                        timer.Stop();
+                        timer.Dispose();
+                    }
+                    return;
+                }
+                seen = true;
                 BindingFlags flags = BindingFlags.NonPublic | BindingFlags.Instance;
                 ((ComboBox)typeof(FileDialog).GetField("fileNameComboBox", flags).GetValue(dialog)).Text = path;
                 ((Button)typeof(FileDialog).GetField("openSaveButton", flags).GetValue(dialog)).PerformClick();
@@ -406,7 +416,10 @@ namespace MorePower.Tests
         {
             using (var boxes = new MessageBoxCloser(onlyMessageBoxes: true))
             {
-                OnFileDialog(TestEnv.Field<FileDialog>(calendar, dialog), path);
+                FileDialog fileDialog = TestEnv.Field<FileDialog>(calendar, dialog);
+                // Mono's dialog otherwise opens on a remembered folder or ~/Desktop, which may not exist.
+                fileDialog.InitialDirectory = Path.GetDirectoryName(path);
+                OnFileDialog(fileDialog, path);
                 TestEnv.OnDialog<DateRangeForm>(range =>
                 {
                     TestEnv.Field<DateTimePicker>(range, "dtpStart").Value = start;
