@@ -34,8 +34,8 @@ namespace MorePower
         protected TrackInfo track;
         protected int numSessions;
         /// <summary>
-        /// These keep the last full timestamp, which compressed-timestamp headers need to rebuild
-        /// the absolute time of later records.
+        /// These keep the last timestamp, full or rebuilt from a compressed header, which
+        /// compressed-timestamp headers need to rebuild the absolute time of later records.
         /// </summary>
         protected uint prevTimestamp;
         protected uint compressedTimestamp;
@@ -321,27 +321,27 @@ namespace MorePower
                 // ˜¡ˆø‚«ƒ^ƒCƒ€ƒXƒ^ƒ“ƒvƒwƒbƒ_
                 byte localMsgType = (byte)((r >> 5) & 3);
                 uint timeOffset = (uint)(r & 0x1F);
-                // The data message is read before compressedTimestamp is updated. A RECORD decoded
-                // here therefore gets the time from the previous header, not from this header's
-                // offset.
-                if (!ReadDataMessage(localMsgType))
-                {
-                    return false;
-                }
-
-                // The 5-bit offset replaces the low 5 bits of the last full timestamp. If it is
+                // The 5-bit offset replaces the low 5 bits of the last timestamp. If it is
                 // smaller than those bits, it has wrapped, so 32 is added. For example, with a
                 // previous value of 1000 (low bits 8), an offset of 12 gives 1004 and an offset of
                 // 3 gives 1027.
                 if (timeOffset >= (prevTimestamp & 0x1F))
                 {
-                    // prevTimestamp is not moved forward here. Each compressed offset is measured
-                    // against the last full timestamp, not against the previous compressed one.
                     compressedTimestamp = (prevTimestamp & 0xFFFFFFE0) + timeOffset;
                 }
                 else
                 {
                     compressedTimestamp = (prevTimestamp & 0xFFFFFFE0) + timeOffset + 0x20;
+                }
+                // The rebuilt time becomes the base for the next compressed header, so offsets
+                // keep counting past 31 seconds from the last full timestamp.
+                prevTimestamp = compressedTimestamp;
+
+                // The time is rebuilt before the data message is read, so a RECORD decoded here
+                // gets this header's time.
+                if (!ReadDataMessage(localMsgType))
+                {
+                    return false;
                 }
             }
 
@@ -498,9 +498,8 @@ namespace MorePower
                     result = ReadDataMessageFileId(m);
                     break;
                 case 6: // UNKNOWN YY
-                    // Message 6 is treated as having no body. Its fields are not read here, so if
-                    // its definition declares any fields, the stream loses alignment.
-                    result = true;
+                    // Message 6 carries nothing used here; its fields are skipped.
+                    result = ReadDataMessageIgnore(m);
                     break;
                 case 18: // SESSION
                     result = ReadDataMessageSession(m);

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Text;
 using System.Xml;
 
@@ -139,6 +140,8 @@ namespace MorePower {
             }
             this.totalTime = 0.0;
             this.totalDistance = 0.0;
+            this.speedExist = false;
+            this.powerExist = false;
             // Laps must be added to data before IsSmartRecording runs, because it walks data's
             // laps and tracks.
             foreach (XmlElement node_lap in nodes_lap) {
@@ -250,7 +253,7 @@ namespace MorePower {
             node = this.FindChildElement(lapNode, "TotalTimeSeconds");
             if (node != null) {
                 try {
-                    lapInfo.TotalTime = double.Parse(node.InnerText);
+                    lapInfo.TotalTime = double.Parse(node.InnerText, CultureInfo.InvariantCulture);
                     this.totalTime += lapInfo.TotalTime;
                 }
                 catch {
@@ -264,7 +267,7 @@ namespace MorePower {
             node = this.FindChildElement(lapNode, "DistanceMeters");
             if (node != null) {
                 try {
-                    lapInfo.TotalDistance = double.Parse(node.InnerText);
+                    lapInfo.TotalDistance = double.Parse(node.InnerText, CultureInfo.InvariantCulture);
                     lapInfo.TotalDistance /= 1000.0;
                     this.totalDistance += lapInfo.TotalDistance;
                 }
@@ -340,8 +343,8 @@ namespace MorePower {
                 XmlElement node_lon = this.FindChildElement(node_time, "LongitudeDegrees");
                 if (node_lat != null && node_lon != null) {
                     try {
-                        pt.Position.Latitude = double.Parse(node_lat.InnerText);
-                        pt.Position.Longitude = double.Parse(node_lon.InnerText);
+                        pt.Position.Latitude = double.Parse(node_lat.InnerText, CultureInfo.InvariantCulture);
+                        pt.Position.Longitude = double.Parse(node_lon.InnerText, CultureInfo.InvariantCulture);
                     }
                     catch {
                         return null;
@@ -353,7 +356,7 @@ namespace MorePower {
             node_time = this.FindChildElement(tpNode, "AltitudeMeters");
             if (node_time != null) {
                 try {
-                    pt.Altitude = double.Parse(node_time.InnerText);
+                    pt.Altitude = double.Parse(node_time.InnerText, CultureInfo.InvariantCulture);
                 }
                 catch {
                     return null;
@@ -364,7 +367,7 @@ namespace MorePower {
             node_time = this.FindChildElement(tpNode, "DistanceMeters");
             if (node_time != null) {
                 try {
-                    pt.Dist = double.Parse(node_time.InnerText);
+                    pt.Dist = double.Parse(node_time.InnerText, CultureInfo.InvariantCulture);
                     // Metres to km, matching the lap distance.
                     pt.Dist /= 1000.0;
                 }
@@ -416,7 +419,7 @@ namespace MorePower {
                     node_time = this.FindChildElement(node_tpx, "Speed");
                     if (node_time != null) {
                         try {
-                            pt.Speed = double.Parse(node_time.InnerText);
+                            pt.Speed = double.Parse(node_time.InnerText, CultureInfo.InvariantCulture);
                             // m/s to km/h: 10 m/s becomes 36 km/h.
                             pt.Speed *= 3.6;
                         }
@@ -430,7 +433,7 @@ namespace MorePower {
                     node_time = this.FindChildElement(node_tpx, "TorqueNewtonMeters");
                     if (node_time != null) {
                         try {
-                            pt.Torq = double.Parse(node_time.InnerText);
+                            pt.Torq = double.Parse(node_time.InnerText, CultureInfo.InvariantCulture);
                         }
                         catch {
                             return null;
@@ -440,8 +443,8 @@ namespace MorePower {
                     node_time = this.FindChildElement(node_tpx, "SpeedKph");
                     if (node_time != null) {
                         try {
-                            pt.Speed = double.Parse(node_time.InnerText);
-                            pt.Speed *= 3.6;
+                            // Already in km/h.
+                            pt.Speed = double.Parse(node_time.InnerText, CultureInfo.InvariantCulture);
                         }
                         catch {
                             return null;

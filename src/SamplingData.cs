@@ -78,12 +78,6 @@ namespace MorePower
                 totalDistance = dist[dist.Length - 1];
             }
 
-            // Both figures are read with end -1, meaning "through the last sample".
-            // GetNormalizedPower reads timeInterval, so it uses whatever interval is held at the
-            // time of this call.
-            avgPower = GetAvgWatt(0, -1, true);
-            normalizedPower = GetNormalizedPower(0, -1);
-
             // Time Intervalの計算
             if (calcTimeInterval) {
                 // 各時間差の最小値を基本タイムインターバルとする
@@ -106,6 +100,11 @@ namespace MorePower
 
                 timeInterval = interval;
             }
+
+            // Both figures are read with end -1, meaning "through the last sample".
+            // GetNormalizedPower reads timeInterval, so it runs after the interval is worked out.
+            avgPower = GetAvgWatt(0, -1, true);
+            normalizedPower = GetNormalizedPower(0, -1);
         }
 
         // リストから配列に変換して取り込む
@@ -1068,7 +1067,7 @@ namespace MorePower
                 string src = string.Format("{0}\\{1}.zip", fileDir, FileName); 
                 path = System.IO.Path.GetTempFileName();
                 ret = FileManager.DecompressFile(src, path);
-                if (!ret) { return false; }
+                if (!ret) { File.Delete(path); return false; }
             }
             else {
                 path = string.Format("{0}\\{1}", fileDir, FileName);
@@ -1113,8 +1112,8 @@ namespace MorePower
             }
 
             else {
-                // An unknown type returns before the temp file cleanup below.
-                return false;
+                // An unknown type reads nothing; its temp file is still removed below.
+                ret = false;
             }
 
             // 圧縮されている場合は、一時ファイルを削除して終了

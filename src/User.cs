@@ -660,9 +660,9 @@ namespace MorePower
                     return false;
                 }
 
-                // Dictionary.Add throws on a repeated date, so a file with two Data entries for
-                // one day aborts the load with an exception instead of returning false.
-                calendarDataset.Add(data.Date, data);
+                // A date already held, from an earlier entry or from a file that failed partway
+                // before a fallback, is replaced.
+                calendarDataset[data.Date] = data;
             }
 
             calendarDirty = false;
@@ -713,6 +713,7 @@ namespace MorePower
                 return false;
             }
 
+            calendarDirty = false;
             return true;
         }
 

@@ -1,7 +1,9 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Text.RegularExpressions;
+using System.Threading;
 using MorePower;
 using Xunit;
 
@@ -53,6 +55,8 @@ namespace MorePower.Tests
             Assert.Equal(24.0, ride.Speed[0], 0);
             Assert.True(ride.IsCadenceDataExists);
             Assert.Equal(interval, ride.TimeInterval, 3);
+            // normalized power over 30 s windows of the ride's own interval
+            Assert.Equal(ride.GetNormalizedPower(0, -1), ride.NormalizedPower);
             Assert.Equal(type != "PT", ride.IsValidPositionExists);
             DateTime date = start == null ? new DateTime() : DateTime.Parse(start);
             Assert.Equal(date, ride.Date);
@@ -179,6 +183,57 @@ namespace MorePower.Tests
             Assert.False(noPower.IsPowerDataExists);
             // an unparsable value fails the whole file
             Assert.Null(SamplingData.LoadData(Temp("bad.tcx", text.Replace("<Value>105</Value>", "<Value>x</Value>")), "TCX"));
+        }
+
+        [Fact]
+        public void TcxSpeedKphIsKeptAndASecondFileWithoutSpeedGetsItFromDistance()
+        {
+            string text = File.ReadAllText(TestEnv.Data("ride.tcx"));
+            SamplingData kph = SamplingData.LoadData(Temp("kph.tcx", Regex.Replace(text, "<x:Speed>[^<]*</x:Speed>", "<x:SpeedKph>24.5</x:SpeedKph>")), "TCX");
+            Assert.Equal(24.5, kph.Speed[0]);
+
+            // one reader, a file with speeds and then one without: 6.7 m in 1 s is 24.12 km/h
+            GarminTcxFile tcx = new GarminTcxFile();
+            Assert.True(tcx.Open(TestEnv.Data("ride.tcx")));
+            Assert.True(tcx.Read(new SamplingData("", "TCX")));
+            SamplingData noSpeed = new SamplingData("", "TCX");
+            Assert.True(tcx.Open(Temp("nospeed.tcx", Regex.Replace(text, "<x:Speed>[^<]*</x:Speed>", ""))));
+            Assert.True(tcx.Read(noSpeed));
+            tcx.Close();
+            Assert.Equal(24.12, noSpeed.Speed[1], 2);
+        }
+
+        [Fact]
+        public void TcxNumbersReadTheSameUnderACommaDecimalCulture()
+        {
+            CultureInfo culture = Thread.CurrentThread.CurrentCulture;
+            Thread.CurrentThread.CurrentCulture = new CultureInfo("de-DE");
+            try
+            {
+                SamplingData ride = TestEnv.Load("ride.tcx", "TCX");
+                Assert.Equal(0.3825, ride.TotalDistance, 4);
+                Assert.Equal(35.6812, ride.Position[0].Latitude, 4);
+                Assert.Equal(24.1, ride.Speed[0], 1);
+            }
+            finally
+            {
+                Thread.CurrentThread.CurrentCulture = culture;
+            }
+        }
+
+        [Fact]
+        public void FitCompressedTimestampsCountOnAndMessage6IsSkipped()
+        {
+            // compressed.fit: a message 6 with one field, a full record (100 W), then 70 records
+            // with compressed-timestamp headers one second apart (101-170 W), a lap and a session
+            // starting at the first record.
+            SamplingData ride = TestEnv.Load("compressed.fit", "FIT");
+            Assert.Equal(71, ride.NumPoints);
+            for (int k = 0; k <= 70; k++)
+            {
+                Assert.Equal(k, ride.Time[k]);
+                Assert.Equal(100 + k, ride.Watt[k]);
+            }
         }
 
         [Fact]

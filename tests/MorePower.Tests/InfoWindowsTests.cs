@@ -124,7 +124,7 @@ namespace MorePower.Tests
                 // weight and fat are averaged over the rides that have them; watts are kJ over time
                 Assert.Equal(new[] {
                     new[] { "2026/10", "2", "00:01:50", "1.1km", "22.7", "3.7", "206.5W", "61.0kg", "15.0%" },
-                    new[] { "2026/11", "1", "00:01:14", "0.6km", "15.4", "2.5", "206.5W", "", "" } },
+                    new[] { "2026/11", "1", "00:01:14", "0.6km", "15.4", "2.7", "206.5W", "", "" } },
                     Rows(form, "lvTotal"));
 
                 ScatterChart chart = TestEnv.Field<ScatterChart>(form, "scatterChart");
