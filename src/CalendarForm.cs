@@ -99,8 +99,7 @@ namespace MorePower {
 			calendar.ActiveItemChangedEvent += new EventHandler(calendar_ActiveItemChanged);
 			calendar.ActiveYearMonthChangedEvent += new EventHandler(calendar_ActiveYearMonthChanged);
 
-            // The form subscribes to the user's data events here and never unsubscribes in the
-            // code shown.
+            // The form subscribes to the user's data events here and unsubscribes in Dispose.
             user.UserDataChangedEvent += new User.UserDataChangedEventHandler(user_UserDataChanged);
 
 			// アクティブな項目を初期化
@@ -315,10 +314,10 @@ namespace MorePower {
 			int year;
 			try {
 				year = int.Parse(cmbYear.Text);
-				// Input that is unparsable or at or below 1900 falls back to the current year.
-				// This keeps the `new DateTime` in the prev/next handlers from being handed a bad
-				// year.
-				if (year <= 1900) year = DateTime.Now.Year;
+				// Input that is unparsable, at or below 1900, or at or above 9999 falls back to the
+				// current year. This keeps the `new DateTime` in the prev/next handlers, and the
+				// calendar's weeks around December, from being handed a bad year.
+				if (year <= 1900 || year >= 9999) year = DateTime.Now.Year;
 			} catch {
 				year = DateTime.Now.Year;
 			}
@@ -580,6 +579,7 @@ namespace MorePower {
         /// <param name="disposing">マネージ リソースが破棄される場合 true、破棄されない場合は false です。</param>
 		protected override void Dispose( bool disposing ) {
 			if( disposing ) {
+				user.UserDataChangedEvent -= new User.UserDataChangedEventHandler(user_UserDataChanged);
 				if (components != null) {
 					components.Dispose();
 				}

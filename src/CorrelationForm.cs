@@ -31,7 +31,7 @@ namespace MorePower
 			{
 				Color.Blue,
 				Color.Cyan,
-				Color.Green,
+				Color.Lime,
 				Color.Yellow,
 				Color.Red
 			};

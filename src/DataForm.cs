@@ -749,6 +749,9 @@ namespace MorePower {
         #region コンポーネント デザイナで生成されたコード 
 
         protected override void Dispose( bool disposing ) {
+            if( disposing ) {
+                this.user.UserDataChangedEvent -= new User.UserDataChangedEventHandler(this.user_UserDataChanged);
+            }
             if( disposing && components != null ) {
                 components.Dispose();
             }

@@ -123,6 +123,7 @@ namespace MorePower
 			// 
 			// btnCancel
 			// 
+			this.btnCancel.CausesValidation = false;
 			this.btnCancel.DialogResult = System.Windows.Forms.DialogResult.Cancel;
 			this.btnCancel.Location = new System.Drawing.Point(144, 106);
 			this.btnCancel.Name = "btnCancel";

@@ -420,7 +420,7 @@ namespace MorePower
                 n = 0;
                 for (i = 1; i < count - 1; i++)
                 {
-                    double dv = data.Dist[0] + (fdiv * (i + 1)) / count;
+                    double dv = data.Dist[0] + (fdiv * i) / (count - 1);
                     for (; n < data.NumPoints; n++)
                     {
                         if (data.Dist[n] >= dv)

@@ -19,7 +19,7 @@ namespace MorePower
         public MMPCSeriesForm()
         {
             InitializeComponent();
-            this.Name = "";
+            this.DataName = "";
             this.Color = Color.Orange;
         }
 

@@ -191,7 +191,9 @@ namespace MorePower {
 			findForm.FindString = findString;
 			findForm.NextDir = findDownDir;
 
-			if (findForm.ShowDialog() != DialogResult.OK) return;
+			DialogResult result = findForm.ShowDialog();
+			findForm.Dispose();
+			if (result != DialogResult.OK) return;
 
 			findString = findForm.FindString;
 			findDownDir = findForm.NextDir;

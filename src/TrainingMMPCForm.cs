@@ -55,10 +55,12 @@ namespace MorePower
             form.SelectedData = null;
             if (form.ShowDialog() != DialogResult.OK)
             {
+                form.Dispose();
                 return;
             }
 
             SortedList<DateTime, SamplingData> analysisData = form.SelectedData;
+            form.Dispose();
             if (analysisData.Count <= 0)
             {
                 MessageBox.Show("分析するデータを選択して下さい", "平均最大パワー曲線", MessageBoxButtons.OK, MessageBoxIcon.Warning);
@@ -85,6 +87,7 @@ namespace MorePower
             {
                 if (mmpcForm.ShowDialog() != DialogResult.OK)
                 {
+                    mmpcForm.Dispose();
                     return;
                 }
                 name = mmpcForm.DataName;
@@ -96,6 +99,7 @@ namespace MorePower
                 }
                 MessageBox.Show("同じデータ名のグラフが存在しています", "グラフ追加", MessageBoxButtons.OK, MessageBoxIcon.Warning);
             }
+            mmpcForm.Dispose();
 
             // Must come before AddSeries, which looks the set up by name and does nothing if it is
             // absent.
@@ -192,6 +196,7 @@ namespace MorePower
 
             AnalysisProgressForm form = new AnalysisProgressForm(manager, analysisData.Values);
             form.ShowDialog();
+            form.Dispose();
         }
 
         private void AddSeries(string name, Color color)

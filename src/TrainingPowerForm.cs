@@ -93,6 +93,7 @@ namespace MorePower
 
             AnalysisProgressForm form = new AnalysisProgressForm(manager, analysisData.Values);
             form.ShowDialog();
+            form.Dispose();
         }
 
         private void SetGraph()
@@ -159,10 +160,12 @@ namespace MorePower
             form.SelectedData = analysisData;
             if (form.ShowDialog() != DialogResult.OK)
             {
+                form.Dispose();
                 return;
             }
 
             analysisData = form.SelectedData;
+            form.Dispose();
 
             // Any confirmed selection forces the analysis to run again, even if the rides are
             // unchanged.

@@ -365,6 +365,10 @@ namespace MorePower
 
         protected override void Dispose(bool disposing)
         {
+            if (disposing)
+            {
+                userset.UsersChangedEvent -= new Users.UsersChangedEventHandler(users_UsersChanged);
+            }
             if (disposing && (components != null))
             {
                 components.Dispose();

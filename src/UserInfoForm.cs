@@ -170,9 +170,8 @@ namespace MorePower {
 
         private void txtFtp_Validating(object sender, CancelEventArgs e) {
 
-            // Text that fails to parse leaves newval at 0, which passes the check and stores an
-            // FTP of 0 without a warning.
-            int newval = 0;
+            // Starting at -1 means text that fails to parse is rejected.
+            int newval = -1;
             try {
                 newval = int.Parse(txtFtp.Text);
             }
@@ -193,7 +192,7 @@ namespace MorePower {
                 return;
             }
             // OK reads the zones here because the zone handler only checks and stores nothing.
-            // Text that does not parse throws at this point.
+            // The zone handler has already rejected text that does not parse.
             hrZone[0] = int.Parse(txtHrZone1.Text);
             hrZone[1] = int.Parse(txtHrZone2.Text);
             hrZone[2] = int.Parse(txtHrZone3.Text);
@@ -203,9 +202,8 @@ namespace MorePower {
 
         private void txtHrZone_Validating(object sender, CancelEventArgs e) {
 
-            // Unparsable text falls back to 0, which the check accepts, so only a negative number
-            // gets a warning.
-            int newval = 0;
+            // Starting at -1 means text that fails to parse is rejected, as a negative number is.
+            int newval = -1;
             try {
                 newval = int.Parse(((TextBox)sender).Text);
             }

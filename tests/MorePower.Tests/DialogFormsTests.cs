@@ -101,6 +101,20 @@ public class DialogFormsTests
     }
 
     [Fact]
+    public void UserInfoForm_RefusesAHeartRateZoneThatIsNotANumber()
+    {
+        using (var boxes = new MessageBoxCloser())
+        using (var form = new UserInfoForm(new Users(), new User("太郎")))
+        {
+            form.Show();
+            TestEnv.Field<TextBox>(form, "txtHrZone3").Text = "abc";
+            TestEnv.Click(form, "btnOk");
+            Assert.Equal(DialogResult.None, form.DialogResult);
+            Assert.Equal(new[] { "心拍ゾーンが無効な値です" }, boxes.Texts);
+        }
+    }
+
+    [Fact]
     public void DateRangeForm_RefusesReversedRange()
     {
         using (var boxes = new MessageBoxCloser())

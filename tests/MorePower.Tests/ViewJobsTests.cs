@@ -78,6 +78,16 @@ namespace MorePower.Tests
             CalendarForm form = Opened<CalendarForm>(main, "カレンダー - 太郎");
             Assert.Same(ride, form.ActiveData);
             Assert.Equal(SamplingData.FormatDateTime(Day), List(form, "lvData").Items[0].Text);
+
+            // a year past 9998 in the year box falls back to this year: the next month of this one
+            TestEnv.Field<ToolStripComboBox>(form, "cmbYear").Text = "10000";
+            TestEnv.Click(form, "btnNext");
+            Assert.Equal(DateTime.Today.AddMonths(1).Year.ToString(), TestEnv.Field<ToolStripComboBox>(form, "cmbYear").Text);
+
+            // a closed calendar no longer follows the user's rides
+            form.Close();
+            Delegate handlers = TestEnv.Field<Delegate>(user, "UserDataChangedEvent");
+            Assert.DoesNotContain(handlers.GetInvocationList(), h => h.Target is CalendarForm);
             main.Dispose();
         }
 
