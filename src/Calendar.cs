@@ -93,10 +93,14 @@ namespace MorePower
             {
                 if (this.startDow != value)
                 {
+                    DateTime active = ActiveDate;
                     this.startDow = value;
                     CalcInfo();
                     redraw = true;
                     Invalidate();
+                    // The selected date stays selected; its month is shown if it lay outside this
+                    // one.
+                    this.ActiveDate = active;
                 }
             }
         }
@@ -287,6 +291,7 @@ namespace MorePower
             brRed.Dispose();
             brWhite.Dispose();
             brYellow.Dispose();
+            format.Dispose();
         }
 
         private void DrawHeader(Graphics g, Rectangle rcClient,
@@ -329,6 +334,7 @@ namespace MorePower
             }
 
             brCell.Dispose();
+            format.Dispose();
         }
 
         private void DrawCell(Graphics g,
@@ -637,23 +643,23 @@ namespace MorePower
         {
             if (disposing)
             {
+                if (bmp != null)
+                {
+                    bmp.Dispose();
+                    bmp = null;
+                }
+                if (wheelImage != null)
+                {
+                    wheelImage.Dispose();
+                    wheelImage = null;
+                }
+                if (memoImage != null)
+                {
+                    memoImage.Dispose();
+                    memoImage = null;
+                }
                 if (components != null)
                 {
-                    if (bmp != null)
-                    {
-                        bmp.Dispose();
-                        bmp = null;
-                    }
-                    if (wheelImage != null)
-                    {
-                        wheelImage.Dispose();
-                        wheelImage = null;
-                    }
-                    if (memoImage != null)
-                    {
-                        memoImage.Dispose();
-                        memoImage = null;
-                    }
                     components.Dispose();
                 }
             }

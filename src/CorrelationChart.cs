@@ -313,7 +313,7 @@ namespace MorePower
 			//
 			if (this.data != null && this.horzMin < this.horzMax && this.vertMin < this.vertMax)
 			{
-				for (int i = 0; i < this.data.Length; i++)
+				for (int i = 0; i < this.numData; i++)
 				{
 					int x = (int)(rc.Left + rc.Width * (this.data[i].X - this.horzMin) / (this.horzMax - this.horzMin));
 					int y = (int)(rc.Bottom - rc.Height * (this.data[i].Y - this.vertMin) / (this.vertMax - this.vertMin));
@@ -338,6 +338,7 @@ namespace MorePower
 
 			fnt.Dispose();
 			brsBlack.Dispose();
+			sf.Dispose();
 		}
 
 		/// <summary>データのセット</summary>
@@ -367,6 +368,8 @@ namespace MorePower
 				this.vertMin = 0.0;
 				this.horzMax = 0.0;
 				this.horzMin = 0.0;
+				this.redraw = true;
+				Invalidate();
 				return;
 			}
 

@@ -106,6 +106,8 @@ namespace MorePower
             set
             {
                 powerLevel = value;
+                this.redraw = true;
+                this.Invalidate();
             }
         }
 
@@ -114,6 +116,8 @@ namespace MorePower
             set
             {
                 hrZone = value;
+                this.redraw = true;
+                this.Invalidate();
             }
         }
 
@@ -179,11 +183,9 @@ namespace MorePower
             this.numData = numData;
             this.zoneLabels = labels;
 
-            // Reads data[0] before the loop, so this needs at least one element even when numData
-            // is 0.
-            int sum = data[0];
-            int maxData = data[0];
-            for (i = 1; i < numData; i++)
+            int sum = 0;
+            int maxData = 0;
+            for (i = 0; i < numData; i++)
             {
                 sum += data[i];
                 if (data[i] > maxData)
@@ -499,6 +501,7 @@ namespace MorePower
 
             brushText.Dispose();
             font.Dispose();
+            sf.Dispose();
 
             penText.Dispose();
             penLine.Dispose();
@@ -600,7 +603,8 @@ namespace MorePower
             }
             else if (e.X >= rcArea.Right)
             {
-                i = horzMax;
+                // The last value inside the range, so the index stays on the last bin.
+                i = horzMax - 1;
             }
             else
             {

@@ -240,7 +240,8 @@ namespace MorePower {
 					foreach (MMPCChartData d in dataList.Values) {
 						v = Math.Log(d.Time, 2);
 						points[pos].X = (int)(rcArea.Left + rcArea.Width * (v - minV) / (maxV - minV));
-						points[pos].Y = (int)(rcArea.Bottom - rcArea.Height * d.Power / maxPower);
+						// An all-zero series lies on the bottom axis.
+						points[pos].Y = maxPower > 0 ? (int)(rcArea.Bottom - rcArea.Height * d.Power / maxPower) : rcArea.Bottom;
 						pos++;
 					}
 
@@ -268,6 +269,7 @@ namespace MorePower {
 
 			font.Dispose();
 			strBrush.Dispose();
+			strFormat.Dispose();
 		}
 		#endregion
 

@@ -310,6 +310,7 @@ namespace MorePower
 
             font.Dispose();
             brFont.Dispose();
+            sf.Dispose();
         }
 
         private void DrawSeries(Graphics g, Rectangle rcArea, Rectangle rcLegend, ScatterChartSeries series, Font font, Brush brFont)
@@ -360,6 +361,7 @@ namespace MorePower
                 rcLegend.Left + rcLegend.Width / 2, y, sf);
 
             pn.Dispose();
+            sf.Dispose();
         }
 
         private ScatterChartSeries GetMaxNumDataSeries()

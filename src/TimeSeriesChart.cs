@@ -1195,7 +1195,6 @@ namespace MorePower {
 		/// their indices do not match the primary ones.
 		/// </summary>
 		private void DrawSeries(Graphics g, Rectangle rcArea, TimeSeriesData series) {
-			var save = g.Clip;
 			int i;
 			Point[] points;
 			double tMin;
@@ -1215,6 +1214,7 @@ namespace MorePower {
 				return;
 			}
 
+			var save = g.Clip;
 			g.SetClip( rcArea );
 
 			if( series.Type == TimeSeriesDataType.Altitude ) {
@@ -1309,6 +1309,7 @@ namespace MorePower {
 
 			// Release the drawing area
 			g.SetClip( save, System.Drawing.Drawing2D.CombineMode.Replace );
+			save.Dispose();
 		}
 
 		/// <summary>

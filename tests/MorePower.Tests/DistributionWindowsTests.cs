@@ -1,4 +1,5 @@
 using System;
+using System.Drawing;
 using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
@@ -168,6 +169,29 @@ namespace MorePower.Tests
 
                 Assert.Equal(0, (int)TestEnv.Field<object>(Get<CorrelationChart>(form, "correlationChart"), "numData"));
                 Assert.Equal(new[] { "---.-", "---.-", "---.-", "---.-" }, Row(Get<ListView>(form, "lvQuadrant"), 0));
+            }
+        }
+
+        [Fact]
+        public void ChartsDrawOnlyTheGivenCountAndRedrawWhenEmptied()
+        {
+            using (Form form = new Form())
+            {
+                CorrelationChart correlation = new CorrelationChart { Dock = DockStyle.Fill };
+                form.Controls.Add(correlation);
+                form.Show();
+                Bitmap bmp = new Bitmap(200, 150);
+                // a buffer with an unused slot at its end
+                correlation.SetData(new[] { new CorrelationChartData { X = 80, Y = 150 }, new CorrelationChartData { X = 95, Y = 300 }, null }, 2);
+                correlation.DrawToBitmap(bmp, new Rectangle(0, 0, 200, 150));
+                Assert.False(TestEnv.Field<bool>(correlation, "redraw"));
+                correlation.SetData(new CorrelationChartData[0], 0);
+                Assert.True(TestEnv.Field<bool>(correlation, "redraw"));
+
+                // no zones at all: an empty chart
+                DistributionChart distribution = new DistributionChart();
+                distribution.SetZoneData(new int[0], 0, new string[0]);
+                Assert.Equal(0, (int)TestEnv.Field<object>(distribution, "vertMax"));
             }
         }
     }
