@@ -362,44 +362,37 @@ namespace MorePower
             // The form is expected to be an MDI child of MainForm. The menu actions pass this form
             // as the range source, and the range is read back through SelectedStartIndex and
             // SelectedEndIndex.
-            MainForm main = ((MainForm)(object)this.MdiParent);
-            main.ShowSelectedDistributionForm(this);
+            ((MainForm)this.MdiParent).ShowSelectedDistributionForm(this);
         }
 
         private void menuItemSelectedHrDist_Click(object sender, EventArgs e)
         {
-            MainForm main = ((MainForm)(object)this.MdiParent);
-            main.ShowSelectedHrDistForm(this);
+            ((MainForm)this.MdiParent).ShowSelectedHrDistForm(this);
         }
 
         private void menuItemSelectedCadenceDist_Click(object sender, EventArgs e)
         {
-            MainForm main = ((MainForm)(object)this.MdiParent);
-            main.ShowSelectedCadenceDistForm(this);
+            ((MainForm)this.MdiParent).ShowSelectedCadenceDistForm(this);
         }
 
         private void menuItemSelectedMMPC_Click(object sender, EventArgs e)
         {
-            MainForm main = ((MainForm)(object)this.MdiParent);
-            main.ShowSelectedMMPCForm(this);
+            ((MainForm)this.MdiParent).ShowSelectedMMPCForm(this);
         }
 
         private void menuItemSelectedCorrelation_Click(object sender, EventArgs e)
         {
-            MainForm main = ((MainForm)(object)this.MdiParent);
-            main.ShowSelectedCorrelationForm(this);
+            ((MainForm)this.MdiParent).ShowSelectedCorrelationForm(this);
         }
 
         private void menuItemSelectedQA_Click(object sender, EventArgs e)
         {
-            MainForm main = ((MainForm)(object)this.MdiParent);
-            main.ShowSelectedQAForm(this);
+            ((MainForm)this.MdiParent).ShowSelectedQAForm(this);
         }
 
         private void menuItemSelectGraphRange_Click(object sender, EventArgs e)
         {
-            MainForm main = ((MainForm)(object)this.MdiParent);
-            main.SelectGraphRange(this);
+            ((MainForm)this.MdiParent).SelectGraphRange(this);
         }
 
         private void lvLap_ColumnClick(object sender, ColumnClickEventArgs e)
