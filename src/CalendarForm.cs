@@ -535,9 +535,7 @@ namespace MorePower {
 			form.Title = "エクスポート";
 			if (form.ShowDialog() != DialogResult.OK) return;
 			// エクスポートする
-			DateTime startDate = form.StartDate;
-			DateTime endDate = form.EndDate;
-			if (user.ExportCalendar(file, startDate, endDate)) {
+			if (user.ExportCalendar(file, form.StartDate, form.EndDate)) {
 				MessageBox.Show("エクスポートが完了しました", "エクスポート",
 					MessageBoxButtons.OK, MessageBoxIcon.Information);
 			} else {
@@ -555,9 +553,7 @@ namespace MorePower {
 			form.Title = "インポート";
 			if (form.ShowDialog() != DialogResult.OK) return;
 			// インポートする
-			DateTime startDate = form.StartDate;
-			DateTime endDate = form.EndDate;
-			if (user.ImportCalendar(file, startDate, endDate)) {
+			if (user.ImportCalendar(file, form.StartDate, form.EndDate)) {
 				MessageBox.Show("インポートが完了しました", "インポート",
 					MessageBoxButtons.OK, MessageBoxIcon.Information);
 				// Imported memos only appear after the displayed month's items are rebuilt and the

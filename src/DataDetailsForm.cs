@@ -64,42 +64,42 @@ namespace MorePower
             AddItem("データ点数", data.NumPoints.ToString());
 
             // The per-sample figures below read the arrays, which need at least one point.
-            bool points = data.NumPoints > 0;
-            AddItem("経過時間", points ? SamplingData.FormatTime(data.Time[data.NumPoints - 1] - data.Time[0]) : NoValue);
-            AddItem("走行時間", points ? SamplingData.FormatTime(data.GetRidingTime(0, -1)) : NoValue);
+            bool hasPoints = data.NumPoints > 0;
+            AddItem("経過時間", hasPoints ? SamplingData.FormatTime(data.Time[data.NumPoints - 1] - data.Time[0]) : NoValue);
+            AddItem("走行時間", hasPoints ? SamplingData.FormatTime(data.GetRidingTime(0, -1)) : NoValue);
             AddItem("距離", string.Format("{0:f2}km", data.TotalDistance));
 
-            bool exists = points && data.IsPowerDataExists;
+            bool exists = hasPoints && data.IsPowerDataExists;
             AddItem("平均パワー", exists ? string.Format("{0:f1}W", data.GetAvgWatt(0, -1, true)) : NoValue);
             AddItem("最大パワー", exists ? string.Format("{0}W", data.Watt[data.GetMaxWattIndex(0, -1)]) : NoValue);
 
-            exists = points && data.IsTorqDataExists;
+            exists = hasPoints && data.IsTorqDataExists;
             AddItem("平均トルク", exists ? string.Format("{0:f1}Nm", data.GetAvgTorq(0, -1, true)) : NoValue);
             AddItem("最大トルク", exists ? string.Format("{0:f1}Nm", data.Torq[data.GetMaxTorqIndex(0, -1)]) : NoValue);
 
-            exists = points && data.IsHrDataExists;
+            exists = hasPoints && data.IsHrDataExists;
             AddItem("平均心拍数", exists ? string.Format("{0:f1}bpm", data.GetAvgHr(0, -1, true)) : NoValue);
             AddItem("最大心拍数", exists ? string.Format("{0}bpm", data.Hr[data.GetMaxHrIndex(0, -1)]) : NoValue);
 
-            exists = points && data.IsCadenceDataExists;
+            exists = hasPoints && data.IsCadenceDataExists;
             AddItem("平均ケイデンス", exists ? string.Format("{0:f1}rpm", data.GetAvgCadence(0, -1, true)) : NoValue);
             AddItem("最大ケイデンス", exists ? string.Format("{0}rpm", data.Cadence[data.GetMaxCadenceIndex(0, -1)]) : NoValue);
 
             // Speed has no "exists" check of its own; a ride without speed has a maximum of 0.
-            double maxSpeed = points ? data.Speed[data.GetMaxSpeedIndex(0, -1)] : 0.0;
+            double maxSpeed = hasPoints ? data.Speed[data.GetMaxSpeedIndex(0, -1)] : 0.0;
             exists = maxSpeed > 0;
             AddItem("平均速度", exists ? string.Format("{0:f1}km/h", data.GetAvgSpeed(0, -1, true)) : NoValue);
             AddItem("最大速度", exists ? string.Format("{0:f1}km/h", maxSpeed) : NoValue);
 
             // GetAvgBalance gives -1 when no sample holds a balance. The stored value is the right
             // leg's share (FIT), so 48 shows as L 52.0% / R 48.0%.
-            double balance = points ? data.GetAvgBalance(0, -1) : -1;
+            double balance = hasPoints ? data.GetAvgBalance(0, -1) : -1;
             AddItem("左右バランス", balance >= 0 ? string.Format("L {0:f1}% / R {1:f1}%", 100.0 - balance, balance) : NoValue);
 
             // GetAvgTemperature gives Int32.MinValue and a max index of -1 when no sample holds a
             // temperature.
             int minIndex = -1, maxIndex = -1;
-            double temperature = points ? data.GetAvgTemperature(0, -1, out minIndex, out maxIndex) : Int32.MinValue;
+            double temperature = hasPoints ? data.GetAvgTemperature(0, -1, out minIndex, out maxIndex) : Int32.MinValue;
             AddItem("平均温度", maxIndex >= 0 ? string.Format("{0:f1}℃", temperature) : NoValue);
             AddItem("最高温度", maxIndex >= 0 ? string.Format("{0}℃", data.Temperature[maxIndex]) : NoValue);
 

@@ -77,7 +77,7 @@ namespace MorePower {
             DateTime dt = DateTime.Now.AddDays(1);
 
             this.user = user;
-            for (int i=0; i<7; i++) {
+            for (int i=0; i<dayOfWeek.Length; i++) {
                 dayOfWeek[i] = true;
             }
             this.endDate = this.TruncateTime(dt);
@@ -369,7 +369,7 @@ namespace MorePower {
 
         private void SetListItem(ListViewItem lvi, SamplingData data) {
             // Sunday rows get a tinted background.
-            if ((int)data.Date.DayOfWeek == 0) {
+            if (data.Date.DayOfWeek == DayOfWeek.Sunday) {
                 lvi.BackColor = Color.FromArgb(255, 208, 208);
             }
             string s;

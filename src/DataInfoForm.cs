@@ -144,7 +144,7 @@ namespace MorePower
         {
             // The stored file is named from the date, so an import onto a date the user already
             // has would overwrite that ride's file before AddData refuses the ride.
-            if (!edit && user.IsDataExits(this.dtpDate.Value))
+            if (!edit && user.IsDataExists(this.dtpDate.Value))
             {
                 MessageBox.Show("同じ日時のデータが既に存在しています", "エラー", MessageBoxButtons.OK, MessageBoxIcon.Warning);
                 e.Cancel = true;

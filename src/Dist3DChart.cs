@@ -53,7 +53,7 @@ namespace MorePower
             Transform3DGroup TransformGroup;
             // Half-thickness of each grid line. The Box mesh is 2 units wide, so a scale of 1 on
             // the other axis stretches the line across the whole wall.
-            double x = 0.005;
+            double halfThickness = 0.005;
             Color c = Color.FromRgb(255, 255, 255);
 
             Box = (MeshGeometry3D)((Viewport3D)Content).FindResource("Box");
@@ -68,7 +68,7 @@ namespace MorePower
                 Model.Geometry = Box;
                 Model.Material = Material;
                 TransformGroup = new Transform3DGroup();
-                TransformGroup.Children.Add(new ScaleTransform3D(x, x, 1));
+                TransformGroup.Children.Add(new ScaleTransform3D(halfThickness, halfThickness, 1));
                 TransformGroup.Children.Add(new TranslateTransform3D(-1, (double)j / (numY-1) * 2 - 1, 0));
                 Model.Transform = TransformGroup;
                 ModelGroup.Children.Add(Model);
@@ -77,7 +77,7 @@ namespace MorePower
                 Model.Geometry = Box;
                 Model.Material = Material;
                 TransformGroup = new Transform3DGroup();
-                TransformGroup.Children.Add(new ScaleTransform3D(1, x, x));
+                TransformGroup.Children.Add(new ScaleTransform3D(1, halfThickness, halfThickness));
                 TransformGroup.Children.Add(new TranslateTransform3D(0, (double)j / (numY-1) * 2 - 1, -1));
                 Model.Transform = TransformGroup;
                 ModelGroup.Children.Add(Model);
@@ -89,7 +89,7 @@ namespace MorePower
                 Model.Geometry = Box;
                 Model.Material = Material;
                 TransformGroup = new Transform3DGroup();
-                TransformGroup.Children.Add(new ScaleTransform3D(x, x, 1));
+                TransformGroup.Children.Add(new ScaleTransform3D(halfThickness, halfThickness, 1));
                 TransformGroup.Children.Add(new TranslateTransform3D((double)i / (numX-1) * 2 - 1, -1, 0));
                 Model.Transform = TransformGroup;
                 ModelGroup.Children.Add(Model);
@@ -98,7 +98,7 @@ namespace MorePower
                 Model.Geometry = Box;
                 Model.Material = Material;
                 TransformGroup = new Transform3DGroup();
-                TransformGroup.Children.Add(new ScaleTransform3D(x, 1, x));
+                TransformGroup.Children.Add(new ScaleTransform3D(halfThickness, 1, halfThickness));
                 TransformGroup.Children.Add(new TranslateTransform3D((double)i / (numX - 1) * 2 - 1, 0, -1));
                 Model.Transform = TransformGroup;
                 ModelGroup.Children.Add(Model);
@@ -110,7 +110,7 @@ namespace MorePower
                 Model.Geometry = Box;
                 Model.Material = Material;
                 TransformGroup = new Transform3DGroup();
-                TransformGroup.Children.Add(new ScaleTransform3D(1, x, x));
+                TransformGroup.Children.Add(new ScaleTransform3D(1, halfThickness, halfThickness));
                 TransformGroup.Children.Add(new TranslateTransform3D(0, -1, (double)k / (numZ-1) * 2 - 1));
                 Model.Transform = TransformGroup;
                 ModelGroup.Children.Add(Model);
@@ -119,7 +119,7 @@ namespace MorePower
                 Model.Geometry = Box;
                 Model.Material = Material;
                 TransformGroup = new Transform3DGroup();
-                TransformGroup.Children.Add(new ScaleTransform3D(x, 1, x));
+                TransformGroup.Children.Add(new ScaleTransform3D(halfThickness, 1, halfThickness));
                 TransformGroup.Children.Add(new TranslateTransform3D(-1, 0, (double)k / (numZ - 1) * 2 - 1));
                 Model.Transform = TransformGroup;
                 ModelGroup.Children.Add(Model);

@@ -243,8 +243,8 @@ namespace MorePower
             Dist3DChartLabel zLabelArrow;
             Dist3DChartLabel[] xLabels;
             Dist3DChartLabel[] zLabels;
-            System.Windows.Media.Color[] color2SpecifiedXcolors = null;
-            int cadColorValue = 0;      // 表示色　0:パワーレベル  1:心拍ゾーン
+            System.Windows.Media.Color[] barColors = null;
+            int colorAxis = 0;      // 表示色　0:パワーレベル  1:心拍ゾーン
 
             GetDataUnit(out i, out j);
 
@@ -256,12 +256,12 @@ namespace MorePower
             // Grid lines span the full bucket range numX*unit, not the raw maximum. Example:
             // numX=45 and unit 10 give stepX=450/5=90, so labels read 90W, 180W and so on up to
             // 450W.
-            stepX = (double)(numX *  i) / (double)((double)xGridCount - 1);
+            stepX = (double)(numX *  i) / ((double)xGridCount - 1);
 
             g = 10;
             for (k = numZ; k >= g; k = k / 2) ;
             zGridCount = k + 1;
-            stepZ = (double)(numZ * j) / (double)((double)zGridCount - 1);
+            stepZ = (double)(numZ * j) / ((double)zGridCount - 1);
 
             // A temporary GDI+ Graphics object from the form is used only to measure text. It is
             // disposed once all labels are sized.
@@ -332,8 +332,8 @@ namespace MorePower
             switch (dataType)
             {
                 case 0:         // パワー x ケイデンス
-                    cadColorValue = 0;
-                    color2SpecifiedXcolors = new System.Windows.Media.Color[numX];
+                    colorAxis = 0;
+                    barColors = new System.Windows.Media.Color[numX];
                     PowerLevel pl = new PowerLevel(data.Ftp);
                     for (i = 0; i < numX; i++)
                     {
@@ -344,41 +344,41 @@ namespace MorePower
                         // GetLevel returns a 1-based level while powerLevelColors is 0-based, and
                         // there are seven colours for Lv.1 to Lv.7.
                         j--;
-                        color2SpecifiedXcolors[i] = System.Windows.Media.Color.FromRgb(powerLevelColors[j].R, powerLevelColors[j].G, powerLevelColors[j].B);
+                        barColors[i] = System.Windows.Media.Color.FromRgb(powerLevelColors[j].R, powerLevelColors[j].G, powerLevelColors[j].B);
                     }
                     break;
                 case 1:         // パワー x 心拍
-                    cadColorValue = 0;
-                    color2SpecifiedXcolors = new System.Windows.Media.Color[numX];
+                    colorAxis = 0;
+                    barColors = new System.Windows.Media.Color[numX];
                     PowerLevel pl2 = new PowerLevel(data.Ftp);
                     for (i = 0; i < numX; i++)
                     {
                         g = i * powerUnit + powerUnit / 2;
                         j = pl2.GetLevel(g);
                         j--;
-                        color2SpecifiedXcolors[i] = System.Windows.Media.Color.FromRgb(powerLevelColors[j].R, powerLevelColors[j].G, powerLevelColors[j].B);
+                        barColors[i] = System.Windows.Media.Color.FromRgb(powerLevelColors[j].R, powerLevelColors[j].G, powerLevelColors[j].B);
                     }
                     break;        
                 case 2:         // ケイデンス x 心拍
                     // 1 tells CreateBar to index the colour array along Z; 0 indexes it along X.
-                    cadColorValue = 1;
+                    colorAxis = 1;
                     int[] hrValues = new int[5];
 
                     // 心拍ゾーン
-                    for (i = 0; i < 5; i++)
+                    for (i = 0; i < hrValues.Length; i++)
                     {
                         hrValues[i] = user.GetHrZone(i);
                     }
 
                     // 配色
-                    color2SpecifiedXcolors = new System.Windows.Media.Color[numZ];       // 3Dで使用するのは軸方向
+                    barColors = new System.Windows.Media.Color[numZ];       // 3Dで使用するのは軸方向
                     for (i = 0; i < numZ; i++)
                     {
                         // 値算出
                         g = i * hrUnit + hrUnit / 2;
 
                         // ゾーン番号取得
-                        for (j = 0; j < 5; j++)
+                        for (j = 0; j < hrValues.Length; j++)
                         {
                             // A zone bound of 0 stops the search at that zone. If the value is
                             // above all five bounds, j ends at 5 and the sixth colour (the "超"
@@ -390,7 +390,7 @@ namespace MorePower
                         }
 
                         // 色
-                        color2SpecifiedXcolors[i] = System.Windows.Media.Color.FromRgb(powerLevelColors[j].R, powerLevelColors[j].G, powerLevelColors[j].B);
+                        barColors[i] = System.Windows.Media.Color.FromRgb(powerLevelColors[j].R, powerLevelColors[j].G, powerLevelColors[j].B);
                     }
                     break;
             }
@@ -402,7 +402,7 @@ namespace MorePower
 
             dist3DChart1.CreateLabel( null, null, xLabels, zLabels);
 
-            dist3DChart1.CreateBar(distData, numX, numZ, color2SpecifiedXcolors, cadColorValue);
+            dist3DChart1.CreateBar(distData, numX, numZ, barColors, colorAxis);
         }
 
         private void trackBarRotateX_Scroll(object sender, EventArgs e)

@@ -45,9 +45,7 @@ namespace MorePower
         /// </summary>
         private void FindDataForm_Load(object sender, EventArgs e)
         {
-            var words = user.GetSamplingDataNameWords();
-
-            this.cmbName.Items.AddRange(words.ToArray());
+            this.cmbName.Items.AddRange(user.GetSamplingDataNameWords().ToArray());
 
             if (String.IsNullOrEmpty(dataName))
             {

@@ -30,7 +30,7 @@ namespace MorePower {
             this.range = new double[crank.NumGears, 2];
             
             for (int i = 0; i < crank.NumGears; i++) {
-                double gear1 = (double)crank.GetGear(i);
+                double gear1 = crank.GetGear(i);
                 
                 int j;
                 for (j = 0; j < cassette.NumGears; j++) {

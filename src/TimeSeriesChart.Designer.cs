@@ -267,16 +267,16 @@ namespace MorePower
 		private int captureHorzMax;
 
 		/// <summary>
-		/// Indexed by (int) TimeSeriesDataType, so the enum must not exceed seven values; index 0
-		/// is also read as the power range by the power level scale.
+		/// Indexed by (int) TimeSeriesDataType; the Watt slot is also read as the power range by
+		/// the power level scale.
 		/// </summary>
-		private double[] vertMin = new double[7];
-		private double[] vertMax = new double[7];
+		private double[] vertMin = new double[(int) TimeSeriesDataType.COUNT];
+		private double[] vertMax = new double[(int) TimeSeriesDataType.COUNT];
 		/// <summary>
 		/// Headroom steps per data type: the axis top becomes the data maximum times (1 +
 		/// step*0.5), e.g. step 2 gives twice the peak.
 		/// </summary>
-		private int[] vertScale = new int[7];
+		private int[] vertScale = new int[(int) TimeSeriesDataType.COUNT];
 
 		/// <summary>
 		/// -1 means no active sample.

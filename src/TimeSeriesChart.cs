@@ -16,7 +16,7 @@ namespace MorePower {
 		public TimeSeriesChart() : base() {
 			InitializeComponent();
 
-			for(int i = 0 ; i < 7 ; i++) {
+			for(int i = 0 ; i < vertMin.Length ; i++) {
 				vertMin[i] = 0.0;
 				vertMax[i] = 0.0;
 				vertScale[i] = 0;
@@ -299,9 +299,7 @@ namespace MorePower {
 			rcArea.Y+=margin;
 			rcArea.Height-=margin * 2;
 
-			string text;
-			text="0000";
-			SizeF size = g.MeasureString(text, fontText);
+			SizeF size = g.MeasureString("0000", fontText);
 			// Horizontal margin is the width of four digits, leaving room for scale labels on the
 			// left and the rotated title on the right.
 			margin = (int) (size.Width + 0.5);
@@ -646,8 +644,8 @@ namespace MorePower {
 			int fontSize;
 			int num;
 
-			double tMin = vertMin[0];
-			double tMax = vertMax[0];
+			double tMin = vertMin[(int) TimeSeriesDataType.Watt];
+			double tMax = vertMax[(int) TimeSeriesDataType.Watt];
 			if( tMin >= tMax ) {
 				return;
 			}
@@ -1797,7 +1795,6 @@ namespace MorePower {
 			}
 
 			vertScale[(int) TimeSeriesDataType.Watt] = dlg.WattScale;
-			vertScale[(int) TimeSeriesDataType.Watt] = dlg.WattScale;
 			vertScale[(int) TimeSeriesDataType.Torq] = dlg.TorqScale;
 			vertScale[(int) TimeSeriesDataType.Hr] = dlg.HrScale;
 			vertScale[(int) TimeSeriesDataType.Cadence] = dlg.CadenceScale;
@@ -2001,7 +1998,7 @@ namespace MorePower {
 						} else if( e.X >= rcArea.Right ) {
 							selectedIndex=horzMax;
 						} else {
-							int ax;
+							int index;
 
 							switch( horzType ) {
 								case HorzScaleType.DataPoint:
@@ -2012,24 +2009,24 @@ namespace MorePower {
 									// Converts the click to a time, then picks the last sample at
 									// or before that time.
 									double t = time[horzMin]+(time[horzMax]-time[horzMin])*(e.X-rcArea.Left)/rcArea.Width;
-									ax=horzMin+1;
-									for( ; ax <= horzMax ; ax++ ) {
-										if( time[ax] > t ) {
+									index=horzMin+1;
+									for( ; index <= horzMax ; index++ ) {
+										if( time[index] > t ) {
 											break;
 										}
 									}
-									selectedIndex=ax-1;
+									selectedIndex=index-1;
 									break;
 								case HorzScaleType.Distance:
 									double[] dist=PrimaryDist;
 									double d = dist[horzMin]+(dist[horzMax]-dist[horzMin])*(e.X-rcArea.Left)/rcArea.Width;
-									ax=horzMin+1;;
-									for( ; ax <= horzMax ; ax++ ) {
-										if( dist[ax] > d ) {
+									index=horzMin+1;
+									for( ; index <= horzMax ; index++ ) {
+										if( dist[index] > d ) {
 											break;
 										}
 									}
-									selectedIndex=ax-1;
+									selectedIndex=index-1;
 									break;
 							}
 						}

@@ -111,7 +111,7 @@ namespace MorePower
             }
 
             // Eight columns are filled. Sub-item 0 is the row label, hence i + 1.
-            for (i = 0; i < 8; i++)
+            for (i = 0; i < analysisData.PowerDistributionTime.Length; i++)
             {
                 string percentage;
                 if (totalTime > 0.0)
@@ -130,12 +130,12 @@ namespace MorePower
             if (chkZoneMode.Checked)
             {
                 int[] data = new int[7];
-                for (i = 0; i < 7; i++)
+                for (i = 0; i < data.Length; i++)
                 {
                     data[i] = (int)(analysisData.PowerDistributionTime[i] + 0.5);
                 }
                 distributionChart.SelectedIndex = -1;
-                distributionChart.SetZoneData(data, 7, zoneLabels);
+                distributionChart.SetZoneData(data, data.Length, zoneLabels);
                 return;
             }
 

@@ -486,7 +486,7 @@ namespace MorePower
         {
             // A duplicate date is refused with -1 and raises no event; callers must treat -1 as
             // "not added".
-            if (IsDataExits(data.Date))
+            if (IsDataExists(data.Date))
             {
                 return -1;
             }
@@ -518,7 +518,7 @@ namespace MorePower
         }
 
         // ユーザDateデータセットに同じDateが存在しているかどうか
-        public bool IsDataExits(DateTime dt)
+        public bool IsDataExists(DateTime dt)
         {
             foreach (SamplingData data in dataset)
             {

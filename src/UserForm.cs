@@ -84,7 +84,7 @@ namespace MorePower
                 }
                 // Five heart-rate zones fill columns 5 to 9, after name, FTP, W/kg, weight and
                 // fat.
-                for (int i = 0; i < 5; i++)
+                for (int i = 0; i < u.NumHrZones; i++)
                 {
                     item.SubItems.Add(u.GetHrZone(i).ToString());
                 }
@@ -128,7 +128,7 @@ namespace MorePower
             {
                 item.SubItems.Add("");
             }
-            for (int i = 0; i < 5; i++)
+            for (int i = 0; i < u.NumHrZones; i++)
             {
                 item.SubItems.Add(u.GetHrZone(i).ToString());
             }
@@ -169,7 +169,7 @@ namespace MorePower
                     {
                         lvUser.Items[i].SubItems[4].Text = "";
                     }
-                    for (int j = 0; j < 5; j++)
+                    for (int j = 0; j < u.NumHrZones; j++)
                     {
                         lvUser.Items[i].SubItems[5 + j].Text = u.GetHrZone(j).ToString();
                     }
