@@ -151,8 +151,7 @@ namespace MorePower
                 if (activeRow >= 0 && activeRow < numRows &&
                     activeCol >= 0 && activeCol < 7)
                 {
-                    DateTime dt = firstDate.AddDays(activeRow * 7 + activeCol);
-                    return GetItem(dt);
+                    return GetItem(firstDate.AddDays(activeRow * 7 + activeCol));
                 }
 
                 return null;
@@ -350,8 +349,8 @@ namespace MorePower
             int lineHeight;
 
             // Width of two digits reserves room for the day number before the icons begin.
-            String sample = "00";
-            SizeF size = g.MeasureString(sample, font);
+            String text = "00";
+            SizeF size = g.MeasureString(text, font);
             offset = (int)(size.Width + 0.5);
             imageOffset = rcCell.Left + offset + wheelImage.Width / 2;
             lineHeight = (int)(size.Height + 0.5);
@@ -368,9 +367,9 @@ namespace MorePower
             g.SetClip(rcCell);
             g.FillRectangle(brCell, rcCell);
 
-            int id = row * 7 + col;
-            DateTime dt = firstDate.AddDays(id);
-            sample = dt.Day.ToString();
+            int dayOffset = row * 7 + col;
+            DateTime dt = firstDate.AddDays(dayOffset);
+            text = dt.Day.ToString();
 
             format.Alignment = StringAlignment.Near;
             format.LineAlignment = StringAlignment.Near;
@@ -378,16 +377,15 @@ namespace MorePower
             // Sundays are drawn in red whatever column they fall in.
             if (dt.DayOfWeek == DayOfWeek.Sunday)
             {
-                g.DrawString(sample, font, brRed,
+                g.DrawString(text, font, brRed,
                              rcCell.Left + 2, rcCell.Top + 2, format);
             }
             else
             {
-                g.DrawString(sample, font, brBlack,
+                g.DrawString(text, font, brBlack,
                              rcCell.Left + 2, rcCell.Top + 2, format);
             }
 
-            dt = firstDate.AddDays(id);
 
             // Looks up by exact date without creating an entry, so days never asked for stay empty
             // while drawing.
@@ -402,20 +400,20 @@ namespace MorePower
                     for (i = 0; i < item.NumSamplingData; i++)
                     {
                         SamplingData sampling = item.GetSamplingData(i);
-                        sample = sampling.Name;
+                        text = sampling.Name;
 
                         // A ride with no name gets only its distance and TSS line.
-                        if (sample.Length > 0)
+                        if (text.Length > 0)
                         {
-                            g.DrawString(sample, font, brBlack,
+                            g.DrawString(text, font, brBlack,
                                          rcCell.Left + 2, itemOffset, format);
                             itemOffset += lineHeight;
                         }
 
                         // Distance and TSS are rounded to whole numbers, e.g. 42.6 km shows as
                         // 43km.
-                        sample = string.Format("({0:f0}km, {1:f0}TSS)", sampling.TotalDistance, sampling.Tss);
-                        g.DrawString(sample, font, brBlack,
+                        text = string.Format("({0:f0}km, {1:f0}TSS)", sampling.TotalDistance, sampling.Tss);
+                        g.DrawString(text, font, brBlack,
                                      rcCell.Left + 2, itemOffset, format);
                         itemOffset += lineHeight;
                     }

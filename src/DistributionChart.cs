@@ -207,7 +207,6 @@ namespace MorePower
 
             // The horizontal range becomes bar slots 0..numData, so horzMin and horzMax no longer
             // mean watts or beats after this call.
-            this.data = data;
             this.unit = 1;
             this.horzMin = 0;
             this.horzMax = numData;

@@ -144,16 +144,16 @@ namespace MorePower {
 			#endregion
 
 			#region 枠線
-			Pen pen0 = new Pen(Color.Black);
-			Pen pen1 = new Pen(Color.Black);
-			pen1.DashStyle = DashStyle.Dot;
+			Pen penAxis = new Pen(Color.Black);
+			Pen penGrid = new Pen(Color.Black);
+			penGrid.DashStyle = DashStyle.Dot;
 
-			g.DrawLine(pen0, rcArea.Left, rcArea.Bottom, rcArea.Right, rcArea.Bottom);
-			g.DrawLine(pen0, rcArea.Left, rcArea.Top, rcArea.Right, rcArea.Top);
+			g.DrawLine(penAxis, rcArea.Left, rcArea.Bottom, rcArea.Right, rcArea.Bottom);
+			g.DrawLine(penAxis, rcArea.Left, rcArea.Top, rcArea.Right, rcArea.Top);
 			#endregion
 
 			#region 横軸
-			int pos, lastEndPos, lastStartPos;
+			int pos, lastEndPos, rightEdge;
 			double maxV, minV, v;
 			string text;
 
@@ -162,7 +162,7 @@ namespace MorePower {
 
 			if (maxV > minV) {
 				lastEndPos = 0;
-				lastStartPos = rcClient.Right;
+				rightEdge = rcClient.Right;
 
 				strFormat.Alignment = StringAlignment.Center;
 				strFormat.LineAlignment = StringAlignment.Near;
@@ -175,13 +175,13 @@ namespace MorePower {
 					// left edge and MaxTime at the right edge.
 					pos = (int)(rcArea.Left + rcArea.Width * (v - minV) / (maxV - minV));	// 位置揃えのため
 
-					g.DrawLine(pen1, pos, rcArea.Bottom, pos, rcArea.Top);
+					g.DrawLine(penGrid, pos, rcArea.Bottom, pos, rcArea.Top);
 
 					text = SamplingData.FormatTime(time, true);
 					szF = g.MeasureString(text, font);
 					// A label is drawn only if it fits between the end of the last drawn label and
 					// the client's right edge, so crowded short times skip some labels.
-					if (pos - szF.Width / 2 >= lastEndPos && pos + szF.Width / 2 <= lastStartPos) {
+					if (pos - szF.Width / 2 >= lastEndPos && pos + szF.Width / 2 <= rightEdge) {
 						g.DrawString(text, font, strBrush, pos, rcArea.Bottom + 5, strFormat);
 						lastEndPos = pos + (int)szF.Width / 2;
 					}
@@ -196,8 +196,8 @@ namespace MorePower {
 			#endregion
 
 			#region パワー軸
-			g.DrawLine(pen0, rcArea.Left, rcArea.Bottom, rcArea.Left, rcArea.Top);
-			g.DrawLine(pen0, rcArea.Right, rcArea.Bottom, rcArea.Right, rcArea.Top);
+			g.DrawLine(penAxis, rcArea.Left, rcArea.Bottom, rcArea.Left, rcArea.Top);
+			g.DrawLine(penAxis, rcArea.Right, rcArea.Bottom, rcArea.Right, rcArea.Top);
 
 			if (maxPower > 0) {
 				strFormat.Alignment = StringAlignment.Far;
@@ -210,7 +210,7 @@ namespace MorePower {
 				for (double power = 50; power < maxPower; power += 50) {
 					posV = (int)(rcArea.Bottom - rcArea.Height * power / maxPower);
 
-					g.DrawLine(pen1, rcArea.Left, posV, rcArea.Right, posV);
+					g.DrawLine(penGrid, rcArea.Left, posV, rcArea.Right, posV);
 
 					text = string.Format("{0:f0}", power);
 					g.DrawString(text, font, strBrush, rcArea.Left - 5, posV, strFormat);
@@ -221,10 +221,10 @@ namespace MorePower {
 			strFormat.LineAlignment = StringAlignment.Far;
 
 			text = "Power (W)";
-			g.DrawString(text, font, strBrush, rcArea.Left - txtWidth, rcArea.Top - (int)(txtHeight / 2), strFormat);
+			g.DrawString(text, font, strBrush, rcArea.Left - txtWidth, rcArea.Top - txtHeight / 2, strFormat);
 
-			pen0.Dispose();
-			pen1.Dispose();
+			penAxis.Dispose();
+			penGrid.Dispose();
 			#endregion
 
 			#region 折れ線グラフ
@@ -548,7 +548,7 @@ namespace MorePower {
 		private double power;
 
 		/// <summary>
-		/// MMPCCahrtDataクラスの新しいインスタンスを初期化します。
+		/// MMPCChartDataクラスの新しいインスタンスを初期化します。
 		/// </summary>
 		/// <param name="time">時間</param>
 		public MMPCChartData(int time) {

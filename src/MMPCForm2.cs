@@ -67,9 +67,7 @@ namespace MorePower
             }
             else
             {
-                // This local shadows the data field, which is why the field is reached as
-                // this.data in this branch.
-                String data = "区間データ";
+                String name = "区間データ";
                 for (int i = 0; i < this.data.NumLaps; i++)
                 {
                     LapInfo info = this.data.GetLapInfo(i);
@@ -77,11 +75,11 @@ namespace MorePower
                     // span stays labelled 区間データ.
                     if (info.Start == selectedStartIndex && info.End == selectedEndIndex)
                     {
-                        data = String.Format("ラップ{0}", i + 1);
+                        name = String.Format("ラップ{0}", i + 1);
                         break;
                     }
                 }
-                lvInfo.Items[0].Text = data;
+                lvInfo.Items[0].Text = name;
                 lvInfo.Items[0].SubItems[1].Text = String.Format("{0} - {1} ({2})",
                     SamplingData.FormatTime(this.data.Time[selectedStartIndex]),
                     SamplingData.FormatTime(this.data.Time[selectedEndIndex]),

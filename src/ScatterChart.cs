@@ -19,7 +19,7 @@ namespace MorePower
         /// different types therefore scale independently. The eight slots match the eight types
         /// handled in Draw.
         /// </summary>
-        double[] vertMax = new double[8];
+        double[] vertMax = new double[(int)ScatterChartVertType.COUNT];
 
         public ScatterChart()
         {
@@ -230,24 +230,24 @@ namespace MorePower
             sf.LineAlignment = StringAlignment.Far;
 
             string text;
-            int value, lvalue;
-            int englevel;
+            int value, lineY;
+            int step;
 
             switch (vertType) {
                 case ScatterChartVertType.NumTrainings:         // 回数
                     // The step is a tenth of the maximum, but at least 1. A maximum of 35 gives a
                     // step of 3 and lines at 0, 3, …, 33.
-                    englevel = (int)vertMax[(int)vertType] / 10;
-                    if (englevel < 1) { englevel = 1; }
-                    for (value = 0; value <= vertMax[(int)vertType]; value += englevel) {
+                    step = (int)vertMax[(int)vertType] / 10;
+                    if (step < 1) { step = 1; }
+                    for (value = 0; value <= vertMax[(int)vertType]; value += step) {
                     if (vertMax[(int)vertType] > 0) {
-                        lvalue = (int)(rcArea.Bottom - rcArea.Height * value / vertMax[(int)vertType]);
+                        lineY = (int)(rcArea.Bottom - rcArea.Height * value / vertMax[(int)vertType]);
                     } else {
-                        lvalue = rcArea.Bottom;
+                        lineY = rcArea.Bottom;
                     }
-                    g.DrawLine(pnGrid, rcArea.Left, lvalue, rcArea.Right, lvalue);
+                    g.DrawLine(pnGrid, rcArea.Left, lineY, rcArea.Right, lineY);
                     text = value.ToString();
-                    g.DrawString(text, font, brFont, rcArea.Left, lvalue, sf);
+                    g.DrawString(text, font, brFont, rcArea.Left, lineY, sf);
                     // Only the zero label is aligned Far, so it sits just above the bottom axis.
                     // Every later label is centred on its own grid line.
                     sf.LineAlignment = StringAlignment.Center;
@@ -256,10 +256,10 @@ namespace MorePower
 
                 case ScatterChartVertType.Time:              // 時間
                     for (value = 0; value <= 10; value++) {
-                        lvalue = rcArea.Bottom - rcArea.Height * value / 10;
-                        g.DrawLine(pnGrid, rcArea.Left, lvalue, rcArea.Right, lvalue);
+                        lineY = rcArea.Bottom - rcArea.Height * value / 10;
+                        g.DrawLine(pnGrid, rcArea.Left, lineY, rcArea.Right, lineY);
                         text = SamplingData.FormatTime(vertMax[(int)vertType] * value / 10);
-                        g.DrawString(text, font, brFont, rcArea.Left, lvalue, sf);
+                        g.DrawString(text, font, brFont, rcArea.Left, lineY, sf);
                         sf.LineAlignment = StringAlignment.Center;
                     }
                     break;
@@ -271,10 +271,10 @@ namespace MorePower
                 case ScatterChartVertType.Weight:
                 case ScatterChartVertType.Fat:
                     for (value = 0; value <= 10; value++) {
-                        lvalue = rcArea.Bottom - rcArea.Height * value / 10;
-                        g.DrawLine(pnGrid, rcArea.Left, lvalue, rcArea.Right, lvalue);
+                        lineY = rcArea.Bottom - rcArea.Height * value / 10;
+                        g.DrawLine(pnGrid, rcArea.Left, lineY, rcArea.Right, lineY);
                         text = string.Format("{0:f1}", vertMax[(int)vertType] * value / 10);
-                        g.DrawString(text, font, brFont, rcArea.Left, lvalue, sf);
+                        g.DrawString(text, font, brFont, rcArea.Left, lineY, sf);
                         sf.LineAlignment = StringAlignment.Center;
                     }
                     break;
