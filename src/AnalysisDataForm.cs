@@ -85,7 +85,7 @@ namespace MorePower
         /// </summary>
         private void SetListItem(ListViewItem lvi, SamplingData data)
         {
-            if ((int)data.Date.DayOfWeek == 0)
+            if (data.Date.DayOfWeek == DayOfWeek.Sunday)
             {
                 lvi.BackColor = Color.FromArgb(255, 208, 208);
             }

@@ -510,10 +510,8 @@ namespace MorePower {
 			SamplingData data = (SamplingData)lvData.SelectedItems[0].Tag;
 			// データを削除する
 			String message = SamplingData.FormatDateTime(data.Date) + " " + data.Name + "のデータを削除します。よろしいですか？";
-			DialogResult result;
-			result = MessageBox.Show(message, "データ削除",
-				MessageBoxButtons.YesNo, MessageBoxIcon.Question, MessageBoxDefaultButton.Button2);
-			if (result != DialogResult.Yes) return;
+			if (MessageBox.Show(message, "データ削除",
+				MessageBoxButtons.YesNo, MessageBoxIcon.Question, MessageBoxDefaultButton.Button2) != DialogResult.Yes) return;
 			// データ削除
 			user.RemoveData(data);
 		}

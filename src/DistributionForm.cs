@@ -139,7 +139,7 @@ namespace MorePower
             {
                 totalTime += levelTime[i];
             }
-            for (i = 0; i < 8; i++)
+            for (i = 0; i < levelTime.Length; i++)
             {
                 string percentage;
                 if (totalTime > 0.0)
@@ -165,11 +165,11 @@ namespace MorePower
             if (chkZoneMode.Checked)
             {
                 int[] zone = new int[7];
-                for (i = 0; i < 7; i++)
+                for (i = 0; i < zone.Length; i++)
                 {
                     zone[i] = (int)(levelTime[i] + 0.5);
                 }
-                distributionChart.SetZoneData(zone, 7, zoneLabels);
+                distributionChart.SetZoneData(zone, zone.Length, zoneLabels);
                 return;
             }
 

@@ -406,21 +406,21 @@ namespace MorePower
             // かなり細かく設定しても最大点数を越えた場合、ポイント数で単純に間引く
             if (outList.Count > count)
             {
-                double fdiv;
+                double totalDist;
 
                 outList.Clear();
                 if (data.Position[0].IsValid)
                 {
                     outList.Add(data.Position[0]);
                 }
-                // fdiv is the total distance covered. Points are chosen at the first valid sample
+                // totalDist is the total distance covered. Points are chosen at the first valid sample
                 // whose cumulative distance reaches each step, and n only moves forward, so the
                 // output keeps time order.
-                fdiv = data.Dist[data.NumPoints - 1] - data.Dist[0];
+                totalDist = data.Dist[data.NumPoints - 1] - data.Dist[0];
                 n = 0;
                 for (i = 1; i < count - 1; i++)
                 {
-                    double dv = data.Dist[0] + (fdiv * i) / (count - 1);
+                    double dv = data.Dist[0] + (totalDist * i) / (count - 1);
                     for (; n < data.NumPoints; n++)
                     {
                         if (data.Dist[n] >= dv)

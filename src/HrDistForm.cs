@@ -91,7 +91,7 @@ namespace MorePower
 
             // ゾーンごとの時間（CorrelationFormと同じく、どのゾーン以下でもなければゾーン5）
             int[] hrZone = new int[5];
-            for (i = 0; i < 5; i++)
+            for (i = 0; i < hrZone.Length; i++)
             {
                 hrZone[i] = user.GetHrZone(i);
             }
@@ -151,7 +151,7 @@ namespace MorePower
 
         private void SetZoneList()
         {
-            for (int i = 0; i < 5; i++)
+            for (int i = 0; i < zoneTime.Length; i++)
             {
                 string percentage;
                 if (numHr > 0)

@@ -110,7 +110,7 @@ namespace MorePower
             lvLevel.Columns.AddRange(new ColumnHeader[] { columnHeader1, columnHeader2, columnHeader3 });
             lvLevel.FullRowSelect = true;
             lvLevel.HeaderStyle = ColumnHeaderStyle.Nonclickable;
-            for (int i = 0; i < 7; i++)
+            for (int i = 0; i < levelRatios.Length; i++)
             {
                 lvLevel.Items.Add(new ListViewItem(new string[] { "L" + (i + 1), levelRatios[i], "" }));
             }

@@ -173,7 +173,7 @@ namespace MorePower
             lblLines.Text = string.Format("CPV {0:f2}m/s  AEPF {1:f0}N", cpvLine, aepfLine);
 
             // 象限ごとの割合と時間（1点をTimeInterval秒とする）
-            for (int q = 0; q < 4; q++)
+            for (int q = 0; q < count.Length; q++)
             {
                 string percentage;
                 if (chartData.Count > 0)

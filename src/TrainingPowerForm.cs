@@ -98,7 +98,7 @@ namespace MorePower
 
         private void SetGraph()
         {
-            AnalysisData analysisData = user.AnalysisManager.GetAnalysisData(this.analysisData);
+            AnalysisData totals = user.AnalysisManager.GetAnalysisData(this.analysisData);
 
             int i;
 
@@ -107,16 +107,16 @@ namespace MorePower
             // total, e.g. 900 out of 3600 shows as 25.0%.
             for (i = 0; i < 7; i++)
             {
-                totalTime += analysisData.PowerDistributionTime[i];
+                totalTime += totals.PowerDistributionTime[i];
             }
 
             // Eight columns are filled. Sub-item 0 is the row label, hence i + 1.
-            for (i = 0; i < analysisData.PowerDistributionTime.Length; i++)
+            for (i = 0; i < totals.PowerDistributionTime.Length; i++)
             {
                 string percentage;
                 if (totalTime > 0.0)
                 {
-                    percentage = string.Format("{0:f1}%", analysisData.PowerDistributionTime[i] * 100.0 / totalTime);
+                    percentage = string.Format("{0:f1}%", totals.PowerDistributionTime[i] * 100.0 / totalTime);
                 }
                 else
                 {
@@ -124,7 +124,7 @@ namespace MorePower
                     percentage = "---.-";
                 }
                 lvLevel.Items[0].SubItems[i + 1].Text = percentage;
-                lvLevel.Items[1].SubItems[i + 1].Text = SamplingData.FormatTime(analysisData.PowerDistributionTime[i]);
+                lvLevel.Items[1].SubItems[i + 1].Text = SamplingData.FormatTime(totals.PowerDistributionTime[i]);
             }
 
             if (chkZoneMode.Checked)
@@ -132,7 +132,7 @@ namespace MorePower
                 int[] data = new int[7];
                 for (i = 0; i < data.Length; i++)
                 {
-                    data[i] = (int)(analysisData.PowerDistributionTime[i] + 0.5);
+                    data[i] = (int)(totals.PowerDistributionTime[i] + 0.5);
                 }
                 distributionChart.SelectedIndex = -1;
                 distributionChart.SetZoneData(data, data.Length, zoneLabels);
