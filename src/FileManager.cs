@@ -20,19 +20,19 @@ namespace MorePower
 
             FileStream stream1 = null;
             FileStream stream2 = null;
-            GZipStream stdstream = null;
+            GZipStream gzipStream = null;
 
             try
             {
                 stream1 = new FileStream(srcPath, FileMode.Open);
 
                 stream2 = new FileStream(destPath, FileMode.Create);
-                stdstream = new GZipStream(stream2, CompressionMode.Compress);
+                gzipStream = new GZipStream(stream2, CompressionMode.Compress);
 
                 read = stream1.Read(buf, 0, buf.Length);
                 while (read > 0)
                 {
-                    stdstream.Write(buf, 0, read);
+                    gzipStream.Write(buf, 0, read);
                     read = stream1.Read(buf, 0, buf.Length);
                 }
             }
@@ -46,11 +46,11 @@ namespace MorePower
                 {
                     stream1.Close();
                 }
-                if (stdstream != null)
+                if (gzipStream != null)
                 {
                     // The gzip stream must be closed before its underlying file so the trailer
                     // gets written into the file.
-                    stdstream.Close();
+                    gzipStream.Close();
                 }
                 if (stream2 != null)
                 {
@@ -72,20 +72,20 @@ namespace MorePower
 
             FileStream stream1 = null;
             FileStream stream2 = null;
-            GZipStream stdstream = null;
+            GZipStream gzipStream = null;
 
             try
             {
                 stream1 = new FileStream(srcPath, FileMode.Open);
-                stdstream = new GZipStream(stream1, CompressionMode.Decompress);
+                gzipStream = new GZipStream(stream1, CompressionMode.Decompress);
 
                 stream2 = new FileStream(destPath, FileMode.Create);
 
-                read = stdstream.Read(buf, 0, buf.Length);
+                read = gzipStream.Read(buf, 0, buf.Length);
                 while (read > 0)
                 {
                     stream2.Write(buf, 0, read);
-                    read = stdstream.Read(buf, 0, buf.Length);
+                    read = gzipStream.Read(buf, 0, buf.Length);
                 }
             }
             catch
@@ -98,9 +98,9 @@ namespace MorePower
                 {
                     stream1.Close();
                 }
-                if (stdstream != null)
+                if (gzipStream != null)
                 {
-                    stdstream.Close();
+                    gzipStream.Close();
                 }
                 if (stream2 != null)
                 {

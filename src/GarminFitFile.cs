@@ -213,7 +213,7 @@ namespace MorePower
                 reader.BaseStream.Seek(0, SeekOrigin.Begin);
 
                 byte headerSize = reader.ReadByte();
-                switch ((int)headerSize)
+                switch (headerSize)
                 {
                     // A header is either 12 or 14 bytes long. Only the 14-byte form carries its
                     // own CRC in the last two bytes, and that CRC is skipped without being
@@ -303,7 +303,7 @@ namespace MorePower
                 // keeps what has been read so far.
                 if ((r >> 6 & 1) == 1)
                 {
-                    if (!ReadDefinitonMessage(localMsgType, (r >> 5 & 1) == 1))
+                    if (!ReadDefinitionMessage(localMsgType, (r >> 5 & 1) == 1))
                     {
                         return false;
                     }
@@ -349,7 +349,7 @@ namespace MorePower
         }
 
         // ÎÙÃÞ¾µ¢ÌÇÝ‚±‚Ý
-        protected bool ReadDefinitonMessage(byte localMsgType, bool developerFlag)
+        protected bool ReadDefinitionMessage(byte localMsgType, bool developerFlag)
         {
             FitMessage m = new FitMessage(localMsgType);
 
@@ -407,7 +407,7 @@ namespace MorePower
         {
             string s;
 
-            switch ((int)manufac)
+            switch (manufac)
             {
                 case 1:
                     s = "GARMIN";
@@ -497,7 +497,7 @@ namespace MorePower
                 case 0: // FILE_ID
                     result = ReadDataMessageFileId(m);
                     break;
-                case 6: // UNKNOWN YY
+                case 6: // BIKE_PROFILE
                     // Message 6 carries nothing used here; its fields are skipped.
                     result = ReadDataMessageIgnore(m);
                     break;
@@ -531,7 +531,7 @@ namespace MorePower
             for (byte i = 0; i < m.NumDeveloperFields; i++)
             {
                 FitDeveloperField dvf = m.GetDeveloperField(i);
-                reader.ReadBytes((int)dvf.Size);
+                reader.ReadBytes(dvf.Size);
             }
 
             return result;
@@ -566,7 +566,7 @@ namespace MorePower
                             product = reader.ReadUInt16();
                             break;
                         default:
-                            reader.ReadBytes((int)f.Size);
+                            reader.ReadBytes(f.Size);
                             break;
                     }
                 }
@@ -612,14 +612,14 @@ namespace MorePower
                             // 4250000 gives 42.5 km.
                             totalDistance += (double)v / 100.0 / 1000.0;
                             break;
-                        case 26: // NUM_LLAPS
-                            reader.ReadBytes((int)f.Size);
+                        case 26: // NUM_LAPS
+                            reader.ReadBytes(f.Size);
                             break;
                         case 253: // TIMESTAMP
-                            reader.ReadBytes((int)f.Size);
+                            reader.ReadBytes(f.Size);
                             break;
                         default:
-                            reader.ReadBytes((int)f.Size);
+                            reader.ReadBytes(f.Size);
                             break;
                     }
                 }
@@ -664,10 +664,10 @@ namespace MorePower
                             lapTotalDist = (double)v / 100.0 / 1000.0;
                             break;
                         case 253: // TIMESTAMP
-                            reader.ReadBytes((int)f.Size);
+                            reader.ReadBytes(f.Size);
                             break;
                         default:
-                            reader.ReadBytes((int)f.Size);
+                            reader.ReadBytes(f.Size);
                             break;
                     }
                 }
@@ -815,7 +815,7 @@ namespace MorePower
                                 // from byte 0 and the low nibble of byte 1. Distance in 1/16 m
                                 // comes from the high nibble of byte 1 and byte 2. This assumes
                                 // the field is at least 3 bytes long.
-                                byte[] csd = reader.ReadBytes((int)f.Size);
+                                byte[] csd = reader.ReadBytes(f.Size);
                                 ushort tmp = csd[0];
                                 tmp |= (ushort)((csd[1] & 0xF) << 8);
                                 d.Speed = tmp / 100.0 * 3600.0 / 1000.0;
@@ -833,8 +833,7 @@ namespace MorePower
                             compressedTimestamp = prevTimestamp;
                             break;
                         case 13: // TEMPERATURE
-                            int tmpr = reader.ReadSByte();
-                            d.Temperature = tmpr;
+                            d.Temperature = reader.ReadSByte();
                             break;
                         case 30: // LEFT_RIGHT_BALANCE
                             byte bal = reader.ReadByte();
@@ -847,7 +846,7 @@ namespace MorePower
                             }
                             break;
                         default:
-                            reader.ReadBytes((int)f.Size);
+                            reader.ReadBytes(f.Size);
                             break;
                     }
                 }
@@ -903,8 +902,8 @@ namespace MorePower
 
         protected bool ReadDataMessageEvent(FitMessage message)
         {
+            byte evt = 255;
             byte eventType = 255;
-            byte timerEvent = 255;
 
             for (byte i = 0; i < message.NumFields; i++)
             {
@@ -914,22 +913,22 @@ namespace MorePower
                     switch (f.DefNo)
                     {
                         case 0: // EVENT
-                            eventType = reader.ReadByte();
+                            evt = reader.ReadByte();
                             break;
                         case 1: // EVENT_TYPE
-                            timerEvent = reader.ReadByte();
+                            eventType = reader.ReadByte();
                             break;
                         case 2: // DATA16
-                            reader.ReadBytes((int)f.Size);
+                            reader.ReadBytes(f.Size);
                             break;
                         case 3: // DATA
-                            reader.ReadBytes((int)f.Size);
+                            reader.ReadBytes(f.Size);
                             break;
                         case 253: // TIMESTAMP
-                            reader.ReadBytes((int)f.Size);
+                            reader.ReadBytes(f.Size);
                             break;
                         default:
-                            reader.ReadBytes((int)f.Size);
+                            reader.ReadBytes(f.Size);
                             break;
                     }
                 }
@@ -942,9 +941,9 @@ namespace MorePower
             // Only timer events (event 0) are handled. Type 0 is start, and types 1 and 4 are
             // stop. A stop closes the current track and adds it to the lap, so pauses split a lap
             // into tracks.
-            if (eventType == 0)
+            if (evt == 0)
             {
-                if (timerEvent == 0) // ƒ^ƒCƒ}[ŠJŽn
+                if (eventType == 0) // ƒ^ƒCƒ}[ŠJŽn
                 {
                     if (lap == null)
                     {
@@ -957,7 +956,7 @@ namespace MorePower
                         track.Start = points.Count;
                     }
                 }
-                else if (timerEvent == 1 || timerEvent == 4) // ƒ^ƒCƒ}[’âŽ~ || ƒ^ƒCƒ}[“€’â
+                else if (eventType == 1 || eventType == 4) // ƒ^ƒCƒ}[’âŽ~ || ƒ^ƒCƒ}[“€’â
                 {
                     if (track != null)
                     {
@@ -994,7 +993,7 @@ namespace MorePower
                             reader.ReadUInt16();
                             break;
                         default:
-                            reader.ReadBytes((int)f.Size);
+                            reader.ReadBytes(f.Size);
                             break;
                     }
                 }
@@ -1017,19 +1016,19 @@ namespace MorePower
                     switch (f.DefNo)
                     {
                         case 0: // TOTAL_TIMER_TIME
-                            reader.ReadBytes((int)f.Size);
+                            reader.ReadBytes(f.Size);
                             break;
                         case 1: // NUM_SESSIONS
-                            reader.ReadBytes((int)f.Size);
+                            reader.ReadBytes(f.Size);
                             break;
                         case 2: // TYPE
-                            reader.ReadBytes((int)f.Size);
+                            reader.ReadBytes(f.Size);
                             break;
                         case 253: // TIMESTAMP
-                            reader.ReadBytes((int)f.Size);
+                            reader.ReadBytes(f.Size);
                             break;
                         default:
-                            reader.ReadBytes((int)f.Size);
+                            reader.ReadBytes(f.Size);
                             break;
                     }
                 }
@@ -1049,7 +1048,7 @@ namespace MorePower
                 FitField f = message.GetField(i);
                 try
                 {
-                    reader.ReadBytes((int)f.Size);
+                    reader.ReadBytes(f.Size);
                 }
                 catch
                 {

@@ -322,13 +322,13 @@ namespace MorePower {
         /// read. IsValid becomes true once any data field is present.
         /// </summary>
         private SamplingDataPoint ReadTrackPoint(XmlElement tpNode, DateTime startTime) {
-            XmlElement node_time = this.FindChildElement(tpNode, "Time");
-            if (node_time == null) {
+            XmlElement node = this.FindChildElement(tpNode, "Time");
+            if (node == null) {
                 return null;
             }
             DateTime timestamp;
             try {
-                timestamp = DateTime.Parse(node_time.InnerText);
+                timestamp = DateTime.Parse(node.InnerText);
             }
             catch {
                 return null;
@@ -337,10 +337,10 @@ namespace MorePower {
             SamplingDataPoint pt = new SamplingDataPoint(span.TotalSeconds);
             pt.Timestamp = timestamp;
 
-            node_time = this.FindChildElement(tpNode, "Position");
-            if (node_time != null) {
-                XmlElement node_lat = this.FindChildElement(node_time, "LatitudeDegrees");
-                XmlElement node_lon = this.FindChildElement(node_time, "LongitudeDegrees");
+            node = this.FindChildElement(tpNode, "Position");
+            if (node != null) {
+                XmlElement node_lat = this.FindChildElement(node, "LatitudeDegrees");
+                XmlElement node_lon = this.FindChildElement(node, "LongitudeDegrees");
                 if (node_lat != null && node_lon != null) {
                     try {
                         pt.Position.Latitude = double.Parse(node_lat.InnerText, CultureInfo.InvariantCulture);
@@ -353,10 +353,10 @@ namespace MorePower {
                 pt.IsValid = true;
             }
 
-            node_time = this.FindChildElement(tpNode, "AltitudeMeters");
-            if (node_time != null) {
+            node = this.FindChildElement(tpNode, "AltitudeMeters");
+            if (node != null) {
                 try {
-                    pt.Altitude = double.Parse(node_time.InnerText, CultureInfo.InvariantCulture);
+                    pt.Altitude = double.Parse(node.InnerText, CultureInfo.InvariantCulture);
                 }
                 catch {
                     return null;
@@ -364,10 +364,10 @@ namespace MorePower {
                 pt.IsValid = true;
             }
 
-            node_time = this.FindChildElement(tpNode, "DistanceMeters");
-            if (node_time != null) {
+            node = this.FindChildElement(tpNode, "DistanceMeters");
+            if (node != null) {
                 try {
-                    pt.Dist = double.Parse(node_time.InnerText, CultureInfo.InvariantCulture);
+                    pt.Dist = double.Parse(node.InnerText, CultureInfo.InvariantCulture);
                     // Metres to km, matching the lap distance.
                     pt.Dist /= 1000.0;
                 }
@@ -377,11 +377,11 @@ namespace MorePower {
                 pt.IsValid = true;
             }
 
-            node_time = this.FindChildElement(tpNode, "HeartRateBpm");
-            node_time = this.FindChildElement(node_time, "Value");
-            if (node_time != null) {
+            node = this.FindChildElement(tpNode, "HeartRateBpm");
+            node = this.FindChildElement(node, "Value");
+            if (node != null) {
                 try {
-                    pt.Hr = int.Parse(node_time.InnerText);
+                    pt.Hr = int.Parse(node.InnerText);
                 }
                 catch {
                     return null;
@@ -389,10 +389,10 @@ namespace MorePower {
                 pt.IsValid = true;
             }
 
-            node_time = this.FindChildElement(tpNode, "Cadence");
-            if (node_time != null) {
+            node = this.FindChildElement(tpNode, "Cadence");
+            if (node != null) {
                 try {
-                    pt.Cadence = int.Parse(node_time.InnerText);
+                    pt.Cadence = int.Parse(node.InnerText);
                 }
                 catch {
                     return null;
@@ -400,14 +400,14 @@ namespace MorePower {
                 pt.IsValid = true;
             }
 
-            node_time = this.FindChildElement(tpNode, "Extensions");
-            if (node_time != null) {
+            node = this.FindChildElement(tpNode, "Extensions");
+            if (node != null) {
                 // TPX is matched by namespace URI, so the prefix used in the file does not matter.
-                foreach (XmlElement node_tpx in node_time.GetElementsByTagName("TPX", "http://www.garmin.com/xmlschemas/ActivityExtension/v2")) {
-                    node_time = this.FindChildElement(node_tpx, "Watts");
-                    if (node_time != null) {
+                foreach (XmlElement node_tpx in node.GetElementsByTagName("TPX", "http://www.garmin.com/xmlschemas/ActivityExtension/v2")) {
+                    node = this.FindChildElement(node_tpx, "Watts");
+                    if (node != null) {
                         try {
-                            pt.Watt = int.Parse(node_time.InnerText);
+                            pt.Watt = int.Parse(node.InnerText);
                         }
                         catch {
                             return null;
@@ -416,10 +416,10 @@ namespace MorePower {
                         // Used by the Edge 500 check in ReadTrainingCenterDatabase.
                         this.powerExist = true;
                     }
-                    node_time = this.FindChildElement(node_tpx, "Speed");
-                    if (node_time != null) {
+                    node = this.FindChildElement(node_tpx, "Speed");
+                    if (node != null) {
                         try {
-                            pt.Speed = double.Parse(node_time.InnerText, CultureInfo.InvariantCulture);
+                            pt.Speed = double.Parse(node.InnerText, CultureInfo.InvariantCulture);
                             // m/s to km/h: 10 m/s becomes 36 km/h.
                             pt.Speed *= 3.6;
                         }
@@ -430,21 +430,21 @@ namespace MorePower {
                         // Setting this flag suppresses CalcSpeed.
                         this.speedExist = true;
                     }
-                    node_time = this.FindChildElement(node_tpx, "TorqueNewtonMeters");
-                    if (node_time != null) {
+                    node = this.FindChildElement(node_tpx, "TorqueNewtonMeters");
+                    if (node != null) {
                         try {
-                            pt.Torq = double.Parse(node_time.InnerText, CultureInfo.InvariantCulture);
+                            pt.Torq = double.Parse(node.InnerText, CultureInfo.InvariantCulture);
                         }
                         catch {
                             return null;
                         }
                         pt.IsValid = true;
                     }
-                    node_time = this.FindChildElement(node_tpx, "SpeedKph");
-                    if (node_time != null) {
+                    node = this.FindChildElement(node_tpx, "SpeedKph");
+                    if (node != null) {
                         try {
                             // Already in km/h.
-                            pt.Speed = double.Parse(node_time.InnerText, CultureInfo.InvariantCulture);
+                            pt.Speed = double.Parse(node.InnerText, CultureInfo.InvariantCulture);
                         }
                         catch {
                             return null;

@@ -53,7 +53,7 @@ namespace MorePower
             // percent gives 7. With FTP 250, 200 W is level 3.
             int i;
 
-            for (i = 0; i < 6; i++)
+            for (i = 0; i < watt.Length; i++)
             {
                 if (w <= watt[i])
                 {

@@ -274,9 +274,9 @@ namespace MorePower
 
             HashSet<string> words = new HashSet<string>();
 
-            char[] searator = { ' ' };
+            char[] separator = { ' ' };
             foreach ( var name in nameList ){
-                string[] ws = name.Split(searator, StringSplitOptions.RemoveEmptyEntries);
+                string[] ws = name.Split(separator, StringSplitOptions.RemoveEmptyEntries);
                 if (ws == null) continue;
                 foreach (var w in ws){
                     words.Add(w);
@@ -368,7 +368,7 @@ namespace MorePower
 
             // Zone attributes are numbered HR1 to HR5 and map to indexes 0 to 4; a missing one
             // keeps its current value.
-            for (i = 1; i <= 5; ++i)
+            for (i = 1; i <= hrZone.Length; ++i)
             {
                 zoneName = String.Format("HR{0}", i);
                 attrib = nodeUser.Attributes[zoneName];
@@ -431,33 +431,33 @@ namespace MorePower
         // XMLノードに保存
         public bool Save(XmlDocument doc, XmlElement nodeUsers)
         {
-            XmlAttribute attrboot;
+            XmlAttribute attrib;
             XmlElement nodeUser = doc.CreateElement("User");
 
             // Userクラス属性
-            attrboot = doc.CreateAttribute("Name");
-            attrboot.Value = this.Name;
-            nodeUser.Attributes.Append(attrboot);
+            attrib = doc.CreateAttribute("Name");
+            attrib.Value = this.Name;
+            nodeUser.Attributes.Append(attrib);
 
-            attrboot = doc.CreateAttribute("Weight");
+            attrib = doc.CreateAttribute("Weight");
             // Weight and fat are written with two decimals, so finer values are rounded on save.
-            attrboot.Value = String.Format("{0:f2}", this.Weight);
-            nodeUser.Attributes.Append(attrboot);
+            attrib.Value = String.Format("{0:f2}", this.Weight);
+            nodeUser.Attributes.Append(attrib);
 
-            attrboot = doc.CreateAttribute("Fat");
-            attrboot.Value = String.Format("{0:f2}", this.Fat);
-            nodeUser.Attributes.Append(attrboot);
+            attrib = doc.CreateAttribute("Fat");
+            attrib.Value = String.Format("{0:f2}", this.Fat);
+            nodeUser.Attributes.Append(attrib);
 
-            attrboot = doc.CreateAttribute("FTP");
-            attrboot.Value = this.Ftp.ToString();
-            nodeUser.Attributes.Append(attrboot);
+            attrib = doc.CreateAttribute("FTP");
+            attrib.Value = this.Ftp.ToString();
+            nodeUser.Attributes.Append(attrib);
 
-            for (int i = 1; i <= 5; ++i)
+            for (int i = 1; i <= hrZone.Length; ++i)
             {
                 string zoneName = String.Format("HR{0}", i);
-                attrboot = doc.CreateAttribute(zoneName);
-                attrboot.Value = this.hrZone[i - 1].ToString();
-                nodeUser.Attributes.Append(attrboot);
+                attrib = doc.CreateAttribute(zoneName);
+                attrib.Value = this.hrZone[i - 1].ToString();
+                nodeUser.Attributes.Append(attrib);
             }
 
             // PowerProfiles
@@ -681,9 +681,7 @@ namespace MorePower
             String obsoletepath = String.Format(@"{0}\{1}", this.DataFolder, "Calendar.xml.old");
 
             // workファイルに書く
-            bool sc = SaveCalendar(temppath);
-
-            if (!sc)
+            if (!SaveCalendar(temppath))
             {
                 return false;
             }

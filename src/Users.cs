@@ -85,8 +85,7 @@ namespace MorePower
 
         public bool Load(XmlElement nodeUsers)
         {
-            XmlNodeList nodeList = nodeUsers.GetElementsByTagName("User");
-            foreach (XmlElement nodeUser in nodeList)
+            foreach (XmlElement nodeUser in nodeUsers.GetElementsByTagName("User"))
             {
                 User user = new User();
                 // Loading stops at the first user that fails. Users already added stay in the set,
