@@ -880,10 +880,10 @@ namespace MorePower
         }
 
         // データ読み込み
-        public bool Load(XmlElement nodeUser)
+        public bool Load(XmlElement nodeData)
         {
             // 日時
-            XmlAttribute attr = nodeUser.Attributes["Date"];
+            XmlAttribute attr = nodeData.Attributes["Date"];
             try {
                 date = DateTime.Parse(attr.Value);
             }
@@ -892,20 +892,20 @@ namespace MorePower
             }
 
             // データの名前
-            attr = nodeUser.Attributes["Name"];
+            attr = nodeData.Attributes["Name"];
             name = attr.Value;
 
             // ファイルタイプ
-            attr = nodeUser.Attributes["FileType"];
+            attr = nodeData.Attributes["FileType"];
             fileType = attr.Value;
 
             // ファイルの圧縮状態
-            attr = nodeUser.Attributes["Compress"];
+            attr = nodeData.Attributes["Compress"];
             // Only the attribute's presence matters. Save writes it only when compressed.
             compress = (attr != null);
 
             // FTP
-            attr = nodeUser.Attributes["FTP"];
+            attr = nodeData.Attributes["FTP"];
             try {
                 ftp = Int32.Parse(attr.Value);
             }
@@ -914,7 +914,7 @@ namespace MorePower
             }
 
             // TotalTime
-            attr = nodeUser.Attributes["TotalTime"];
+            attr = nodeData.Attributes["TotalTime"];
             try {
                 totalTime = double.Parse(attr.Value);
             }
@@ -923,7 +923,7 @@ namespace MorePower
             }
 
             // TotalDistance
-            attr = nodeUser.Attributes["TotalDistance"];
+            attr = nodeData.Attributes["TotalDistance"];
             try {
                 totalDistance = double.Parse(attr.Value);
             }
@@ -932,7 +932,7 @@ namespace MorePower
             }
 
             // Avgパワー
-            attr = nodeUser.Attributes["AvgPower"];
+            attr = nodeData.Attributes["AvgPower"];
             try {
                 avgPower = double.Parse(attr.Value);
             }
@@ -941,7 +941,7 @@ namespace MorePower
             }
 
             // 正規化パワー
-            attr = nodeUser.Attributes["NP"];
+            attr = nodeData.Attributes["NP"];
             try {
                 normalizedPower = double.Parse(attr.Value);
             }
@@ -950,7 +950,7 @@ namespace MorePower
             }
 
             // 体重（不明な場合は0）
-            attr = nodeUser.Attributes["Weight"];
+            attr = nodeData.Attributes["Weight"];
             // Weight and Fat are optional because Save omits them when they are 0. When absent,
             // the current value is kept.
             if (attr != null) {
@@ -962,7 +962,7 @@ namespace MorePower
             }
 
             // 体脂肪率（不明な場合は0）
-            attr = nodeUser.Attributes["Fat"];
+            attr = nodeData.Attributes["Fat"];
             if (attr != null) {
                 try {
                     fat = double.Parse(attr.Value);

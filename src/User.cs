@@ -720,22 +720,22 @@ namespace MorePower
         {
             XmlTextWriter textWriter = null;
             XmlDocument doc = null;
-            XmlElement nodeData = null;
+            XmlElement nodeCalendar = null;
 
             // XMLドキュメントを生成
             doc = new XmlDocument();
 
             // ルートノードを作成
-            nodeData = doc.CreateElement("Calendar");
+            nodeCalendar = doc.CreateElement("Calendar");
             XmlAttribute attrib = doc.CreateAttribute("Version");
             attrib.Value = "1";
-            nodeData.Attributes.Append(attrib);
-            doc.AppendChild(nodeData);
+            nodeCalendar.Attributes.Append(attrib);
+            doc.AppendChild(nodeCalendar);
 
             // データを書き込む
             foreach (CalendarData data in calendarDataset.Values)
             {
-                if (!data.Save(doc, nodeData)) return false;
+                if (!data.Save(doc, nodeCalendar)) return false;
             }
 
             // ファイルに保存
@@ -830,17 +830,17 @@ namespace MorePower
         {
             XmlTextWriter textWriter = null;
             XmlDocument doc = null;
-            XmlElement nodeData = null;
+            XmlElement nodeCalendar = null;
 
             // XMLドキュメントを生成
             doc = new XmlDocument();
 
             // ルートノードを作成
-            nodeData = doc.CreateElement("Calendar");
+            nodeCalendar = doc.CreateElement("Calendar");
             XmlAttribute attrib = doc.CreateAttribute("Version");
             attrib.Value = "1";
-            nodeData.Attributes.Append(attrib);
-            doc.AppendChild(nodeData);
+            nodeCalendar.Attributes.Append(attrib);
+            doc.AppendChild(nodeCalendar);
 
             // The end is moved to the start of the next day and used as an exclusive bound, so the
             // whole end day is included: 3 to 5 March keeps dates from 3 March 00:00 up to but not
@@ -856,7 +856,7 @@ namespace MorePower
                     // 期間外のデータは対象外
                     continue;
                 }
-                if (!data.Save(doc, nodeData)) return false;
+                if (!data.Save(doc, nodeCalendar)) return false;
             }
 
             // ファイルに保存
